@@ -1,0 +1,92 @@
+using System;
+using System.Drawing;
+using System.Xml.Serialization;
+using Res = SymbolLib.Resources;
+using XmlClasses;
+using BaseLib;
+
+namespace SymbolLib {
+/// <summary>
+/// Group with its own rectangle and an optional filled background behind its children.
+/// </summary>
+public class SSymbolGroupRect : SSymbolGroup {
+public XmlRectangle Rect;
+public XmlColor BackColor;
+
+public SSymbolGroupRect() { }
+
+public override void Create(bool stream) {
+	base.Create(stream);
+}
+
+public override Rectangle GetRect { get { return Rect.Rectangle; } }
+
+public override void Paint(PaintArgs e) {
+	// An empty colour means no fill.
+	if (BackColor.Color != Color.Empty) {
+		using (SolidBrush br=new SolidBrush(BackColor.Color)) {
+			e.Graphics.FillRectangle(br, Rect.Rectangle.Left, Rect.Rectangle.Top, Rect.Rectangle.Width, Rect.Rectangle.Height);
+		}
+	}
+
+	base.Paint(e);
+}
+
+public override int Msg(int msg, object param) {
+	int ret=0;
+	switch (msg) {
+	default:
+		ret=base.Msg(msg, param);
+		break;
+
+	case 6:
+		ret=base.Msg(msg, param);
+		Point delta=(Point)param;
+		// Only the stored rectangle moves; the base handler has already moved the children.
+		Rect.Rectangle.Offset(delta);
+		break;
+
+	case 7:
+		Size s=(Size)param;
+		Rect.Rectangle.Width+=s.Width;
+		Rect.Rectangle.Height+=s.Height;
+		break;
+
+	case 5:
+		ret=base.Msg(msg, param);
+		// Children are tested first; the frame claims the hit only if no child did.
+		if (ret == 0) {
+			SMsgHitTest hitTest=(SMsgHitTest)param;
+			ret=Rect.Contains(hitTest.Point) ? 1 : 0;
+			if (ret != 0) {
+				hitTest.Symbol=this;
+			}
+		}
+		break;
+
+	case 256:
+		base.Msg(msg, param);
+		SMsgType<ExpandablePropertyBag> pb=(SMsgType<ExpandablePropertyBag>)param;
+		pb.Value.Properties.Add(new PropBag.PropertySpec(Res.Strings.BackColor, typeof(Color)));
+		break;
+
+	case 257:
+		// The base handler is not called here, so only the back colour is reported.
+		SMsgProperty gp=(SMsgProperty)param;
+		if (gp.Name == Res.Strings.BackColor) {
+			gp.Value=BackColor.Color;
+		}
+		break;
+
+	case 258:
+		base.Msg(msg, param);
+		SMsgProperty sp=(SMsgProperty)param;
+		if (sp.Name == Res.Strings.BackColor) {
+			BackColor.Color=(System.Drawing.Color)sp.Value;
+		}
+		break;
+	}
+	return ret;
+}
+}
+}

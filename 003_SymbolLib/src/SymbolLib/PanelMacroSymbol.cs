@@ -1,0 +1,166 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using System.Xml.Serialization;
+
+using VSynth.Module.Wrappers;
+
+using BaseLib;
+using SymbolLib.Actions;
+using SymbolLib.Resources;
+
+using Utilities;
+
+namespace SymbolLib
+{
+    public class PanelMacroSymbol : SSymbolGroupRect
+    {
+        #region Handlers
+        [XmlIgnore] public PanelMacroSymbolGroup Client { get { return GetNameSymbol("Client") as PanelMacroSymbolGroup; } }
+        [XmlIgnore] public PanelSymbolGroup ParentPanelSymbolGroup { get { return GetParentSymbolType<PanelSymbolGroup>() as PanelSymbolGroup; } }
+        [XmlIgnore] public PanelMacroSymbolGroup ClientSymbolGroup { get { return Client; } }
+        [XmlIgnore] public SSymbolGroup Tracker { get { return ParentPanelSymbolGroup.Tracker; } }
+        [XmlIgnore] public StructSymbolGroup OtherStructSymbolGroup { get { return ParentPanelSymbolGroup.OtherSymbolGroup as StructSymbolGroup; } }
+        [XmlIgnore] public StructMacroSymbol OtherStructMacroSymbol { get { return OtherStructSymbolGroup.Symbols.GetNameSymbol(Name) as StructMacroSymbol; } }
+        #endregion
+
+        public PanelMacroSymbol()
+        {
+        }
+
+        public override void Create(bool stream)
+        {
+            base.Create(stream);
+            if (!stream)
+            {
+                AddSymbol(new PanelMacroSymbolGroup(), "Client").Create(stream);
+                ResizeTo(150, 100, false);
+            }
+        }
+
+        public override void Paint(PaintArgs e)
+        {
+            Region r = e.Graphics.Clip;
+            using (Region cr = r.Clone())
+            {
+                cr.Intersect(GetRect);
+                e.Graphics.Clip = cr;
+                base.Paint(e);
+                e.Graphics.Clip = r;
+            }
+        }
+
+        public override int Msg(int msg, object param)
+        {
+            int ret = 0;
+            switch (msg)
+            {
+                case 5:
+                    SMsgHitTest m = (SMsgHitTest)param;
+                    if (!Rect.Contains(m.Point))
+                    {
+                        break;
+                    }
+                    ret = DefaultMsg(msg, param);
+                    if (ret != 0)
+                    {
+                        break;
+                    }
+                    m.Symbol = this;
+                    ret = 1;
+                    break;
+                case 320:
+                    ClientSymbolGroup.List.Msg(320, null);
+                    if (Client.SymbolTracker != null)
+                    {
+                        Client.SymbolTracker.Visible = !Client.SoundModule.Locked;
+                    }
+                    break;
+                case 353:
+                    if (OtherStructMacroSymbol != null)
+                    {
+                        ((SSymbol)OtherStructMacroSymbol).Msg(353, null);
+                    }
+                    break;
+                case 97:
+                case 267:
+                case 268:
+                case 269:
+                case 1073:
+                    ret = PanelWrapper.Msg(this, msg, param);
+                    break;
+                case 1072:
+                    StructMacroSymbol s = (StructMacroSymbol)param;
+                    ((SSymbol)ClientSymbolGroup).Msg(1072, s.ClientSymbolGroup);
+                    break;
+                case 369:
+                    SMsgSymbol f = (SMsgSymbol)param;
+                    if (f.Msg == 96)
+                    {
+                        OtherStructMacroSymbol.OpenMacroForm();
+                    }
+                    break;
+                case 1040:
+                    if (Client.SymbolTracker != null)
+                    {
+                        Client.SymbolTracker.Visible = !(bool)param;
+                    }
+                    ((SSymbol)Client).Msg(msg, param);
+                    break;
+                case 6:
+                    {
+                        base.Msg(msg, param);
+                        PanelWrapper.Msg(this, msg, param);
+                    }
+                    break;
+                case 7:
+                    {
+                        base.Msg(msg, param);
+                        ((SSymbol)Client).Msg(msg, param);
+                        PanelWrapper.Msg(this, msg, param);
+                    }
+                    break;
+                case SSymbol.msgGetPropertyBag:
+                    {
+                        SMsgType<ExpandablePropertyBag> p = (SMsgType<ExpandablePropertyBag>)param;
+                        p.Value = ((SSymbol)OtherStructMacroSymbol).GetPropertyBag();
+                    }
+                    break;
+                case 257:
+                    {
+                        ret = base.Msg(msg, param);
+                        SMsgProperty p = (SMsgProperty)param;
+                        if (p.Name == Resources.Strings.BackColor)
+                        {
+                            p.Value = ClientSymbolGroup.MacroBackColor.Color;
+                        }
+                    }
+                    break;
+                case SSymbol.msgPropertiesMenu:
+                    ret = base.Msg(msg, param);
+                    PropBag.PropertyBag bag = (PropBag.PropertyBag)param;
+                    bag.Properties.Add(new PropBag.PropertySpec(Resources.Strings.BackColor, typeof(Color), VSynth.Resources.Strings.Panel, "Change Background Color", ClientSymbolGroup.MacroBackColor.Color));
+                    break;
+                case SSymbol.msgSetGeneralProperty:
+                    {
+                        ret = base.Msg(msg, param);
+                        SMsgProperty p = (SMsgProperty)param;
+                        GetProperty(p.Name);
+                        if (p.Name == Resources.Strings.BackColor)
+                        {
+                            ClientSymbolGroup.MacroBackColor.Color = (Color)p.Value;
+                            Invalidate();
+                        }
+                    }
+                    break;
+                case SSymbol.msgNewTracker:
+                    ((SMsgType<SSymbol>)param).Value = new SSymbolTrackerResize(this);
+                    break;
+                default:
+                    ret = base.Msg(msg, param);
+                    break;
+            }
+            return ret;
+        }
+    }
+}

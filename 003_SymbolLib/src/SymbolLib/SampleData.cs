@@ -1,0 +1,12 @@
+namespace SymbolLib
+{
+  public class SampleData
+  {
+    public double[] Samples;
+
+    public override string ToString()
+    {
+      return "";
+    }
+  }
+}

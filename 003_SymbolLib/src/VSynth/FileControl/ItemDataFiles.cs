@@ -1,0 +1,46 @@
+using System.Windows.Forms;
+using System.Xml.Serialization;
+
+namespace VSynth.FileControl
+{
+	//Folder to manage files
+	public class ItemDataFiles : ItemDataFileFolder
+	{
+		/// <summary>
+		/// This root never shows a folder open or closed state and always uses state image 0.
+		/// </summary>
+		override public TreeNode Node {
+
+			set {
+				base.Node = value;
+				_Node.StateImageIndex = 0;
+			}
+		}
+
+		public ItemDataFiles()
+		{
+			Name = "Files";
+		}
+
+		public override bool GetState(int msg, object param)
+		{
+			switch (msg)
+			{
+				// The root Files folder cannot be deleted, and it refuses two other unnamed
+				// messages too.
+				case 4112:
+				case 4096:
+				case Global.WM.DELETE:
+					return false;
+			}
+			return base.GetState(msg, param);
+		}
+		
+		
+		public override int Msg(int msg, object param)
+		{
+			return base.Msg(msg, param);
+		}
+
+	}
+}
