@@ -3,7 +3,7 @@ using System.Drawing;
 namespace SymbolLib
 {
     //------------------------------------------
-    public class GraphicHelper
+    public class GraphicHelper : Utilities.GraphicHelper
     {
         //------------------------------------------
         public static void PaintOutline(Graphics g, Pen penTopLeft, Pen penBottomRight, Rectangle rect, int thickOutline)

@@ -126,6 +126,8 @@ public class SMsgAlign {
 		BOTTOM		= 0x08,
 		HORIZONTAL	= 0x10,
 		VERTICAL	= 0x20,
+		// Sent by SSymbol.Align() for a symbol just placed.
+		NewSymbol	= 0x40,
 	}
 
 	public ETyp Type;

@@ -40,6 +40,11 @@ namespace SymbolLib
     public const int MINIMUM_SIZE = 17;
     public const int DEFAULT_SIZE = 18;
 
+    /// <summary>
+    /// Not sent by the symbols of this library; a host may send it when it repaints.
+    /// </summary>
+    public const int PAINT = 32;
+
     public const int CURSOR = 48;
 
     public const int MOUSE_DBL_CLICK = 96;
@@ -49,6 +54,8 @@ namespace SymbolLib
     public const int MOUSE_WHEEL = 100;
     public const int MOUSE_OVER_ENTER = 101;
     public const int MOUSE_OVER_RELEASE = 102;
+    public const int DRAG_ENTER = 103;
+    public const int DRAG_DROP = 104;
 
     public const int KEY_DOWN = 106;
     public const int KEY_PRESS = 107;

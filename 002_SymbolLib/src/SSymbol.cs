@@ -2,12 +2,10 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Xml.Serialization;
-using SymbolLib.XmlClasses;
 using SymbolLib.Resources;
 using SymbolLib.Actions;
 using System.Drawing.Drawing2D;
 using BaseLib;
-using BaseLib.Helper;
 
 namespace SymbolLib
 {
@@ -66,7 +64,7 @@ namespace SymbolLib
         {
             switch (msg)
             {
-                case SymbolMessageID.MSG_GETPROPERTYBAG:
+                case SMsg.GET_PROPERTYBAG:
                     {
                         SMsgType<ExpandablePropertyBag> mg = (SMsgType<ExpandablePropertyBag>)param;
 
@@ -81,7 +79,7 @@ namespace SymbolLib
                         break;
                     }
 
-                case SymbolMessageID.MSG_SETPROPERTYINTERNAL:
+                case SMsg.SET_PROPERTY:
                     {
                         SMsgProperty mg = (SMsgProperty)param;
                         object oldVal = GetProperty(mg.Name);
@@ -118,14 +116,14 @@ namespace SymbolLib
         public int MsgBroadcast(int msg, object value)
         {
             SMsgBroadcast smsg = new SMsgBroadcast(msg, value);
-            Msg(SymbolMessageID.MSG_BROADCAST, smsg);
+            Msg(SMsg.BROADCAST, smsg);
             return smsg.Ret;
         }
 
         public int MsgBroadcast<T>(int msg, ref T value)
         {
             SMsgBroadcast smsg = new SMsgBroadcast(msg, value);
-            Msg(SymbolMessageID.MSG_BROADCAST, smsg);
+            Msg(SMsg.BROADCAST, smsg);
 
             // Handlers may replace smsg.Value, so the result is copied back through ref.
             value = (T)smsg.Value;
@@ -198,7 +196,7 @@ namespace SymbolLib
             SMsgHitTest sMsgHitTest = new SMsgHitTest();
             sMsgHitTest.Point = point;
             // A zero reply means no hit, whatever sMsgHitTest.Symbol holds.
-            if (Msg(SymbolMessageID.MSG_HITTEST, sMsgHitTest) == 0) return null;
+            if (Msg(SMsg.HITTEST, sMsgHitTest) == 0) return null;
             return sMsgHitTest.Symbol  ;
         }
 
@@ -207,7 +205,7 @@ namespace SymbolLib
         public ExpandablePropertyBag GetPropertyBag()
         {
             SMsgType<ExpandablePropertyBag> msgType = new SMsgType<ExpandablePropertyBag>();
-            Msg(SymbolMessageID.MSG_GETPROPERTYBAG, msgType);
+            Msg(SMsg.GET_PROPERTYBAG, msgType);
             return msgType.Value;
         }
 
@@ -216,7 +214,7 @@ namespace SymbolLib
         {
             SMsgProperty msgProperty = new SMsgProperty();
             msgProperty.Name = name;
-            Msg(SymbolMessageID.MSG_GETPROPERTY, msgProperty);
+            Msg(SMsg.GET_PROPERTY, msgProperty);
             return msgProperty.Value;
         }
 
@@ -227,10 +225,10 @@ namespace SymbolLib
             msgProperty.User = UserChange;
             msgProperty.Name = name;
             msgProperty.Value = value;
-            // The internal message stores the value and records undo first, so MSG_SETPROPERTY
+            // The internal message stores the value and records undo first, so SET_PROPERTY_FINISH
             // handlers already see the new value.
-            Msg(SymbolMessageID.MSG_SETPROPERTYINTERNAL, msgProperty);
-            Msg(SymbolMessageID.MSG_SETPROPERTY, msgProperty);
+            Msg(SMsg.SET_PROPERTY, msgProperty);
+            Msg(SMsg.SET_PROPERTY_FINISH, msgProperty);
         }
 
         protected void GetProperties(object sender, PropBag.PropertySpecEventArgs e)
@@ -263,7 +261,7 @@ namespace SymbolLib
             SMsgActionUser sMsgActionUser = new SMsgActionUser();
             sMsgActionUser.Msg = msg;
             sMsgActionUser.Param = param;
-            Msg(SymbolMessageID.MSG_GETACTIONUSER, sMsgActionUser);
+            Msg(SMsg.ACTION_USER, sMsgActionUser);
 
             return sMsgActionUser.Action;
         }
@@ -336,14 +334,14 @@ namespace SymbolLib
             set { MoveTo(value.X, value.Y, SymbolManager != null); }
         }
 
-        public void MoveTo(int x, int y, bool repaint)
+        public void MoveTo(int x, int y, bool repaint = true)
         {
             Rectangle r = GetRect;
             Offset(x - r.Left, y - r.Top, repaint);
         }
 
         //------------------------------------------
-        public void Offset(int dx, int dy, bool repaint)
+        public void Offset(int dx, int dy, bool repaint = true)
         {
             if (dx != 0 || dy != 0)
             {
@@ -354,7 +352,7 @@ namespace SymbolLib
                 {
                     r = GetRect;
                 }
-                Msg(SymbolMessageID.MSG_OFFSET, new Point(dx, dy));
+                Msg(SMsg.MOVETO, new Point(dx, dy));
                 if (repaint)
                 {
                     r = Rectangle.Union(r, GetRect);
@@ -385,7 +383,7 @@ namespace SymbolLib
             {
                 SMsgSize msgSize = new SMsgSize();
                 // A zero reply means no default size is defined, and Size.Empty is returned.
-                if (Msg(SymbolMessageID.MSG_GETSIZEDEFAULT, msgSize) == 0) return Size.Empty;
+                if (Msg(SMsg.DEFAULT_SIZE, msgSize) == 0) return Size.Empty;
                 return msgSize.Size;
             }
         }
@@ -396,7 +394,7 @@ namespace SymbolLib
             get
             {
                 SMsgRect msgRel = new SMsgRect();
-                Msg(SymbolMessageID.MSG_GETRECTANGLECLIENT, msgRel);
+                Msg(SMsg.CLIENT_RECT, msgRel);
                 return msgRel.Rectangle;
             }
         }
@@ -421,27 +419,27 @@ namespace SymbolLib
             get
             {
                 SMsgSize msgSize = new SMsgSize();
-                if (Msg(SymbolMessageID.MSG_GETSIZEMINIMUM, msgSize) == 0) return Size.Empty;
+                if (Msg(SMsg.MINIMUM_SIZE, msgSize) == 0) return Size.Empty;
                 return msgSize.Size;
             }
         }
 
         //------------------------------------------
-        public void ResizeTo(int w, int h, bool repaint)
+        public void ResizeTo(int w, int h, bool repaint = true)
         {
             Rectangle r = GetRect;
             Resize(w - r.Width, h - r.Height, repaint);
         }
 
         //------------------------------------------
-        public void Resize(int dw, int dh, bool repaint)
+        public void Resize(int dw, int dh, bool repaint = true)
         {
             Rectangle r = new Rectangle();
             if (repaint)
             {
                 r = GetRect;
             }
-            Msg(SymbolMessageID.MSG_RESIZE, new Size(dw, dh));
+            Msg(SMsg.RESIZE, new Size(dw, dh));
             if (repaint)
             {
                 r = Rectangle.Union(r, GetRect);
@@ -462,7 +460,7 @@ namespace SymbolLib
         {
             SMsgAlign msgAdd = new SMsgAlign();
             msgAdd.Type = t;
-            Msg(SymbolMessageID.MSG_ALIGN, msgAdd);
+            Msg(SMsg.ALIGN, msgAdd);
         }
 
         [XmlIgnore]
@@ -472,11 +470,11 @@ namespace SymbolLib
             {
                 // A zero reply means enabled, the opposite of Selected, which treats nonzero as
                 // true.
-                return (Msg(SymbolMessageID.MSG_GETENABLED, null) == 0);
+                return (Msg(SMsg.ISENABLE, null) == 0);
             }
             set
             {
-                Msg((value) ? SymbolMessageID.MSG_SETENABLED : SymbolMessageID.MSG_SETDISABLED, null);
+                Msg((value) ? SMsg.ENABLE : SMsg.DISABLE, null);
             }
 
         }
@@ -486,18 +484,18 @@ namespace SymbolLib
         {
             get
             {
-                return (Msg(SymbolMessageID.MSG_GETISSELECTED, null) != 0);
+                return (Msg(SMsg.ISSELECT, null) != 0);
             }
             set
             {
-                Msg((value) ? SymbolMessageID.MSG_SETSELECT : SymbolMessageID.MSG_SETNOTSELECT, null);
+                Msg((value) ? SMsg.SELECT : SMsg.DESELECT, null);
             }
         }
 
         public SSymbol CreateTracker()
         {
             SMsgType<SSymbol> msg = new SMsgType<SSymbol>();
-            Msg(SymbolMessageID.MSG_CREATETRACKER, msg);
+            Msg(SMsg.CREATE_TRACKER, msg);
             return msg.Value;
         }
     }

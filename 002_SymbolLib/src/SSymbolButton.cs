@@ -7,7 +7,7 @@ using System.Windows.Forms;
 namespace SymbolLib
 {
 /// <summary>
-/// Push button: it lightens while hovered or pressed and sends SMSG_CLICK when the left button is
+/// Push button: it lightens while hovered or pressed and sends BUTTON when the left button is
 /// released over it.
 /// </summary>
 public class SSymbolButton : SSymbolText
@@ -85,7 +85,7 @@ public class SSymbolButton : SSymbolText
         int ret = 0;
         switch (msg)
         {
-            case SMsg.SMSG_LEFTMOUSEDOWN:
+            case SMsg.MOUSE_DOWN:
                 {
                     SMsgMouse m = (SMsgMouse)param;
                     // The button only reacts when enabled, and a second left-down during a press
@@ -97,7 +97,7 @@ public class SSymbolButton : SSymbolText
                     }
                 }
                 break;
-            case SMsg.SMSG_MOUSEMOVE:
+            case SMsg.MOUSE_MOVE:
                 {
                     if (MouseDown)
                     {
@@ -107,7 +107,7 @@ public class SSymbolButton : SSymbolText
                     }
                 }
                 break;
-            case SMsg.SMSG_LEFTMOUSEUP:
+            case SMsg.MOUSE_UP:
                 {
                     if (MouseDown)
                     {
@@ -116,14 +116,14 @@ public class SSymbolButton : SSymbolText
                         // A click fires only if the release happens inside the rectangle;
                         // releasing outside cancels the press.
                         if (Rect.Rectangle.Contains(m.AbsolutePoint))
-                            Msg(SMsg.SMSG_CLICK, param);
+                            Msg(SMsg.BUTTON, param);
                         Invalidate();
                     }
                 }
                 break;
 
-            case SMsg.SMSGRE_DRAGENTER:
-            case SMsg.SMSGRE_DRAGDROP:
+            case SMsg.DRAG_ENTER:
+            case SMsg.DRAG_DROP:
                 base.Msg(msg, param);
                 // Drag enter and drop are reported as handled while the base still processes them.
                 ret = 1;

@@ -77,8 +77,8 @@ public class SSymbolButtonImage : SSymbolButton
         int ret = 0;
         switch (msg)
         {
-            case SMsg.SMSG_INITMINSIZE:
-            case SMsg.SMSG_INITMAXSIZE:
+            case SMsg.MINIMUM_SIZE:
+            case SMsg.DEFAULT_SIZE:
                 {
                     base.Msg(msg, param);
                     SMsgSize size = (SMsgSize)param;
@@ -88,7 +88,7 @@ public class SSymbolButtonImage : SSymbolButton
                     ret = 1;
                 }
                 break;
-            case SMsg.SMSGPB_ADDPROPERTIES:
+            case SMsg.GET_PROPERTYBAG:
                 {
                     base.Msg(msg, param);
                     SMsgType<ExpandablePropertyBag> bag = (SMsgType<ExpandablePropertyBag>)param;
@@ -97,7 +97,7 @@ public class SSymbolButtonImage : SSymbolButton
                     bag.Value.Properties.Add(new PropBag.PropertySpec(Resources.Strings.ImageAlign, typeof(ContentAlignment), (string)null));
                 }
                 break;
-            case SMsg.SMSGPB_GETPROPERTYVALUE:
+            case SMsg.GET_PROPERTY:
                 {
                     base.Msg(msg, param);
                     SMsgProperty prop = (SMsgProperty)param;
@@ -107,7 +107,7 @@ public class SSymbolButtonImage : SSymbolButton
                         prop.Value = ImageAlign;
                 }
                 break;
-            case SMsg.SMSGPB_SETPROPERTYVALUE:
+            case SMsg.SET_PROPERTY:
                 {
                     ret = base.Msg(msg, param);
                     SMsgProperty prop = (SMsgProperty)param;

@@ -6,7 +6,7 @@ using System.ComponentModel.Design;
 namespace SymbolLib
 {
 /// <summary>
-/// Check box: it swaps image and text depending on Checked; SMSG_SETCHECK sets the state and
+/// Check box: it swaps image and text depending on Checked; CHECK sets the state and
 /// repaints.
 /// </summary>
 public class SSymbolCheckBox : SSymbolButtonImage
@@ -89,14 +89,14 @@ public class SSymbolCheckBox : SSymbolButtonImage
         int ret = 0;
         switch (msg)
         {
-            case SMsg.SMSG_SETCHECK:
+            case SMsg.CHECK:
                 {
                     // The parameter must be a boxed bool, or the cast throws.
                     Checked = (bool)param;
                     Invalidate();
                 }
                 break;
-            case SMsg.SMSGPB_ADDPROPERTIES:
+            case SMsg.GET_PROPERTYBAG:
                 {
                     base.Msg(msg, param);
                     SMsgType<ExpandablePropertyBag> bag = (SMsgType<ExpandablePropertyBag>)param;
@@ -106,7 +106,7 @@ public class SSymbolCheckBox : SSymbolButtonImage
                         bag.Value.Properties.Add(new PropBag.PropertySpec(sPropImageChecked, typeof(Image)));
                 }
                 break;
-            case SMsg.SMSGPB_GETPROPERTYVALUE:
+            case SMsg.GET_PROPERTY:
                 {
                     base.Msg(msg, param);
                     SMsgProperty prop = (SMsgProperty)param;
@@ -118,7 +118,7 @@ public class SSymbolCheckBox : SSymbolButtonImage
                         prop.Value = TextChecked;
                 }
                 break;
-            case SMsg.SMSGPB_SETPROPERTYVALUE:
+            case SMsg.SET_PROPERTY:
                 {
                     ret = base.Msg(msg, param);
                     SMsgProperty prop = (SMsgProperty)param;

@@ -51,7 +51,7 @@ namespace SymbolLib
             set
             {
                 // Out-of-range values are not rejected. CheckSetSelectedIndex clamps them and
-                // raises SYM_SELECTED_INDEX_CHANGED.
+                // raises SELECTED_INDEX_CHANGED.
                 if (value != _SelectedIndex)
 	                CheckSetSelectedIndex(value, true);
             }
@@ -160,7 +160,7 @@ namespace SymbolLib
                 UpdateCurrentItem();
 
                 if (sendEvent)
-                    CallMsgCallback(SMsg.SYM_SELECTED_INDEX_CHANGED, new SMsgTypeEx<int, int>(old, _SelectedIndex));
+                    CallMsgCallback(SMsg.SELECTED_INDEX_CHANGED, new SMsgTypeEx<int, int>(old, _SelectedIndex));
             }
         }
 
@@ -263,7 +263,7 @@ namespace SymbolLib
         {
             switch (msg)
             {
-                case SMsg.SYM_SETVALUE_PROPERTIES:
+                case SMsg.SET_PROPERTY:
                     // A property edit made on the text box is copied, marked User = false, to
                     // every item.
                     SMsgProperty dataProperty = (SMsgProperty)param;
@@ -274,11 +274,11 @@ namespace SymbolLib
                     foreach (SSymbol s in Items)
                         s.Msg(msg, nPar);
                     break;
-                case SMsg.SYM_SET_PROPERTY:
+                case SMsg.SET_PROPERTY_FINISH:
                     UpdateAutoSize();
                     break;
                 // Clicking the text area opens the list, just like the button.
-                case SMsg.SYM_LBUTTON_DOWN:
+                case SMsg.MOUSE_DOWN:
                     ShowControlItems((SMsgMouse)param);
                     break;
             }
@@ -293,7 +293,7 @@ namespace SymbolLib
         {
             switch (msg)
             {
-                case SMsg.SYM_LBUTTON_DOWN:
+                case SMsg.MOUSE_DOWN:
                     ShowControlItems((SMsgMouse)param);
                     break;
                 default:
@@ -361,55 +361,55 @@ namespace SymbolLib
 
             switch (msg)
             {
-                case SMsg.SYM_GET_SELECTED_INDEX:
+                case SMsg.GET_SELECTED_INDEX:
                     SMsgType<int> dataGetSelIndex = (SMsgType<int>)param;
                     dataGetSelIndex.Value = SelectedIndex;
                     break;
 
-                case SMsg.SYM_SET_SELECTED_INDEX:
+                case SMsg.SET_SELECTED_INDEX:
                     SelectedIndex = (int)param;
                     break;
 
-                case SMsg.SYM_GET_SELECTED_ITEM:
+                case SMsg.GET_SELECTED_ITEM:
                     SMsgType<SSymbol> dataGetSelItem = (SMsgType<SSymbol>)param;
                     dataGetSelItem.Value = SelectedItem;
                     break;
 
-                case SMsg.SYM_SET_SELECTED_ITEM:
+                case SMsg.SET_SELECTED_ITEM:
                     SelectedItem = (SSymbol)param;
                     break;
 
-                case SMsg.SYM_GET_ITEM_COUNT:
+                case SMsg.GET_ITEM_COUNT:
                     SMsgType<int> dataGetItemCount = (SMsgType<int>)param;
                     dataGetItemCount.Value = Items.Count;
                     break;
 
-                case SMsg.SYM_ADD_ITEM:
+                case SMsg.ADD_ITEM:
                     AddItem((SSymbol)param);
                     break;
 
-                case SMsg.SYM_ADD_ITEM_LIST:
+                case SMsg.ADD_ITEMS:
                     AddItems(((SMsgTypeList<SSymbol>)param).List);
                     break;
 
-                case SMsg.SYM_REMOVE_ITEM:
+                case SMsg.REMOVE_ITEM:
                     RemoveItem(param as SSymbol);
                     break;
 
-                case SMsg.SYM_GET_AUTO_SIZE:
+                case SMsg.GET_AUTO_SIZE:
                     SMsgType<bool> dataGetAutoSize = (SMsgType<bool>)param;
                     dataGetAutoSize.Value = AutoSize;
                     break;
 
-	            case SMsg.SYM_SET_AUTO_SIZE:
+	            case SMsg.SET_AUTO_SIZE:
                     AutoSize = (bool)param;
                     break;
 
-                case SMsg.SYM_PROPERTY_CHANGED:
+                case SMsg.ALIGN:
                     UpdateAutoSize();
                     break;
 
-                case SMsg.SYM_GET_MINIMUM_SIZE:
+                case SMsg.MINIMUM_SIZE:
                     // Minimum width is the widest item's minimum width (at least 1) plus the
                     // height, which leaves a square for the button. A widest item of 50 and a
                     // height of 16 give 66. Without auto size, only 1 plus the height is reserved.
@@ -439,13 +439,13 @@ namespace SymbolLib
                     result = 1;
                     break;
 
-                case SMsg.SYM_GET_DEFAULT_SIZE:
+                case SMsg.DEFAULT_SIZE:
                     SMsgSize getSizeNew = (SMsgSize)param;
                     getSizeNew.Size = new Size(72, 16);
                     result = 1;
                     break;
 
-                case SMsg.SYM_SCALE:
+                case SMsg.RESIZE:
                     // param is a size delta added to the current bounds. With auto size, the
                     // button is kept square and right-aligned, and the text box takes the rest (at
                     // least 1). For example, 72x16 plus (8,4) gives 80x20, a 20x20 button and a
@@ -464,7 +464,7 @@ namespace SymbolLib
                     TextBox.ResizeTo(textWidth, size.Height, false);
                     break;
 
-                case SMsg.SYM_KEY_DOWN:
+                case SMsg.KEY_DOWN:
                 // Arrow keys step the selection only while the combo is selected, and stop at
                 // either end. Down with no selection picks item 0, and Up with no selection does
                 // nothing.
@@ -485,7 +485,7 @@ namespace SymbolLib
                 }
                 break;
 
-                case SMsg.SYM_TOSTRING_PROPERTIES:
+                case SMsg.GET_PROPERTYBAG:
                     base.Msg(msg, param);
                     SMsgType<ExpandablePropertyBag> dataToStr = (SMsgType<ExpandablePropertyBag>)param;
                     // The button and the text box appear as expandable sub-sheets named "Button"
@@ -494,7 +494,7 @@ namespace SymbolLib
                     dataToStr.Value.Properties.Add(new PropBag.PropertySpec("Text", typeof(ExpandablePropertyBag)));
                     break;
 
-                case SMsg.SYM_GETVALUE_PROPERTIES:
+                case SMsg.GET_PROPERTY:
                     SMsgProperty data = (SMsgProperty)param;
                     if (data.Name == "Button")
                         data.Value = Button.GetPropertyBag();

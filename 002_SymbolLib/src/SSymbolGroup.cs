@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using BaseLib;
-using SBaseN;
 using Action = BaseLib.Action;
 
 namespace SymbolLib

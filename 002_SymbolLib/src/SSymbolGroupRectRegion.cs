@@ -32,7 +32,7 @@ namespace SymbolLib
             int result = 0;
             switch (msg)
             {
-                case SMsg.SYM_HIT_TEST:
+                case SMsg.HITTEST:
                     SMsgHitTest data = (SMsgHitTest)param;
                     // Points outside the rectangle never reach the children, so clipped-away parts
                     // cannot be picked.

@@ -78,7 +78,7 @@ namespace SymbolLib
 
             switch (msg)
             {
-                case SMsg.SYM_OFFSET:
+                case SMsg.MOVETO:
                     {
                         Point offset = (Point)param;
                         // Moving shifts both ends by the same amount.
@@ -87,7 +87,7 @@ namespace SymbolLib
                         break;
                     }
 
-                case SMsg.SYM_SCALE:
+                case SMsg.RESIZE:
                     {
                         Size size = (Size)param;
                         End.X += Start.X + size.Width;
@@ -95,7 +95,7 @@ namespace SymbolLib
                         break;
                     }
 
-                case SMsg.SYM_HIT_TEST:
+                case SMsg.HITTEST:
                     // A zero-length line is never hit.
                     if (Start != End)
                     {

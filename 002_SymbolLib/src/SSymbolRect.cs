@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 using System.Xml.Serialization;
-using SymbolLib.XmlClasses;
+using XmlClasses;
 using System.Windows.Forms;
 using SymbolLib.Resources;
 using System.Drawing.Drawing2D;
@@ -114,7 +114,7 @@ namespace SymbolLib
             int r = 0;
             switch (msg)
             {
-                case SymbolMessageID.MSG_OFFSET:
+                case SMsg.MOVETO:
                     {
                         Point p = (Point)param;
                         // The change is applied to the field in place; the base still gets the
@@ -123,7 +123,7 @@ namespace SymbolLib
                         base.Msg(msg, param);
                         break;
                     }
-                case SymbolMessageID.MSG_RESIZE:
+                case SMsg.RESIZE:
                     {
                         Size s = (Size)param;
                         // Resize is relative; nothing stops width or height going negative.
@@ -133,7 +133,7 @@ namespace SymbolLib
                         break;
                     }
 
-                case SymbolMessageID.MSG_HITTEST:
+                case SMsg.HITTEST:
                     {
                         SMsgHitTest n = (SMsgHitTest)param;
                         r = (Rect.Contains(n.Point)) ? 1 : 0;
@@ -144,14 +144,14 @@ namespace SymbolLib
                         break;
                     }
 
-                case SymbolMessageID.MSG_GETRECTANGLECLIENT:
+                case SMsg.CLIENT_RECT:
                     {
                         SMsgRect n = (SMsgRect)param;
                         n.Rectangle = Rect.Rectangle;
                         r = 1;
                         break;
                     }
-                case SymbolMessageID.MSG_GETSIZEDEFAULT:
+                case SMsg.DEFAULT_SIZE:
                     {
                         SMsgSize sMsgDefaultSize = (SMsgSize)param;
                         sMsgDefaultSize.Size.Width = 16; ;
@@ -159,7 +159,7 @@ namespace SymbolLib
                         r = 1;
                         break;
                     }
-                case SymbolMessageID.MSG_GETPROPERTYBAG:
+                case SMsg.GET_PROPERTYBAG:
                     {
                         base.Msg(msg, param);
                         SMsgType<ExpandablePropertyBag> mg = (SMsgType<ExpandablePropertyBag>)param;
@@ -180,7 +180,7 @@ namespace SymbolLib
                         break;
                     }
 
-                case SymbolMessageID.MSG_GETPROPERTY:
+                case SMsg.GET_PROPERTY:
                     {
                         base.Msg(msg, param);
                         SMsgProperty m = (SMsgProperty)param;
@@ -203,7 +203,7 @@ namespace SymbolLib
 
                         break;
                     }
-                case SymbolMessageID.MSG_SETPROPERTYINTERNAL:
+                case SMsg.SET_PROPERTY:
                     {
                         // The base runs first so undo records the old value before the fields are
                         // overwritten.

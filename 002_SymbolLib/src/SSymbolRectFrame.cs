@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 using System.Xml.Serialization;
-using SymbolLib.XmlClasses;
+using XmlClasses;
 using System.Windows.Forms;
 using SymbolLib.Resources;
 
@@ -97,7 +97,7 @@ namespace SymbolLib
             int r = 0;
             switch (msg)
             {
-                case SymbolMessageID.MSG_GETRECTANGLECLIENT:
+                case SMsg.CLIENT_RECT:
                     {
                         // With no outline the client area is the whole rectangle, so the base
                         // answer is used.
@@ -114,7 +114,7 @@ namespace SymbolLib
                         }
                         break;
                     }
-                case SymbolMessageID.MSG_SHOW_TOOLTIP:
+                case SMsg.MOUSE_OVER_ENTER:
                     {
                         base.Msg(msg, param);
                         SMsgMouse sMsgShowToolTip = (SMsgMouse)param;
@@ -127,7 +127,7 @@ namespace SymbolLib
                         }
                         break;
                     }
-                case SymbolMessageID.MSG_HIDE_TOOLTIP:
+                case SMsg.MOUSE_OVER_RELEASE:
                     {
                         base.Msg(msg, param);
                         if (!string.IsNullOrEmpty(ToolTipText))
@@ -137,7 +137,7 @@ namespace SymbolLib
 
                         break;
                     }
-                case SymbolMessageID.MSG_GETPROPERTYBAG:
+                case SMsg.GET_PROPERTYBAG:
                     {
                         base.Msg(msg, param);
                         SMsgType<ExpandablePropertyBag> mg = (SMsgType<ExpandablePropertyBag>)param;
@@ -149,7 +149,7 @@ namespace SymbolLib
                         break;
                     }
 
-                case SymbolMessageID.MSG_GETPROPERTY:
+                case SMsg.GET_PROPERTY:
                     {
                         base.Msg(msg, param);
                         SMsgProperty mm = (SMsgProperty)param;
@@ -168,7 +168,7 @@ namespace SymbolLib
                         break;
                     }
 
-                case SymbolMessageID.MSG_SETPROPERTYINTERNAL:
+                case SMsg.SET_PROPERTY:
                     {
                         // Undo is recorded by the base before validation, so an out-of-range
                         // outline throws after the change was already logged.

@@ -26,6 +26,8 @@ namespace SymbolLib
 
     public SSymbolScroller() 
     {
+      // The children are added here, so the group's list is created first.
+      Create(false);
       // Background
       Range = new SSymbolRectFrame();
       // Both frame edges get one color, so the background shows no 3D bevel.

@@ -177,8 +177,8 @@ namespace SymbolLib
         int ret = 0;
         switch (msg)
         {
-            case SMsg.SMSG_INITMINSIZE:
-            case SMsg.SMSG_INITMAXSIZE:
+            case SMsg.MINIMUM_SIZE:
+            case SMsg.DEFAULT_SIZE:
                 {
                     // Min and max size are both set to the text size, so an auto-sized symbol
                     // grows and shrinks to fit its text.
@@ -190,7 +190,7 @@ namespace SymbolLib
                     ret = 1;
                 }
                 break;
-            case SMsg.SMSGPB_ADDPROPERTIES:
+            case SMsg.GET_PROPERTYBAG:
                 {
                     // Base properties are added first, so text properties follow them in the bag.
                     base.Msg(msg, param);
@@ -202,7 +202,7 @@ namespace SymbolLib
                     bag.Value.Properties.Add(new PropBag.PropertySpec(Resources.Strings.Padding, typeof(Padding)));
                 }
                 break;
-            case SMsg.SMSGPB_GETPROPERTYVALUE:
+            case SMsg.GET_PROPERTY:
                 {
                     base.Msg(msg, param);
                     SMsgProperty prop = (SMsgProperty)param;
@@ -218,7 +218,7 @@ namespace SymbolLib
                         prop.Value = Padding.Padding;
                 }
                 break;
-            case SMsg.SMSGPB_SETPROPERTYVALUE:
+            case SMsg.SET_PROPERTY:
                 {
                     // The base result is kept, so a property handled by the base class still
                     // reports success.

@@ -31,7 +31,7 @@ namespace SymbolLib
 
             switch (msg)
             {
-                case SMsg.SYM_MOUSE_MOVE:
+                case SMsg.CURSOR:
                     // When the link is active, the hand cursor is reported with result 1 and base
                     // handling is skipped.
                     if (IsLinkActive())
@@ -44,7 +44,7 @@ namespace SymbolLib
                         result = base.Msg(msg, param);
                     break;
 
-                case SMsg.SYM_TOSTRING_PROPERTIES:
+                case SMsg.GET_PROPERTYBAG:
                     result = base.Msg(msg, param);
                     SMsgType<ExpandablePropertyBag> dataToStr = (SMsgType<ExpandablePropertyBag>)param;
                     dataToStr.Value.Properties.Add(new PropBag.PropertySpec("LinkActive", typeof(bool)));
@@ -56,7 +56,7 @@ namespace SymbolLib
                         dataToStr.Value.SetReadOnly("Link");
                     break;
 
-                case SMsg.SYM_GETVALUE_PROPERTIES:
+                case SMsg.GET_PROPERTY:
                     // The base handles its own properties first. Only "LinkActive" and "Link" are
                     // read and written here.
                     base.Msg(msg, param);
@@ -67,7 +67,7 @@ namespace SymbolLib
                         dataGet.Value = Link;
                     break;
 
-                case SMsg.SYM_SETVALUE_PROPERTIES:
+                case SMsg.SET_PROPERTY:
                     base.Msg(msg, param);
                     SMsgProperty dataSet = (SMsgProperty)param;
                     if (dataSet.Name == "LinkActive")

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.ComponentModel;
 using BaseLib;
-using BaseLib.Helper;
 using System.Drawing;
 using SymbolLib.Resources;
 using SymbolLib.Actions;

@@ -69,7 +69,7 @@ namespace SymbolLib
             int result = 0;
             switch (msg)
             {
-                case SConsts.MSG_EX_SIZE_FIXED:
+                case SMsg.DEFAULT_SIZE:
                     {
                         SMsgSize p = (SMsgSize)param;
                         // The scroller has a fixed 13x12 default size, which Align reads through
@@ -173,7 +173,7 @@ namespace SymbolLib
                 case 102:
                     result = 1;
                     break;
-                case SConsts.MSG_PROPERTY_CHANGED:
+                case SMsg.SET_PROPERTY_FINISH:
                     {
                         base.Msg(msg, param);
 
@@ -186,7 +186,7 @@ namespace SymbolLib
                         }
                     }
                     break;
-                case SConsts.MSG_EX_PART_SELECTED:
+                case SMsg.ISSELECT:
                     result = TabPages != null && TabPages.SelectedPage == this ? 1 : 0;
                     break;
                 default:
@@ -291,7 +291,7 @@ namespace SymbolLib
             int result = 0;
             switch (msg)
             {
-                case SConsts.MSG_EX_SIZE_FIXED:
+                case SMsg.DEFAULT_SIZE:
                     {
                         base.Msg(msg, param);
 
@@ -309,7 +309,7 @@ namespace SymbolLib
                         result = 1;
                         break;
                     }
-                case SConsts.MSG_MOUSE_DOWN:
+                case SMsg.MOUSE_DOWN:
                     {
                         bool calldefault = true;
 
@@ -465,7 +465,7 @@ namespace SymbolLib
         {
             switch (msg)
             {
-                case SConsts.MSG_MOUSE_DOWN:
+                case SMsg.MOUSE_DOWN:
                     {
                         SMsgMouse e = (SMsgMouse)param;
                         if (e.Button == MouseButtons.Left)
@@ -502,7 +502,7 @@ namespace SymbolLib
         {
             switch (msg)
             {
-                case SConsts.MSG_MOUSE_DOWN:
+                case SMsg.MOUSE_DOWN:
                     {
                         SMsgMouse m = (SMsgMouse)param;
                         if (m.Button == MouseButtons.Left)
@@ -643,14 +643,14 @@ namespace SymbolLib
             int result = 0;
             switch (msg)
             {
-                // Layout is redone on every paint, so changes to text or size take effect without
-                // an explicit Align call.
-                case SConsts.MSG_PAINT:
+                // Layout is redone on every PAINT message, so changes to text or size take effect
+                // without an explicit Align call. Nothing in this library sends PAINT.
+                case SMsg.PAINT:
                     result = base.Msg(msg, param);
                     Align();
 
                     break;
-                case SConsts.MSG_REQUEST_ALIGN:
+                case SMsg.ALIGN:
                     {
                         // Pages are packed left to right at their default widths and stretched to
                         // the full strip height. The scroller is pinned 1 pixel from the right

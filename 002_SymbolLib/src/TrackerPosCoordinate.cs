@@ -18,6 +18,8 @@ namespace SymbolLib
         BottomRight = (int)(TrackerCoordinate.w | TrackerCoordinate.h),
         BottomMiddle = (int)TrackerCoordinate.h,
         LeftBottom = (int)(TrackerCoordinate.h | TrackerCoordinate.x),
-        LeftMiddle = (int)TrackerCoordinate.x
+        LeftMiddle = (int)TrackerCoordinate.x,
+        // No handle: the whole symbol moves.
+        All = (int)TrackerCoordinate.a
     }
 }

@@ -10,7 +10,11 @@ namespace SymbolLib
 	/// </summary>
 	public class ValueMinMaxRange
 	{
-		public enum ChangeTypes { MINIMUM, MAXIMUM, VALUE, STEPS, CHANGE_VISIBLE, STRINGFORMAT };
+		/// <summary>
+		/// END is no state but the end of a change by the user (a slider released), sent by
+		/// AddValueAction.
+		/// </summary>
+		public enum ChangeTypes { MINIMUM, MAXIMUM, VALUE, STEPS, CHANGE_VISIBLE, STRINGFORMAT, END };
 
 		/// <summary>
 		/// When false, the setters accept any input without throwing, including Minimum above
@@ -59,7 +63,8 @@ namespace SymbolLib
 			{
 				foreach (ChangeTypes changeType in Enum.GetValues(typeof(ChangeTypes)))
 				{
-					OnChange(changeType);
+					if (changeType != ChangeTypes.END)
+						OnChange(changeType);
 				}
 			}
 		}
@@ -150,7 +155,8 @@ namespace SymbolLib
 			_OldValue = Value;
 		}
 		/// <summary>
-		/// Records an undoable change of Value only when it differs from the last marked value.
+		/// Records an undoable change of Value only when it differs from the last marked value,
+		/// then reports the end of the change.
 		/// </summary>
 		public void AddValueAction(BaseLib.ActionManager actionManager)
 		{
@@ -158,6 +164,7 @@ namespace SymbolLib
 			{
 				actionManager.Add(new BaseLib.ActionChangePropertyField(this, "Value", _OldValue, Value));
 			}
+			SendChangeType(ChangeTypes.END);
 		}
 
 

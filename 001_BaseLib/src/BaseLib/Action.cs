@@ -49,7 +49,7 @@ namespace BaseLib
         protected object _OldValue;
 
         public ActionChangePropertyField(object obj, string PropertyName, 
-            object OldValue, object NewValue, ActionInfo actionInfo)
+            object OldValue, object NewValue, ActionInfo actionInfo = null)
         {
             _Object = obj;
             _PropertyName = PropertyName;

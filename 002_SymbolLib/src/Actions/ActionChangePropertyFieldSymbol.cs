@@ -1,6 +1,5 @@
 using System;
 using BaseLib;
-using SBaseN;
 using Action = BaseLib.Action;
 
 namespace SymbolLib.Actions

@@ -1,6 +1,5 @@
 using System;
 using BaseLib;
-using SBaseN;
 using Action = BaseLib.Action;
 
 namespace SymbolLib.Actions
@@ -40,7 +39,7 @@ namespace SymbolLib.Actions
     /// <param name="OldValue">Old property value</param>
     /// <param name="NewValue">New property value</param>
     /// <param name="actionInfo">Action info</param>
-    public ActionChangePropertySymbol(SSymbol symbol, string PropertyName, object OldValue, object NewValue, ActionInfo actionInfo)
+    public ActionChangePropertySymbol(SSymbol symbol, string PropertyName, object OldValue, object NewValue, ActionInfo actionInfo = null)
     {
       _Symbol = symbol;
       _PropertyName = PropertyName;

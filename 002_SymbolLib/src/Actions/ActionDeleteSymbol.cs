@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using BaseLib;
-using SBaseN;
 using Action = BaseLib.Action;
 
 
@@ -25,7 +24,7 @@ namespace SymbolLib.Actions
     /// <param name="symbolGroup">Symbol group for deleting symbol</param>
     /// <param name="symbol">Symbol to delete</param>
     /// <param name="actionInfo">Info</param>
-    public ActionDeleteSymbol(SSymbolGroup symbolGroup, SSymbol symbol, ActionInfo actionInfo)
+    public ActionDeleteSymbol(SSymbolGroup symbolGroup, SSymbol symbol, ActionInfo actionInfo = null)
     {
       _SymbolGroup = symbolGroup;
       _Symbol = symbol;

@@ -1,6 +1,5 @@
 using System;
 using BaseLib;
-using SBaseN;
 using Action = BaseLib.Action;
 
 namespace SymbolLib.Actions
@@ -22,7 +21,7 @@ namespace SymbolLib.Actions
     /// <param name="symbol">Symbol to add</param>
     /// <param name="index">Index in group for the new symbol</param>
     /// <param name="actionInfo">Info</param>
-    public ActionInsertSymbol(SSymbolGroup symbolGroup, SSymbol symbol, int index, ActionInfo actionInfo)
+    public ActionInsertSymbol(SSymbolGroup symbolGroup, SSymbol symbol, int index = -1, ActionInfo actionInfo = null)
     {
       _SymbolGroup = symbolGroup;
       _Symbol = symbol;

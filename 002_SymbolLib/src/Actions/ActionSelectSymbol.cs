@@ -26,7 +26,7 @@ namespace SymbolLib.Actions
     /// </summary>
     /// <param name="symbol">Symbol to be selected</param>
     /// <param name="select">New selection state</param>
-    public ActionSelectSymbol(SSymbol symbol, bool select, ActionInfo actionInfo)
+    public ActionSelectSymbol(SSymbol symbol, bool select, ActionInfo actionInfo = null)
     {
       _Symbol = symbol;
       _Select = select;
