@@ -74,7 +74,7 @@ namespace Devices
       if (devices != null)
       {
         //Neue Einträge merken
-        foreach (KeyValuePair<uint, MidiIn.MIDIINCAPS> entry in devices)
+        foreach (var entry in devices)
           if (!Devices.Exists(mi => mi.DeviceId == entry.Key))
             Devices.Add(new MidiInDeviceInfo(entry.Key, entry.Value));
 
@@ -135,11 +135,11 @@ namespace Devices
       if (RoutingList.Count == 0)
       {
         //Standardgerät finden
-        KeyValuePair<uint, MidiOut.MIDIOUTCAPS> defaultDevice = new KeyValuePair<uint, MidiOut.MIDIOUTCAPS>();
+        System.Collections.Generic.KeyValuePair<uint, MidiOut.MIDIOUTCAPS> defaultDevice = new System.Collections.Generic.KeyValuePair<uint, MidiOut.MIDIOUTCAPS>();
         Dictionary<uint, MidiOut.MIDIOUTCAPS> devices = MidiOutDevice.GetDeviceCapabilities();
         // Takes the first device found; with no devices the default route gets a zero id and
         // default capabilities.
-        if (devices != null) foreach (KeyValuePair<uint, MidiOut.MIDIOUTCAPS> p in devices) { defaultDevice = p; break; }
+        if (devices != null) foreach (var p in devices) { defaultDevice = p; break; }
         //Default erstellen
         RoutingList.Add(DefaultRouteName, new MidiOutDeviceInfo(defaultDevice.Key, defaultDevice.Value));
       }
@@ -191,7 +191,7 @@ namespace Devices
       if (devices != null)
         lock (this)
         {
-          foreach (KeyValuePair<uint, MidiOut.MIDIOUTCAPS> kp in devices)
+          foreach (var kp in devices)
             foreach (MidiOutDevice_Sound_Mapper m in _SoundDeviceMapper)
               if (m.Device == null)
               {

@@ -1,5 +1,5 @@
 using CoreAudioApi;
-using WaveFormat.Wave;
+using static WaveFormat.Wave;
 using Events;
 using WaveMidiLib.MMSystem;
 

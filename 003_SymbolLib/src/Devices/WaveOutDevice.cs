@@ -11,6 +11,64 @@ namespace Devices
     using Events;
 
     /// <summary>
+    /// An open audio output. The sound thread waits on GetDoneEvent, asks GetBuffer for
+    /// BufferSizeFrames() - CurrentPadding() frames, fills them with interleaved stereo integer PCM
+    /// and hands them back with ReleaseBuffer.
+    /// </summary>
+    public abstract class WaveOutDevice : IDisposable
+    {
+        protected WaveSettingsOut _WaveSettingsOut;
+
+        /// <summary>
+        /// The settings the device was created from; null for a device made without them.
+        /// </summary>
+        public WaveSettingsOut WaveSettingsOut
+        {
+            get { return this._WaveSettingsOut; }
+        }
+
+        protected WaveOutDevice(WaveSettingsOut waveSettingsOut)
+        {
+            this._WaveSettingsOut = waveSettingsOut;
+        }
+
+        /// <summary>
+        /// Set when the device has room for more frames.
+        /// </summary>
+        public abstract WaitHandle GetDoneEvent();
+
+        public abstract bool Started { get; }
+
+        public abstract void Start();
+
+        public abstract void Stop();
+
+        /// <summary>
+        /// Frames the device buffer holds.
+        /// </summary>
+        public abstract uint BufferSizeFrames();
+
+        /// <summary>
+        /// Frames written and not played yet.
+        /// </summary>
+        public abstract uint CurrentPadding();
+
+        public abstract IntPtr GetBuffer(uint numFramesRequested);
+
+        public abstract void ReleaseBuffer(IntPtr buffer, uint numFramesWritten);
+
+        public void Dispose()
+        {
+            this.Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+        }
+    }
+
+    /// <summary>
     /// MMSystem waveOut
     /// </summary>
     public class WaveOutDeviceMMSystem : WaveOutDevice
@@ -66,7 +124,7 @@ namespace Devices
             this.DriverCallback = this.waveOutProc;
             WaveFormat.Wave.WAVEFORMATEX wFmt = this._WaveSettingsOut.SelectedSupportedWaveFormat();
             // Mit CREATE_NEW_THREAD funktioniert es nicht. War schon einmal der Fall als Wave.cs das erste mal implementiert wurde.
-            uint e = WaveOut.waveOutOpen(out this._Handle, deviceId, ref wFmt, Marshal.GetFunctionPointerForDelegate(this.DriverCallback), IntPtr.Zero, 0x00030000u); // CALLBACK_FUNCTION
+            var e = WaveOut.waveOutOpen(out this._Handle, deviceId, ref wFmt, Marshal.GetFunctionPointerForDelegate(this.DriverCallback), IntPtr.Zero, 0x00030000u); // CALLBACK_FUNCTION
             WaveOut.ThrowExceptionForHR(e);
 
             // Starts at 0 and is released once per MM_WOM_DONE. The maximum of 2 matches the two
@@ -155,7 +213,7 @@ namespace Devices
         /// </summary>
         public override IntPtr GetBuffer(uint numFramesRequested)
         {
-            if ((this.WaveBuffer1.WaveHdr.dwFlags & MMSystem.Wave.WAVEHDR_FLAGS.WHDR_DONE) != 0)
+            if ((this.WaveBuffer1.WaveHdr.dwFlags & WaveFormat.Wave.WAVEHDR_FLAGS.WHDR_DONE) != 0)
             {
                 return this.WaveBuffer1.WaveHdr.lpData;
             }
@@ -175,12 +233,12 @@ namespace Devices
         {
             if (this.WaveBuffer1.WaveHdr.lpData == buffer)
             {
-                this.WaveBuffer1.WaveHdr.dwFlags &= ~MMSystem.Wave.WAVEHDR_FLAGS.WHDR_DONE;
+                this.WaveBuffer1.WaveHdr.dwFlags &= ~WaveFormat.Wave.WAVEHDR_FLAGS.WHDR_DONE;
                 this.AddBuffer(this.WaveBuffer1.IntPtrWaveHdr);
             }
             else
             {
-                this.WaveBuffer2.WaveHdr.dwFlags &= ~MMSystem.Wave.WAVEHDR_FLAGS.WHDR_DONE;
+                this.WaveBuffer2.WaveHdr.dwFlags &= ~WaveFormat.Wave.WAVEHDR_FLAGS.WHDR_DONE;
                 this.AddBuffer(this.WaveBuffer2.IntPtrWaveHdr);
             }
         }
@@ -192,17 +250,17 @@ namespace Devices
 
         public void PrepareBuffer(IntPtr wbuf)
         {
-            WaveOut.ThrowExceptionForHR(WaveOut.waveOutPrepareHeader(this._Handle, wbuf, MMSystem.Wave.WAVEHDR.Size()));
+            WaveOut.ThrowExceptionForHR(WaveOut.waveOutPrepareHeader(this._Handle, wbuf, WaveFormat.Wave.WAVEHDR.Size()));
         }
 
         public void AddBuffer(IntPtr wbuf)
         {
-            WaveOut.ThrowExceptionForHR(WaveOut.waveOutWrite(this._Handle, wbuf, MMSystem.Wave.WAVEHDR.Size()));
+            WaveOut.ThrowExceptionForHR(WaveOut.waveOutWrite(this._Handle, wbuf, WaveFormat.Wave.WAVEHDR.Size()));
         }
 
         public void UnprepareBuffer(IntPtr wbuf)
         {
-            WaveOut.ThrowExceptionForHR(WaveOut.waveOutUnprepareHeader(this._Handle, wbuf, MMSystem.Wave.WAVEHDR.Size()));
+            WaveOut.ThrowExceptionForHR(WaveOut.waveOutUnprepareHeader(this._Handle, wbuf, WaveFormat.Wave.WAVEHDR.Size()));
         }
 
         /// <summary>
@@ -263,24 +321,24 @@ namespace Devices
         /// </summary>
         private void waveOutProc(IntPtr hwo, uint uMsg, IntPtr dwInstance, IntPtr dwParam1, IntPtr dwParam2)
         {
-            switch ((MMSystem.Wave.CALLBACKMSG)uMsg)
+            switch ((WaveFormat.Wave.CALLBACKMSG)uMsg)
             {
-                case MMSystem.Wave.CALLBACKMSG.MM_WOM_OPEN:
+                case WaveFormat.Wave.CALLBACKMSG.MM_WOM_OPEN:
                     if (this.WaveOutOpenClose != null)
                         this.WaveOutOpenClose(this, true);
                     break;
-                case MMSystem.Wave.CALLBACKMSG.MM_WOM_CLOSE:
+                case WaveFormat.Wave.CALLBACKMSG.MM_WOM_CLOSE:
                     if (this.WaveOutOpenClose != null)
                         this.WaveOutOpenClose(this, false);
                     break;
-                case MMSystem.Wave.CALLBACKMSG.MM_WOM_DONE:
+                case WaveFormat.Wave.CALLBACKMSG.MM_WOM_DONE:
                     // dwParam1 points to the header that finished. It is copied only to read
                     // dwUser.
-                    MMSystem.Wave.WAVEHDR wHdr = (MMSystem.Wave.WAVEHDR)(System.Runtime.InteropServices.Marshal.PtrToStructure(dwParam1, typeof(MMSystem.Wave.WAVEHDR)));
+                    WaveFormat.Wave.WAVEHDR wHdr = (WaveFormat.Wave.WAVEHDR)(System.Runtime.InteropServices.Marshal.PtrToStructure(dwParam1, typeof(WaveFormat.Wave.WAVEHDR)));
                     if (wHdr.dwUser == 0)
-                        this.WaveBuffer1.WaveHdr.dwFlags |= MMSystem.Wave.WAVEHDR_FLAGS.WHDR_DONE;
+                        this.WaveBuffer1.WaveHdr.dwFlags |= WaveFormat.Wave.WAVEHDR_FLAGS.WHDR_DONE;
                     else
-                        this.WaveBuffer2.WaveHdr.dwFlags |= MMSystem.Wave.WAVEHDR_FLAGS.WHDR_DONE;
+                        this.WaveBuffer2.WaveHdr.dwFlags |= WaveFormat.Wave.WAVEHDR_FLAGS.WHDR_DONE;
 
                     // Done + Puffer verfügbar.
                     this._DoneEvent.Release();
@@ -324,7 +382,7 @@ namespace Devices
             for (uint i = 0; i < iNumDevs; i++)
             {
                 WaveOut.WAVEOUTCAPSW d = new WaveOut.WAVEOUTCAPSW();
-                uint e = WaveOut.waveOutGetDevCapsW(i, ref d, WaveOut.WAVEOUTCAPSW.Size());
+                var e = WaveOut.waveOutGetDevCapsW(i, ref d, WaveOut.WAVEOUTCAPSW.Size());
                 WaveOut.ThrowExceptionForHR(e);
                 if (listDevice == null)
                     listDevice = new Dictionary<uint, WaveOut.WAVEOUTCAPSW>();
@@ -477,8 +535,8 @@ namespace Devices
                         {
                             // Refills the first buffer marked done. Its flag is cleared before
                             // filling, and the buffer is queued again outside the lock.
-                            waveBuffer = ((this.WaveBuffers[0].WaveHdr.dwFlags & MMSystem.Wave.WAVEHDR_FLAGS.WHDR_DONE) == MMSystem.Wave.WAVEHDR_FLAGS.WHDR_DONE) ? this.WaveBuffers[0] : this.WaveBuffers[1];
-                            waveBuffer.WaveHdr.dwFlags &= ~MMSystem.Wave.WAVEHDR_FLAGS.WHDR_DONE;
+                            waveBuffer = ((this.WaveBuffers[0].WaveHdr.dwFlags & WaveFormat.Wave.WAVEHDR_FLAGS.WHDR_DONE) == WaveFormat.Wave.WAVEHDR_FLAGS.WHDR_DONE) ? this.WaveBuffers[0] : this.WaveBuffers[1];
+                            waveBuffer.WaveHdr.dwFlags &= ~WaveFormat.Wave.WAVEHDR_FLAGS.WHDR_DONE;
                             this.OnFillBuffer(this, waveOut, waveBuffer);
                         }
                         waveOut.AddBuffer(waveBuffer.IntPtrWaveHdr);

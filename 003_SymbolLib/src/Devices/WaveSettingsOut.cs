@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Events;
-using WaveFormat.Wave;
+using static WaveFormat.Wave;
 
 namespace Devices
 {

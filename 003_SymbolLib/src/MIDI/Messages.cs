@@ -45,6 +45,13 @@ namespace MIDI
 	    public const int ActiveSensing = 0xFE;
 	    //0xFF	System Reset	Indicates that a reset is being transmitted. This message can cause the receiver to be reset to their power up or default status. This command should not be used unless specifically required as it can cause erratic behavior in many receivers. THIS IS A COMMAND MESSAGE, YOU SHOULD NEVER SEND THIS MESSAGE ON THE LINE.
 	    public const int Reset = 0xFF;
+
+		// The same values under the names of the short message interface.
+		public const int MIDISHORTMSG_EVENTMASK = ChannelMessageFilter;
+		public const int MIDISHORTMSG_NOTEOFF = NoteOff;
+		public const int MIDISHORTMSG_NOTEON = NoteOn;
+		public const int MIDISHORTMSG_NOTEAFTERTOUCH = Aftertouch;
+		public const int MIDISHORTMSG_RESET = Reset;
 			
 
 

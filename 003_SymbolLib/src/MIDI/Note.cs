@@ -4,6 +4,12 @@ namespace MIDI
 {
 	public class Note
 	{
+		/// <summary>
+		/// Range of the keys a keyboard shows: every MIDI note, 0 (C -1) to 127 (G 9).
+		/// </summary>
+		public const int FirstMidiVisibleKey = 0;
+		public const int LastMidiVisibleKey = 127;
+
 		private static String[] ScaleNames = {"C", "Cis", "D", "Dis", "E", "F", "Fis", "G", "Gis", "A", "Ais", "H"};
 		/// <summary>
 		/// Returns a boolean type that is signaling if the passed note value is a "black" note or not.

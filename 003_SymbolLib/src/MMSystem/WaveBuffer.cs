@@ -1,5 +1,5 @@
 using System;
-using Wave;
+using static WaveFormat.Wave;
 using WaveMidiLib.MMSystem;
 
 namespace MMSystem

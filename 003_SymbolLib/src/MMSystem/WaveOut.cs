@@ -1,8 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Text;
-using WaveMidiLib.Channels;
-using WaveMidiLib.Parts;
 using Marshal = System.Runtime.InteropServices.Marshal;
 using MMRESULT = WaveMidiLib.MMSystem.MMRESULT;
 
@@ -107,11 +105,11 @@ namespace MMSystem
             [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)]
             // ReSharper disable once InconsistentNaming
             public String szPname;		/* product name (NULL terminated string) */
-            public WaveMidiLib.Parts.WaveFormat.Wave.FORMAT_WAVECAPS dwFormats;
+            public WaveFormat.Wave.FORMAT_WAVECAPS dwFormats;
             // ReSharper disable once InconsistentNaming
             public Int16 wChannels;
             public Int16 wReserved1;
-            public WaveMidiLib.Parts.WaveFormat.Wave.SUPPORTED_FLAGS dwSupport;
+            public WaveFormat.Wave.SUPPORTED_FLAGS dwSupport;
 
             public override string ToString()
             {

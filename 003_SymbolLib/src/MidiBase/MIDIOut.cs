@@ -184,8 +184,8 @@ namespace MidiBase
         /// <param name="mmr"></param>
         public static void ThrowExceptionForHR(MMRESULT mmr)
         {
-            // If mmr is not NoError then throw an exception
-            if (mmr != MMRESULT.NoError)
+            // If mmr is not MMSYSERR_NOERROR then throw an exception
+            if (mmr != MMRESULT.MMSYSERR_NOERROR)
                 throw new System.SystemException(GetErrorText(mmr));
         }
     }

@@ -1,7 +1,6 @@
 using System.Security;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using NavigationPane;
 
 namespace Settings
 {

@@ -17,7 +17,7 @@ namespace SymbolLib
         private int _DiffH;
 
         public ActionMoveResizeTrackerSymbol(SSymbolGroup symbolGroupTracker, SSymbol symbol,
-            int diffX, int diffY, int diffW, int diffH, ActionInfo actionInfo)
+            int diffX, int diffY, int diffW, int diffH, ActionInfo actionInfo = null)
         {
             _SymbolGroupTracker = symbolGroupTracker;
             _Symbol = symbol;

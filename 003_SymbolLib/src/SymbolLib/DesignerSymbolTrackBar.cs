@@ -164,7 +164,7 @@ namespace SymbolLib
 		}
 
 		/// <summary>
-		/// Background only repositions the slider on resize and forwards drag and key messages to
+		/// Background only repositions the slider on resize and forwards mouse enter and leave to
 		/// the owner.
 		/// </summary>
 		private int MsgBackground(object sender, int msg, object param)
@@ -172,11 +172,11 @@ namespace SymbolLib
 			int ret = 0;
 			switch (msg)
 			{
-				case SSymbol.MsgResize:
+				case SMsg.RESIZE:
 					SetSliderFromValue();
 					break;
-				case SSymbol.MsgMouseDrag:
-				case SSymbol.MsgKeyDown:
+				case SMsg.MOUSE_OVER_ENTER:
+				case SMsg.MOUSE_OVER_RELEASE:
 					CallMsgCallback(msg, param);
 					break;
 			}
@@ -188,7 +188,7 @@ namespace SymbolLib
 			int ret = 0;
 			switch (msg)
 			{
-				case SSymbol.MsgMouseDown:
+				case SMsg.MOUSE_DOWN:
 					SMsgMouse mouseMsg = (SMsgMouse)param;
 					if (mouseMsg.Button == MouseButtons.Left)
 					{
@@ -197,10 +197,10 @@ namespace SymbolLib
 						SSymbolManager.MovePoint = mouseMsg.RelativePoint;
 						// Marks the value at drag start, before any change is made.
 						ValueMinMaxRange.MarkValue();
-						CallMsgCallback(SSymbol.MsgValueChanged, null);
+						CallMsgCallback(SMsg.SELECT, null);
 					}
 					break;
-				case SSymbol.MsgMouseMove:
+				case SMsg.MOUSE_MOVE:
 					mouseMsg = (SMsgMouse)param;
 					if (_CanMove && mouseMsg.Button == MouseButtons.Left)
 					{
@@ -228,7 +228,7 @@ namespace SymbolLib
 						}
 					}
 					break;
-				case SSymbol.MsgMouseUp:
+				case SMsg.MOUSE_UP:
 					if (_CanMove)
 					{
 						ActionManager aktuMan = SymbolManager.ActionManager;
@@ -238,23 +238,23 @@ namespace SymbolLib
 						_CanMove = false;
 					}
 					break;
-				case SSymbol.MsgMouseCursor:
+				case SMsg.CURSOR:
 					SMsgCursor cursorMsg = (SMsgCursor)param;
 					// The hand cursor is set only while idle, yet the cursor is reported as set in
 					// both cases.
 					if (!_CanMove) cursorMsg.Cursor = Cursors.Hand;
-					ret = SMsg.ReturnCursorSet;
+					ret = 1;
 					break;
-				case SSymbol.MsgMouseDrag:
-				case SSymbol.MsgKeyDown:
+				case SMsg.MOUSE_OVER_ENTER:
+				case SMsg.MOUSE_OVER_RELEASE:
 					CallMsgCallback(msg, param);
 					break;
-				case SSymbol.MsgPropertySpec:
+				case SMsg.GET_PROPERTYBAG:
 					SMsgType<ExpandablePropertyBag> se = (SMsgType<ExpandablePropertyBag>)param;
 					se.Value.Properties.Add(new PropBag.PropertySpec("Slider Size", typeof(int), VSynth.Resources.Strings.Panel, "Size of Slider", null));
 					se.Value.Properties.Add(new PropBag.PropertySpec("Show ToolTip", typeof(bool)));
 					break;
-				case SSymbol.MsgPropertyValue:
+				case SMsg.GET_PROPERTY:
 					SMsgProperty smp = (SMsgProperty)param;
 					if (smp.Name == "Slider Size")
 					{
@@ -265,7 +265,7 @@ namespace SymbolLib
 						smp.Value = ShowToolTip;
 					}
 					break;
-				case SSymbol.MsgPropertySet:
+				case SMsg.SET_PROPERTY:
 					smp = (SMsgProperty)param;
 					if (smp.Name == "Slider Size")
 					{
@@ -291,7 +291,7 @@ namespace SymbolLib
 						ShowToolTip = (bool)smp.Value;
 					}
 					break;
-				case SSymbol.MsgCreateControl:
+				case SMsg.SET_PROPERTY_FINISH:
 					break;
 			}
 			return ret;
@@ -325,7 +325,7 @@ namespace SymbolLib
 			int ret = 0;
 			switch (msg)
 			{
-				case SSymbol.MsgResize:
+				case SMsg.RESIZE:
 					// The background is resized first, because the slider's cross-axis size and
 					// position are taken from the new background rectangle.
 					Background.Msg(msg, param);
@@ -336,20 +336,20 @@ namespace SymbolLib
 					}
 					SetSliderFromValue();
 					break;
-				case SSymbol.MsgMaxSize:
+				case SMsg.MINIMUM_SIZE:
 					// Horizontal height uses Slider.Size.Width, the slider's length along the
 					// track, not its height.
 					if (Orientation == Orientation.Horizontal) ((SMsgSize)param).Size = new Size(Slider.Size.Width + 5, Slider.Size.Width + 4);
 					else ((SMsgSize)param).Size = new Size(5, Slider.Size.Height + 4);
-					ret = SMsg.ReturnHandled;
+					ret = 1;
 					break;
-				case SSymbol.MsgDefaultSize:
+				case SMsg.DEFAULT_SIZE:
 					{
 					((SMsgSize)param).Size = Orientation == Orientation.Horizontal ? new Size(60, 22) : new Size(22, 60);
-					ret = SMsg.ReturnHandled;
+					ret = 1;
 					}
 					break;
-				case SSymbol.MsgPropertySpec:
+				case SMsg.GET_PROPERTYBAG:
 					base.Msg(msg, param);
 					SMsgType<ExpandablePropertyBag> se = (SMsgType<ExpandablePropertyBag>)param;
 					se.Value.Properties.Add(new PropBag.PropertySpec("Slider", typeof(ExpandablePropertyBag)));
@@ -358,7 +358,7 @@ namespace SymbolLib
 					se.Value.Properties.Add(new PropBag.PropertySpec("Control Background", typeof(SymbolDesignValues), VSynth.Resources.Strings.Panel, "Select Background", null, typeof(SymbolDesignEditor), String.Empty));
 					se.Value.Properties.Add(new PropBag.PropertySpec("Control Slider", typeof(SymbolDesignValues), VSynth.Resources.Strings.Panel, "Select Slider", null, typeof(SymbolDesignEditor), String.Empty));
 					break;
-				case SSymbol.MsgPropertyValue:
+				case SMsg.GET_PROPERTY:
 					base.Msg(msg, param);
 					SMsgProperty smp = (SMsgProperty)param;
 					if (smp.Name == Strings.Orientation)
@@ -388,15 +388,15 @@ namespace SymbolLib
 						smp.Value = editor;
 					}
 					break;
-				case SSymbol.MsgPropertySet:
+				case SMsg.SET_PROPERTY:
 					base.Msg(msg, param);
 					smp = (SMsgProperty)param;
 					if (smp.Name == Strings.Orientation)
 					{
 						Orientation = (Orientation)smp.Value;
-						// The owner is told first that size limits are invalid because the
-						// orientation swap changes them.
-						CallMsgCallback(SSymbol.MsgInvalidateMinMax, null);
+						// The owner first deselects the fader, dropping its tracker, because the
+						// orientation swap changes the size limits; it selects it again below.
+						CallMsgCallback(SMsg.DESELECT, null);
 
 						Rectangle usedRect;
 						SSymbol oldSymbol;
@@ -417,7 +417,7 @@ namespace SymbolLib
 						// the other axis.
 						SetSliderFromValue();
 
-						CallMsgCallback(SSymbol.MsgValueChanged, null);
+						CallMsgCallback(SMsg.SELECT, null);
 						Invalidate();
 					}
 					else if (smp.Name == "Control Background")
@@ -451,16 +451,16 @@ namespace SymbolLib
 						Slider.Size = sliderRect.Size;
 					}
 					break;
-				case SSymbol.MsgAction:
+				case SMsg.SET_VALUE:
 					ValueMinMaxRange = (ValueMinMaxRange)param;
 					// Replays every change type so the slider position follows the restored range.
 					if (_ValueMinMaxRange != null) ValueMinMaxRange.SendAllChangeTypes();
 					break;
-				case SSymbol.MsgActionGet:
+				case SMsg.GET_VALUE:
 					{
 					SMsgType<ValueMinMaxRange> mgs = (SMsgType<ValueMinMaxRange>)param;
 					mgs.Value = _ValueMinMaxRange;
-					ret = SMsg.ReturnHandled;
+					ret = 1;
 					}
 					break;
 				default:

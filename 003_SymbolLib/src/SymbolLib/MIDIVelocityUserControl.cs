@@ -69,7 +69,7 @@ namespace SymbolLib
 
                 switch (msg)
                 {
-                    case (int)SSymbol.MSG.SYMBOL_PRESS_LEFT:
+                    case SMsg.MOUSE_DOWN:
                         SMsgMouse msgMouse = (SMsgMouse)param;
                         if (msgMouse.Button == MouseButtons.Left)
                         {
@@ -77,7 +77,7 @@ namespace SymbolLib
                         }
                         break;
 
-                    case (int)SSymbol.MSG.SYMBOL_RELEASE_LEFT:
+                    case SMsg.MOUSE_UP:
                         msgMouse = (SMsgMouse)param;
                         if (msgMouse.Button == MouseButtons.Left)
                         {
@@ -85,17 +85,17 @@ namespace SymbolLib
                         }
                         break;
 
-                    case (int)SSymbol.MSG.SYMBOL_MOUSE_IN:
+                    case SMsg.MOUSE_OVER_ENTER:
                         msgMouse = (SMsgMouse)param;
                         // Anchors the tooltip at the bottom centre of the key, with width shifted
                         // right by one to halve it.
-                        SymbolManager.ShowToolTip(this, this.ToolTipText, 
+                        SSymbolManager.ShowToolTip(this, this.ToolTipText, 
                             new Point(this.Rect.Rectangle.Left + (this.Rect.Rectangle.Width >> 1), this.Rect.Rectangle.Bottom),
                             msgMouse.PaintDevice, 1000);
                         break;
 
-                    case (int)SSymbol.MSG.SYMBOL_MOUSE_OUT:
-                        SymbolManager.HideToolTip();
+                    case SMsg.MOUSE_OVER_RELEASE:
+                        SSymbolManager.HideToolTip();
                         break;
 
                    default:

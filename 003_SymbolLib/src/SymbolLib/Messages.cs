@@ -13,8 +13,12 @@ namespace SymbolLib
         /// Show help
         /// Params: SMsgHelp
         /// </summary>
-        public const int HELP = 0x401;
-        public const int UPDATE_COLORS = 0x402;
+        public const int HELP = 0x40E;
+        /// <summary>
+        /// A socket sets its DefaultColor (StructInOutput.UpdateColors)
+        /// Params: NULL
+        /// </summary>
+        public const int UPDATE_COLORS = 0x40F;
 
         /// <summary>
         /// action to change Lockmodus
@@ -67,6 +71,12 @@ namespace SymbolLib
         /// </summary>
         public const int EXIST_SOUND_SYMBOL = 0x435;
 
+        /// <summary>
+        /// Query that every StructInOutSymbol answers with 1
+        /// Params: NULL
+        /// </summary>
+        public const int HIDDEN = 0x436;
+
 
         public const int GET_STRUCTINOUTSYMBOL = 0x440;
 
@@ -78,10 +88,15 @@ namespace SymbolLib
         public const int INOUTPUT_SET_CONNECTION_REFERENCE = 0x504;
         public const int INOUTPUT_GET_CONNECTIONS = 0x505;
         public const int USER_INOUTPUT_CONNECT = 0x506;
+        /// <summary>
+        /// Inner code of SMsg.ACTION_USER: a macro panel group returns the action that grows its
+        /// macro symbol to the minimum size.
+        /// </summary>
+        public const int ACTION_USER_MACRO_MINIMUM_SIZE = 0x507;
 
         /// <summary>
-        /// Asked of each module; a module that answers 1 provides its own mono/poly handling
-        /// instead of the default property.
+        /// Asked of each module; a module that answers 1 gets the monophony/polyphony (Voice)
+        /// property, and with SET_PROPERTY_DEFAULT_MONOPHONY_POLYPHONY its sockets follow it.
         /// </summary>
         public const int ADD_PROPERTY_MONOPHONY_POLYPHONY = 0x520;
         public const int SET_PROPERTY_DEFAULT_MONOPHONY_POLYPHONY = 0x521;

@@ -71,7 +71,7 @@ namespace SymbolLib
             int ret = 0;
             switch (msg)
             {
-                case SSymbol.MSG_MOUSE_DOWN:
+                case SMsg.MOUSE_DOWN:
                     // Only mouse-down is forwarded, and the callback always returns 0.
                     PanelWrapper.Msg(this, msg, param);
                     break;
@@ -84,7 +84,7 @@ namespace SymbolLib
             int ret = 0;
             switch (msg)
             {
-                case SSymbol.MSG_SIZE:
+                case SMsg.RESIZE:
                     {
                         Size size = (Size)param;
                         TitleBar.Resize(size.Width, 0, false);
@@ -92,7 +92,7 @@ namespace SymbolLib
                         break;
                     }
 
-                case SSymbol.MSG_ALIGN:
+                case SMsg.MINIMUM_SIZE:
                     {
                         SMsgSize s = (SMsgSize)param;
                         if (TitleBar != null)
@@ -101,7 +101,7 @@ namespace SymbolLib
                         break;
                     }
 
-                case SSymbol.MSG_PROPERTY_GET_VALUE:
+                case SMsg.GET_PROPERTY:
                     {
                         SMsgProperty ppg = (SMsgProperty)param;
                         // The base class is not asked for other property values here.
@@ -109,7 +109,7 @@ namespace SymbolLib
                             ppg.Value = TitleBar.Text;
                         break;
                     }
-                case SSymbol.MSG_PROPERTY_SET_VALUE:
+                case SMsg.SET_PROPERTY:
                     {
                         ret = base.Msg(msg, param);
                         SMsgProperty ppg = (SMsgProperty)param;
@@ -118,7 +118,7 @@ namespace SymbolLib
                         break;
                     }
 
-                case SSymbol.MSG_SELECT_ONE:
+                case SMsg.SELECT:
                     // PanelWrapper checks !Selected too, so it must run before Select changes the
                     // colours.
                     if (!Selected)
@@ -128,7 +128,7 @@ namespace SymbolLib
                     }
                     break;
 
-                case SSymbol.MSG_UNSELECT_ONE:
+                case SMsg.DESELECT:
                     if (Selected)
                     {
                         ret = PanelWrapper.Msg(this, msg, param);
@@ -136,11 +136,11 @@ namespace SymbolLib
                     }
                     break;
 
-                case SSymbol.MSG_UNSELECT_ALL:
+                case SMsgVSynth.LOCKMODUS:
                     Select(false);
                     break;
 
-                case SSymbol.MSG_ALIGN_GET:
+                case SMsgVSynth.GET_COPY_DATA_TYPE:
                     ret = 1;
                     break;
 

@@ -30,7 +30,7 @@ namespace SymbolLib
 
             switch (msg)
             {
-                case (int)MSG.SYMBOL_DROP_NEW:
+                case (int)SMsgVSynth.CREATE_OTHER_SYMBOL:
                     SMsgType<SSymbol> msgType = (SMsgType<SSymbol>)param;
 
                     // A drop creates a new struct fader and returns it in the message, and 1 marks

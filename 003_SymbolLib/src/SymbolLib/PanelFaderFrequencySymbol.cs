@@ -15,15 +15,15 @@ namespace SymbolLib
         }
 
         /// <summary>
-        /// Answers GET_STRUCTSYMBOL with a new, created frequency structure symbol and returns 1 to
-        /// mark the message as handled.
+        /// Answers CREATE_OTHER_SYMBOL with a new, created frequency structure symbol and returns 1
+        /// to mark the message as handled.
         /// </summary>
         public override int Msg(int msg, object param)
         {
             int retValue = 0;
             switch (msg)
             {
-                case SMsg.GET_STRUCTSYMBOL:
+                case SMsgVSynth.CREATE_OTHER_SYMBOL:
                     {
                         SMsgType<SSymbol> structMsg = (SMsgType<SSymbol>)param;
                         structMsg.Value = new StructFaderFrequencySymbol();

@@ -21,7 +21,7 @@ namespace SymbolLib {
 				// Cloning this fader produces a new StructMIDIControllerSymbol instead of another
 				// fader, created as fresh rather than streamed; returning 1 marks the message
 				// handled.
-				case SSymbolManager.SM_CLONE_OTHER: {
+				case SMsgVSynth.CREATE_OTHER_SYMBOL: {
 					SMsgType<SSymbol> prm = (SMsgType<SSymbol>)param;
 					prm.Value = new StructMIDIControllerSymbol();
 					prm.Value.Create(false);

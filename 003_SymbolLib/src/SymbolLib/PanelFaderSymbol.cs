@@ -27,7 +27,7 @@ namespace SymbolLib
 			// parameters.
 			StructBaseSymbol sym = PanelWrapper.GetOtherStructSymbol(this);
 			if (sym == null) return null;
-			return ((SSymbol)sym).GetValue<ValueMinMaxRange>((int)Msgs.SSM_GET_PARAMETERS);
+			return ((SSymbol)sym).GetValue<ValueMinMaxRange>((int)SMsg.GET_VALUE);
 		}
 		public PanelFaderSymbol() { }
 		public override void Create(bool stream)
@@ -47,49 +47,49 @@ namespace SymbolLib
 
 		int ControlMessage(SSymbol sender, int msg, object param)
 		{
-			switch ((Msgs)msg)
+			switch (msg)
 			{
-				case Msgs.SSM_CLICKED:
+				case SMsg.SELECT:
 					PanelWrapper.SelectThis(this);
 					break;
-				case Msgs.SSM_DESELECTED:
+				case SMsg.DESELECT:
 					this.Selected = false;
 					break;
-				case Msgs.SSM_CONTEXTMENU:
+				case SMsg.MOUSE_OVER_ENTER:
 			        PanelWrapper.GetSoundModule(this).SetPropertySymbol(this);
 					break;
-				case Msgs.SSM_DELETE:
+				case SMsg.MOUSE_OVER_RELEASE:
 					VSynth.Sound.SoundModule.RemovePropertySymbol(false);
 					break;
 			}
-			return (int)DR_Result.DR_OK;
+			return SMsg.NONE;
 		}
 		public override int Msg(int msg, object param)
 		{
-		    int res = (int)DR_Result.DR_OK;
+		    int res = SMsg.NONE;
 
-			switch ((Msgs)msg)
+			switch (msg)
 			{
-				// Stop keeps the group from computing its size from its children. The fader's own
-				// Size wins.
-				case Msgs.SSM_SIZE:
+				// Returning 1 keeps the group from computing its size from its children. The fader's
+				// own Size wins.
+				case SMsg.DEFAULT_SIZE:
 					SMsgSize s = (SMsgSize)param;
 					s.Size = this.Size;
-					res = (int)DR_Result.DR_Stop;
+					res = 1;
 					break;
-				case Msgs.SSM_RESET:
+				case SMsg.RESIZE:
 					base.Msg(msg, param);
 					this.Control.Msg(msg, param);
-					this.PanelWrapper.Msg(this, msg, param);
+					PanelWrapper.Msg(this, msg, param);
 					break;
-				case Msgs.SSM_REMOVED_FROM_SYMBOLGROUP:
+				case SMsg.MINIMUM_SIZE:
 					res = this.Control.Msg(msg, param);
 					break;
-				case Msgs.SSM_GET_PROPERTY_STRUCTSYMBOL:
+				case SMsg.GET_PROPERTYBAG:
 					SMsgType<ExpandablePropertyBag> sMsgStructSymbol = (SMsgType<ExpandablePropertyBag>)param;
-					sMsgStructSymbol.Value = ((SSymbol)this.PanelWrapper.GetOtherStructSymbol(this)).GetPropertyBag();
+					sMsgStructSymbol.Value = ((SSymbol)PanelWrapper.GetOtherStructSymbol(this)).GetPropertyBag();
 					break;
-				case Msgs.SSM_GET_PROPERTY:
+				case SMsg.GET_PROPERTY:
 					SMsgProperty o = (SMsgProperty)param;
 					if (o.Name == VSynth.Resources.Strings.Control)
 					{
@@ -105,7 +105,7 @@ namespace SymbolLib
 						o.Value = this.Control.GetPropertyBag();
 					}
 					break;
-				case Msgs.SSM_SET_PROPERTY:
+				case SMsg.SET_PROPERTY:
 					SMsgProperty sMsgProp = (SMsgProperty)param;
 					this.GetProperty(sMsgProp.Name);
 					// Swap order matters: unhook the old control before it is replaced, hook the
@@ -117,11 +117,11 @@ namespace SymbolLib
 						this.Selected = false;
 						SSymbol oldSym = this.Control;
 						oldSym.OnMsgCallback -= new MsgCallback(this.ControlMessage);
-						oldSym.Msg((int)Msgs.SSM_CHANGED_PARAMETERS, null);
+						oldSym.Msg((int)SMsg.SET_VALUE, null);
 						SSymbol newSym = pSet.SelectedSymbol;
 						newSym.OnMsgCallback += new MsgCallback(this.ControlMessage);
 						this.Control = newSym;
-						newSym.Msg((int)Msgs.SSM_CHANGED_PARAMETERS, this.GetStructSymbolValue());
+						newSym.Msg((int)SMsg.SET_VALUE, this.GetStructSymbolValue());
 						// Location is copied after the swap so the new control type appears where
 						// the old one was.
 						newSym.Location = oldSym.Location;
@@ -133,18 +133,18 @@ namespace SymbolLib
 					}
 
 					break;
-				case Msgs.SSM_STRUCT_CHANGED:
+				case SMsgVSynth.CONNECT_PANELSTRUCT_SYMBOLS:
 					base.Msg(msg, param);
-					this.Control.Msg((int)Msgs.SSM_CHANGED_PARAMETERS, this.GetStructSymbolValue());
+					this.Control.Msg((int)SMsg.SET_VALUE, this.GetStructSymbolValue());
 					break;
-				case Msgs.SSM_GET_TRACKER:
+				case SMsg.CREATE_TRACKER:
 					SMsgType<SSymbol> sMsgTracker = (SMsgType<SSymbol>)param;
 					this.Control.Msg(msg, param);
 					// Falls back to a resize tracker only when the control supplied none.
 					if (sMsgTracker.Value == null)
 						sMsgTracker.Value = new SSymbolTrackerResize((SSymbol)this);
 					break;
-				case Msgs.SSM_GET_PROPERTY_DESCRIPTORS:
+				case SMsgVSynth.GET_PROPERTIES_BAG:
 					res = base.Msg(msg, param);
 					ExpandablePropertyBag pSpecs = (ExpandablePropertyBag)param;
 					// Control-type properties are offered only while the fader is visible.
@@ -161,8 +161,8 @@ namespace SymbolLib
 				default:
 					res = base.Msg(msg, param);
 					// A non-OK reply from the panel wrapper overrides the base result.
-					int m = this.PanelWrapper.Msg(this, msg, param);
-					if (m != (int)DR_Result.DR_OK) res = m;
+					int m = PanelWrapper.Msg(this, msg, param);
+					if (m != SMsg.NONE) res = m;
 					break;
 			}
 			return res;

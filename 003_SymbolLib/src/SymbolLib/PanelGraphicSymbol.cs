@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 
 using VSynth;
-using VSynth.Module.Wrappers;
 
 using XmlClasses;
 
@@ -43,7 +42,7 @@ namespace SymbolLib
             int ret = 0;
             switch (msg)
             {
-                case SSymbol.msgNewTracker:
+                case SMsg.CREATE_TRACKER:
                     if (SizeMode == PictureBoxSizeMode.AutoSize && !Tile)
                     {
                         ((SMsgType<SSymbol>)param).Value = new SSymbolTrackerMove(this);

@@ -36,15 +36,15 @@ namespace SymbolLib
                 bool bKey = Note.IsHalftone(MidiNote);
                 if(on == true)
                 {
-                    Rect.ShowGradient = true;
-                    Rect.PropBackColor = bKey ? System.Drawing.Color.White : System.Drawing.Color.White;
-                    Rect.PropFrontColor = bKey ? System.Drawing.Color.DimGray : System.Drawing.Color.DimGray;
+                    ShowGradient = true;
+                    PropBackColor = bKey ? System.Drawing.Color.White : System.Drawing.Color.White;
+                    PropFrontColor = bKey ? System.Drawing.Color.DimGray : System.Drawing.Color.DimGray;
                     PropTopLeftColor = System.Drawing.Color.DimGray;
                     PropBottomRightColor = System.Drawing.Color.DimGray;
                 }
                 else {
-                    Rect.ShowGradient = false;
-                    Rect.PropBackColor = bKey ? System.Drawing.Color.Black : System.Drawing.Color.White;
+                    ShowGradient = false;
+                    PropBackColor = bKey ? System.Drawing.Color.Black : System.Drawing.Color.White;
                     PropTopLeftColor = System.Drawing.Color.Silver;
                     PropBottomRightColor = System.Drawing.Color.Gray;
                 }
@@ -56,7 +56,7 @@ namespace SymbolLib
                 int retValue = 0;
                 switch(msg)
                 {
-                    case SMsg.MOUSEDOWN:
+                    case SMsg.MOUSE_DOWN:
                         SMsgMouse mouseDown = (SMsgMouse)param;
                         // Only one note is held by the mouse at a time, so a second press while a
                         // note sounds is ignored.
@@ -65,7 +65,7 @@ namespace SymbolLib
                             PanelMIDIKeyboardSymbol.NoteOnOff(this, true);
                         }
                         break;
-                    case SMsg.MOUSEMOVE:
+                    case SMsg.MOUSE_MOVE:
                         // When sliding, dragging onto another key first releases the old note and
                         // then starts the new one, so there are never two mouse notes at once.
                         if (PanelMIDIKeyboardSymbol.Slide)
@@ -82,21 +82,21 @@ namespace SymbolLib
                             }
                         }
                         break;
-                    case SMsg.MOUSEUP:
+                    case SMsg.MOUSE_UP:
                         SMsgMouse mouseUp = (SMsgMouse)param;
                         if(PanelMIDIKeyboardSymbol.CurrentMouseNote != null && mouseUp.Button == MouseButtons.Left)
                         {
                             PanelMIDIKeyboardSymbol.NoteOnOff(PanelMIDIKeyboardSymbol.CurrentMouseNote, false);
                         }
                         break;
-                    case SMsg.MOUSEENTER: {
+                    case SMsg.MOUSE_OVER_ENTER: {
                             SMsgMouse mouseEnter = (SMsgMouse)param;
                             Rectangle r = Rect.Rectangle;
                             // The tooltip is anchored under the horizontal middle of the key.
                             SSymbolManager.ShowToolTip(this, ToolTipText, new Point(r.Left + (r.Width >> 1), r.Bottom), mouseEnter.PaintDevice, 1000);
                         }
                         break;
-                    case SMsg.MOUSELEAVE:
+                    case SMsg.MOUSE_OVER_RELEASE:
                         SSymbolManager.HideToolTip();
                         break;
                     default:
@@ -206,7 +206,7 @@ namespace SymbolLib
                         // A range that starts on a black key moves x right first, so that key is
                         // not drawn to the left of the panel.
                         if (i == range.Start) x += keyBlackWidth - keyGap;
-                        keyboardSymbol.Rect.PropBackColor = System.Drawing.Color.Black;
+                        keyboardSymbol.PropBackColor = System.Drawing.Color.Black;
                         keyboardSymbol.PropTopLeftColor = System.Drawing.Color.LightGray;
                         keyboardSymbol.PropBottomRightColor = System.Drawing.Color.Gray;
                         // A black key is centred on x, the boundary between two white keys, and
@@ -215,7 +215,7 @@ namespace SymbolLib
                         AddSymbol(keyboardSymbol);
                     }
                     else {
-                        keyboardSymbol.Rect.PropBackColor = System.Drawing.Color.White;
+                        keyboardSymbol.PropBackColor = System.Drawing.Color.White;
                         keyboardSymbol.PropTopLeftColor = System.Drawing.Color.LightGray;
                         keyboardSymbol.PropBottomRightColor = System.Drawing.Color.Gray;
                         keyboardSymbol.Rect.Rectangle = Rectangle.FromLTRB(x, r.Top, x + KeyWidth, r.Top + KeyHeight);
@@ -318,17 +318,17 @@ namespace SymbolLib
             int retValue = 0;
             switch (msg)
             {
-                case SMsg.GET_MIDINOTE:
+                case SMsgVSynth.CONNECT_PANELSTRUCT_SYMBOLS:
                     UpdateRange(StructMIDIKeyboardSymbol.Range, true);
                     break;
-                case SMsg.REMOVE_MIDIMSGFUNCTION:
-                case SMsg.REMOVEALL_MIDIMESSAGE:
+                case SMsg.USER_CLOSE:
+                case SMsg.REMOVE_SYMBOL:
                     SetCallbackFunction(false);
                     break;
-                case SMsg.ADD_MIDIMSGFUNCTION:
+                case SMsg.USER_OPEN:
                     SetCallbackFunction(true);
                     break;
-                case SMsg.GETPANELPROPERTYBAG:
+                case SMsgVSynth.GET_PROPERTIES_BAG:
                     {
                         retValue = base.Msg(msg, param);
                         ExpandablePropertyBag property = (ExpandablePropertyBag)param;
@@ -337,14 +337,14 @@ namespace SymbolLib
                         property.Properties.Add(new PropBag.PropertySpec("Slide", typeof(bool), "Keyboard", "Slide automatically to next note", true));
                     }
                     break;
-                case SMsg.GETPROPERTYBAG:
+                case SMsg.GET_PROPERTYBAG:
                     {
                         retValue = base.Msg(msg, param);
                         SMsgType<ExpandablePropertyBag> getValuePropertyBag = (SMsgType<ExpandablePropertyBag>)param;
                         getValuePropertyBag.Value = PanelWrapper.GetOtherStructSymbol(this).GetPropertyBag();
                     }
                     break;
-                case SMsg.PROPERTYBAG_GETVALUE:
+                case SMsg.GET_PROPERTY:
                     {
                         retValue = base.Msg(msg, param);
                         SMsgProperty msgProperty = (SMsgProperty)param;
@@ -362,7 +362,7 @@ namespace SymbolLib
                         }
                     }
                     break;
-                case SMsg.PROPERTYBAG_SETVALUE:
+                case SMsg.SET_PROPERTY:
                     {
                         SMsgProperty msgProperty = (SMsgProperty)param;
                         // A range change passes update false, so the keys are rebuilt only when
@@ -387,7 +387,7 @@ namespace SymbolLib
                         }
                     }
                     break;
-                case SMsg.TRACKER:
+                case SMsg.CREATE_TRACKER:
                     SMsgType<SSymbol> msgTracker = (SMsgType<SSymbol>)param;
                     msgTracker.Value = new SSymbolTrackerMove(this);
                     break;

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 
-using VSynth.Module.Wrappers;
 
 using BaseLib;
 using SymbolLib.Actions;
@@ -120,7 +119,7 @@ namespace SymbolLib
                         PanelWrapper.Msg(this, msg, param);
                     }
                     break;
-                case SSymbol.msgGetPropertyBag:
+                case SMsg.GET_PROPERTYBAG:
                     {
                         SMsgType<ExpandablePropertyBag> p = (SMsgType<ExpandablePropertyBag>)param;
                         p.Value = ((SSymbol)OtherStructMacroSymbol).GetPropertyBag();
@@ -136,12 +135,12 @@ namespace SymbolLib
                         }
                     }
                     break;
-                case SSymbol.msgPropertiesMenu:
+                case SMsgVSynth.GET_PROPERTIES_BAG:
                     ret = base.Msg(msg, param);
                     PropBag.PropertyBag bag = (PropBag.PropertyBag)param;
                     bag.Properties.Add(new PropBag.PropertySpec(Resources.Strings.BackColor, typeof(Color), VSynth.Resources.Strings.Panel, "Change Background Color", ClientSymbolGroup.MacroBackColor.Color));
                     break;
-                case SSymbol.msgSetGeneralProperty:
+                case SMsg.SET_PROPERTY:
                     {
                         ret = base.Msg(msg, param);
                         SMsgProperty p = (SMsgProperty)param;
@@ -153,7 +152,7 @@ namespace SymbolLib
                         }
                     }
                     break;
-                case SSymbol.msgNewTracker:
+                case SMsg.CREATE_TRACKER:
                     ((SMsgType<SSymbol>)param).Value = new SSymbolTrackerResize(this);
                     break;
                 default:

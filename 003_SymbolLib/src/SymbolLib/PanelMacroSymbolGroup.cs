@@ -91,7 +91,7 @@ namespace SymbolLib {
             int ret = 0;
             switch (msg) {
 
-                case SMsgCommon.sMsgOffset: {
+                case SMsg.MOVETO: {
                         Point p = (Point)param;
                         // The stored rectangle is moved first, so the base handling and the
                         // tracker see the new position.
@@ -107,7 +107,7 @@ namespace SymbolLib {
                     }
                     break;
 
-                case SMsgCommon.sMsgResize: {
+                case SMsg.RESIZE: {
                         Size s = (Size)param;
                         Rect.Rectangle.Width += s.Width;
                         Rect.Rectangle.Height += s.Height;
@@ -120,16 +120,16 @@ namespace SymbolLib {
                     }
                     break;
 
-                case SMsgCommon.sMsgGetRect: {
+                case SMsg.CLIENT_RECT: {
                         SMsgRect mr = param as SMsgRect;
                         mr.Rectangle = GetRect;
                         ret = 1;
                     }
                     break;
 
-                case SMsgCommon.sMsgTestMouseDown: {
+                case SMsg.ACTION_USER: {
                         SMsgActionUser mau = param as SMsgActionUser;
-                        if (mau.Msg == sMsgTestMouseDownMouseDown) {
+                        if (mau.Msg == SMsgVSynth.ACTION_USER_MACRO_MINIMUM_SIZE) {
                             Size size = MinimumSize;
                             Size cursize = GetRect.Size;
                             // Only growth is requested. Each axis is raised to MinimumSize if it

@@ -201,24 +201,24 @@ namespace SymbolLib
 			int ret = 0;
 			switch (msg)
 			{				
-			case Msgs.Document_New:
+			case SMsg.REMOVE_SYMBOL:
 				{
                    PanelWrapper.GetSoundModule(this).PaintSymbolsUnRegister(this); 
 				}
 				break;
 				
-			case Msgs.Invalidate:
+			case SMsg.TIMER:
 				{
 					this.Invalidate();
 				}
 				break;
 				
-            case Msgs.CalcLines:
+            case SMsg.MOVETO:
 				base.Msg(msg, param);
                 PanelWrapper.Msg(this, msg, param);
                 break;
 
-			case Msgs.QueryAutoSize :
+			case SMsg.MINIMUM_SIZE :
 				{
 					SMsgSize s = (SMsgSize)param;
                     // The minimum automatic size depends on the orientation, with the long side
@@ -228,11 +228,11 @@ namespace SymbolLib
 				}
 				break;
 
-			case Msgs.QueryTrackerResize :
+			case SMsg.CREATE_TRACKER :
 				((SMsgType<SSymbol>)param).Value = new SSymbolTrackerResize(this);
 				break;
 
-			case VSynth.Msgs.SetupDynamicProperty :
+			case SMsgVSynth.GET_PROPERTIES_BAG :
 				{
                     ExpandablePropertyBag p = (ExpandablePropertyBag)param;
 					p.Properties.Add(new PropBag.PropertySpec(VSynth.Resources.Strings.Graphic, typeof(ExpandablePropertyBag), VSynth.Resources.Strings.Panel));
@@ -241,7 +241,7 @@ namespace SymbolLib
 				}
 				break;
 
-			case Msgs.SetupDynamicProperty :
+			case SMsg.GET_PROPERTYBAG :
 				{
 					SMsgType<ExpandablePropertyBag> p = (SMsgType<ExpandablePropertyBag>)param;
 
@@ -250,7 +250,7 @@ namespace SymbolLib
 				}
 				break;
 
-			case Msgs.QueryProperty :
+			case SMsg.GET_PROPERTY :
 				{
 					base.Msg(msg, param);
 
@@ -266,7 +266,7 @@ namespace SymbolLib
                     else if (p.Name == VSynth.Resources.Strings.Graphic)
 					{
 						SMsgType<ExpandablePropertyBag> bag = new SMsgType<ExpandablePropertyBag>();
-						base.Msg(Msgs.SetupDynamicProperty, bag);
+						base.Msg(SMsg.GET_PROPERTYBAG, bag);
 						p.Value = bag.Value;
 					}
 					else if(p.Name == "Range Color")
@@ -280,7 +280,7 @@ namespace SymbolLib
                 }
 				break;
 
-			case Msgs.SetProperty :
+			case SMsg.SET_PROPERTY :
 				{
 					base.Msg(msg, param);
 
@@ -297,7 +297,7 @@ namespace SymbolLib
 						Rect.Rectangle.Height = wid;
 						this.Invalidate();
 
-						this.PanelWrapper.SelectThis(this);
+						PanelWrapper.SelectThis(this);
 						SymbolManager.UpdateScroller();
 					}
 					else if(p.Name == Resources.Strings.Maximum)

@@ -6,7 +6,6 @@ using System.Xml.Serialization;
 using BaseLib;
 using Utilities;
 
-using VSynth.Module.Wrappers;
 using VSynth.Resources;
 
 namespace SymbolLib
@@ -82,14 +81,14 @@ namespace SymbolLib
                     Button.Resize(z.Width, z.Height, false);
                     PanelWrapper.Msg(this, msg, param);
                     break;
-                case SSymbol.msgNewTracker:
+                case SMsg.CREATE_TRACKER:
                     ((SMsgType<SSymbol>)param).Value = new SSymbolTrackerResize(this);
                     break;
-                case SSymbol.msgPropertiesMenu:
+                case SMsgVSynth.GET_PROPERTIES_BAG:
                     PropBag.PropertyBag p = (PropBag.PropertyBag)param;
                     p.Properties.Add(new PropBag.PropertySpec(VSynth.Resources.Strings.Graphic, typeof(ExpandablePropertyBag), VSynth.Resources.Strings.Panel));
                     break;
-                case SSymbol.msgGetPropertyBag:
+                case SMsg.GET_PROPERTYBAG:
                     SMsgType<ExpandablePropertyBag> k = (SMsgType<ExpandablePropertyBag>)param;
                     k.Value = ((SSymbol)PanelWrapper.GetOtherStructSymbol(this)).GetPropertyBag();
                     break;
@@ -100,7 +99,7 @@ namespace SymbolLib
                         h.Value = Button.GetPropertyBag();
                     }
                     break;
-                case SSymbol.msgSetGeneralProperty:
+                case SMsg.SET_PROPERTY:
                     SMsgProperty g = (SMsgProperty)param;
                     if (g.Name == SymbolLib.Resources.Strings.Enabled)
                     {

@@ -7,9 +7,8 @@ using PropBag;
 using VSynth;
 using VSynth.Script;
 using VSynth.Sound;
-using Events;
 using WaveIO;
-using WaveFormat.Wave;
+using static WaveFormat.Wave;
 using MIDI;
 
 namespace SymbolLib
@@ -111,7 +110,7 @@ namespace SymbolLib
 
 				// BeginInvoke moves the file work onto the sound module's thread and does not
 				// block the caller.
-				PanelWrapper.GetSoundModule(this).BeginInvoke(new Events.Action<int, double[], double[]>(OnCallbackDataInvoke), note, left, right);
+				PanelWrapper.GetSoundModule(this).BeginInvoke(new System.Action<int, double[], double[]>(OnCallbackDataInvoke), note, left, right);
 			}
 		}
 
@@ -125,7 +124,7 @@ namespace SymbolLib
 
 			SoundModule soundModule = PanelWrapper.GetSoundModule(this);
 			if (add)
-				soundModule.SetField(callback, new Events.Action<int, double[], double[]>(OnCallbackData));
+				soundModule.SetField(callback, new System.Action<int, double[], double[]>(OnCallbackData));
 			else
 				soundModule.SetField(callback, null);
 		}
@@ -182,7 +181,7 @@ namespace SymbolLib
 		{
 			switch (msg)
 			{
-				case (int)SoundModuleID.SND_START_STOP_SYNTH:
+				case SMsg.BUTTON:
                     // Without registration a dialog appears instead; OK opens the buy page.
                     if (!Program.InfoSettings.Reg)
                     {
@@ -286,14 +285,14 @@ namespace SymbolLib
 			switch (msg)
 			{
 
-				case (int)GeneralMsgID.SYM_DESTROY:
+				case SMsg.REMOVE_SYMBOL:
 					// On destroy the paint registration and the script callback are both removed,
 					// so nothing calls back into a panel that is gone.
 					PanelWrapper.GetSoundModule(this).PaintSymbolsUnRegister(this);
 					SetCallbackFunction(false);
 					break;
 
-				case (int)GeneralMsgID.SYM_MOUSEDOWN:
+				case SMsg.MOUSE_DOWN:
 					{
 						SSymbolButton button = Button;
 						if (button.Tag != null)
@@ -315,13 +314,13 @@ namespace SymbolLib
 					}
 					break;
 
-                case (int)GeneralMsgID.SYM_DOUBLECLICK:
+                case SMsg.MOUSE_DBL_CLICK:
             
                     SetState(State.Active, true);
 
 					break;
 
-				case (int)GeneralMsgID.SYM_GET_TRACKER:
+				case SMsg.CREATE_TRACKER:
 
 					SMsgType<SSymbol> msgTracker = (SMsgType<SSymbol>)param;
 
@@ -329,7 +328,7 @@ namespace SymbolLib
 
 					break;
 
-				case (int)PanelMsgID.PANEL_ALIGN:
+				case SMsg.ALIGN:
 					{
 						_ = (SMsgAlign)param;
 
@@ -339,7 +338,7 @@ namespace SymbolLib
 					}
 					break;
 
-				case (int)PanelMsgID.PANEL_SIZE:
+				case SMsg.RESIZE:
 					{
 						base.Msg(msg, param);
 
@@ -349,21 +348,21 @@ namespace SymbolLib
 					}
 					break;
 
-				case (int)GeneralMsgID.SYM_GET_PROPBAG:
+				case SMsg.GET_PROPERTYBAG:
 					SMsgType<ExpandablePropertyBag> msgPropBag = (SMsgType<ExpandablePropertyBag>)param;
 					// Properties come from the paired struct symbol, so the panel has no property
 					// bag of its own.
 					msgPropBag.Value = PanelWrapper.GetOtherStructSymbol(this).GetPropertyBag();
 					break;
 
-				case (int)GeneralMsgID.SYM_GET_PROPVALUE:
+				case SMsg.GET_PROPERTY:
 					{
 						rc = base.Msg(msg, param);
 						SMsgProperty msgPropInfo = (SMsgProperty)param;
 					}
 					break;
 
-				case (int)GeneralMsgID.SYM_SET_PROPVALUE:
+				case SMsg.SET_PROPERTY:
 					{
 						base.Msg(msg, param);
 						SMsgProperty msgPropInfo = (SMsgProperty)param;

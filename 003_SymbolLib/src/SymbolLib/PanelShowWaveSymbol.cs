@@ -7,7 +7,6 @@ namespace SymbolLib
     using System.Drawing.Design;
     using System.Windows.Forms;
     using System.Xml.Serialization;
-    using ApiWrapper;
     using BaseLib;
     using PropBag;
     using Utilities;
@@ -257,14 +256,14 @@ namespace SymbolLib
             int result = 0;
             switch (msg)
             {
-                case Messages.SSymbol.GetClone:
+                case SMsgVSynth.CREATE_OTHER_SYMBOL:
                     var getSSymbol = (SMsgType<SSymbol>)param;
                     // The clone is a new struct symbol, not a panel symbol.
                     getSSymbol.Value = new StructShowWaveSymbol();
                     getSSymbol.Value.Create(false);
                     result = 1;
                     break;
-                case Messages.SSymbol.CreatePropertyBag:
+                case SMsgVSynth.GET_PROPERTIES_BAG:
                     result = base.Msg(msg, param);
                     var bag = (PropertyBag)param;
                     bag.Properties.Add(new PropertySpec(Strings.Graphic, typeof(ExpandablePropertyBag), Strings.Panel));
@@ -278,40 +277,40 @@ namespace SymbolLib
                         spec.Attributes = new Attribute[]{ ReadOnlyAttribute.Yes };
                     bag.Properties.Add(spec);
                     break;
-                case Messages.SSymbol.GetPropertyBag:
+                case SMsg.GET_PROPERTYBAG:
                     var getPropertyBag = (SMsgType<ExpandablePropertyBag>)param;
                     getPropertyBag.Value = PanelWrapper.GetOtherStructSymbol(this).GetPropertyBag();
                     break;
-                case Messages.SSymbol.CreateMinSizeMsg:
+                case SMsg.MINIMUM_SIZE:
                     var createMinSizeMsg1 = ((SMsgSize)param);
                     createMinSizeMsg1.Size = new Size(12, 8);
                     result = 1;
                     break;
-                case Messages.SSymbol.CreateDefaultSizeMsg:
+                case SMsg.DEFAULT_SIZE:
                     var createDefaultSizeMsg = ((SMsgSize)param);
                     createDefaultSizeMsg.Size = Size;
                     result = 1;
                     break;
-                case Messages.SSymbol.GetTracker:
+                case SMsg.CREATE_TRACKER:
                     var tracker = new SSymbolTrackerResize((SSymbol)this);
                     ((SMsgType<SSymbol>)param).Value = tracker;
                     break;
-                case Messages.PanelSymbol.Enter:
+                case SMsg.USER_OPEN:
                     SetCallbackFunction(true);
                     break;
                 // Leaving or deleting removes the callback so the module no longer calls this
                 // symbol.
-                case Messages.PanelSymbol.Leave:
-                case Messages.SSymbol.Delete:
+                case SMsg.USER_CLOSE:
+                case SMsg.REMOVE_SYMBOL:
                     SetCallbackFunction(false);
                     break;
-                case Messages.SSymbol.GetProperty:
+                case SMsg.GET_PROPERTY:
                     base.Msg(msg, param);
                     var get = (SMsgProperty)param;
                     if (get.Name == Strings.Graphic)
                     {
                         var expandableBag = new SMsgType<ExpandablePropertyBag>();
-                        base.Msg(Messages.SSymbol.GetPropertyBag, expandableBag);
+                        base.Msg(SMsg.GET_PROPERTYBAG, expandableBag);
                         get.Value = expandableBag.Value;
                     } else if (get.Name == "GridColor")
                     {
@@ -330,7 +329,7 @@ namespace SymbolLib
                         get.Value = Scale;
                     }
                     break;
-                case Messages.SSymbol.SetProperty:
+                case SMsg.SET_PROPERTY:
                     base.Msg(msg, param);
                     var set = (SMsgProperty)param;
                     if (set.Name == "GridColor")

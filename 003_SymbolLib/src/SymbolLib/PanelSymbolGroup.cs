@@ -7,15 +7,12 @@ using System.Xml.Serialization;
 using System.Reflection;
 using SymbolLib.Resources;
 using BaseLib;
-using BaseLib.XmlClasses;
+using XmlClasses;
 using VSynth;
 using VSynth.Sound;
 using PropBag;
 using SymbolLib;
 using SymbolLib.Actions;
-using BaseLib.API;
-using SymbolLib.Symbols;
-using SymbolLib.Managers;
 using Action = BaseLib.Action;
 
 namespace SymbolLib
@@ -206,20 +203,20 @@ namespace SymbolLib
 
 			switch (msg)
 			{
-				case Msgs.GetGridSize:
+				case SMsgVSynth.GET_COPY_DATA_TYPE:
 					ret = 1;
 					break;
-				case Msgs.LayoutSymbols:
+				case SMsg.SELECT:
 					// Select every symbol by passing a rectangle that spans the whole int range,
 					// so no position can fall outside it.
 					Symbols.List.SelectSymbols(Rectangle.FromLTRB(int.MinValue, int.MinValue, int.MaxValue, int.MaxValue), true);
 					break;
-				case Msgs.DeselectSymbols:
+				case SMsg.DESELECT:
 					// An empty rectangle matches no symbol, so with false this clears the whole
 					// selection.
 					Symbols.List.SelectSymbols(Rectangle.Empty, false);
 					break;
-				case Msgs.Key:
+				case SMsg.KEY_DOWN:
 					// Arrow keys move symbols only while the tracker is visible; otherwise the key
 					// goes to the base class.
 					if (this.Tracker != null && this.Tracker.Visible)
@@ -231,24 +228,24 @@ namespace SymbolLib
 						ret = base.Msg(msg, param);
 					}
 					break;
-				case Msgs.UpdateTracker:
+				case SMsg.USER_OPEN:
 					// A locked sound module hides the tracker, which also turns off keyboard
 					// moving.
 					this.Tracker.Visible = (!SoundModule.Locked);
 					Symbols.List.Msg(msg, null);
 					break;
-				case Msgs.UpdateDisplay:
-				case Msgs.UpdateLayout:
+				case SMsg.USER_CLOSE:
+				case SMsg.REMOVE_SYMBOL:
 					Symbols.List.Msg(msg, null);
 					break;
-				case Msgs.Deselect:
+				case SMsgVSynth.LOCKMODUS:
 					if (this.Tracker != null)
 					{
 						this.Tracker.Visible = !((bool)param);
 					}
 					Symbols.List.Msg(msg, param);
 					break;
-				case Msgs.Setup:
+				case SMsgVSynth.CONNECT_PANELSTRUCT_SYMBOLS:
 					// Link each symbol to the symbol with the same name in the paired panel.
 					// Symbols with no match stay unlinked.
 					OtherSymbolGroup = (PanelSymbolGroup)param;
@@ -257,11 +254,11 @@ namespace SymbolLib
 						SSymbol other = OtherSymbolGroup.Symbols.GetNameSymbol(symbol.Name);
 						if (other != null)
 						{
-							symbol.Msg(Msgs.Setup, other);
+							symbol.Msg(SMsgVSynth.CONNECT_PANELSTRUCT_SYMBOLS, other);
 						}
 					}
 					break;
-				case Msgs.HitTest:
+				case SMsg.HITTEST:
 					if (SoundModule.Locked)
 					{
 						ret = base.Msg(msg, param);
@@ -278,9 +275,9 @@ namespace SymbolLib
 						}
 					}
 					break;
-				case Msgs.Broadcast:
+				case SMsg.BROADCAST:
 					SMsgBroadcast msgBroadcast = (SMsgBroadcast)param;
-					if (msgBroadcast.Msg == Msgs.FindType)
+					if (msgBroadcast.Msg == SMsgVSynth.EXIST_SOUND_SYMBOL)
 					{
 						// FindType is answered here and not forwarded when a non-null list comes
 						// back, even if the list is empty.
@@ -293,7 +290,7 @@ namespace SymbolLib
 					}
 					ret = base.Msg(msg, param);
 					break;
-				case Msgs.GetProperties:
+				case SMsg.GET_PROPERTYBAG:
 					SMsgType<ExpandablePropertyBag> msgProperties = (SMsgType<ExpandablePropertyBag>)param;
 
 					ExpandablePropertyBag epb = new ExpandablePropertyBag();
@@ -302,11 +299,11 @@ namespace SymbolLib
 					epb.SetValue += new PropertySpecEventHandler(SetProperties);
 					epb.Properties.Add(new PropertySpec(Strings.BackColor, typeof(Color), VSynth.Resources.Strings.Panel, "Change Background Color"));
 					break;
-				case Msgs.GetProperty:
+				case SMsg.GET_PROPERTY:
 					SMsgProperty getprop = (SMsgProperty)param;
 					if (getprop.Name == Strings.BackColor) getprop.Value = this.BackColor.Color;
 						break;
-				case Msgs.SetProperty:
+				case SMsg.SET_PROPERTY:
 					SMsgProperty setprop = (SMsgProperty)param;
 					// The old value is read before the change so the undo action can restore it.
 					object oldValue = this.GetProperty(setprop.Name);

@@ -57,7 +57,7 @@ namespace SymbolLib
         {
             foreach (var curSymbol in Symbols.GetSelected())
             {
-                var action = curSymbol.GetAction(CommandSymbol.UserDelete);
+                var action = curSymbol.GetAction(SMsg.ACTION_USER_DELETE);
                 if (action != null)
                     listActions.Add(action);
                 listActions.Add(new ActionSelectSymbol(curSymbol, false, null));
@@ -75,7 +75,7 @@ namespace SymbolLib
             switch (msg)
             {
                 // // STANDARD
-                case Messages.Common.Wheel:
+                case SMsg.MOUSE_WHEEL:
                     // Wheel zoom only acts while Shift or Control is held.
                     SMsgMouse CurMsgWheel = (SMsgMouse)param;
                     // nur mit Shift bzw. Control
@@ -97,25 +97,25 @@ namespace SymbolLib
                     CurMsgWheel.PaintDevice.UpdateScroller(GetRect);
                     break;
 
-                case Messages.Common.KeyDown:
+                case SMsg.KEY_DOWN:
                     if (PanelSymbolGroup != null)
                         PanelSymbolGroup.Msg(msg, param);
                     break;
 
                 // // SYMBOL MANAGER
-                case Messages.PanelSymbolManager.SelectAll:
+                case SMsg.SELECT:
                     // Select, unselect and delete assume the panel group exists; an empty manager
                     // would throw here.
                     PanelSymbolGroup.Selected = true;
                     break;
-                case Messages.PanelSymbolManager.UnselectAll:
+                case SMsg.DESELECT:
                     PanelSymbolGroup.Selected = false;
                     break;
-                case Messages.PanelSymbolManager.MacroAction:
+                case SMsg.ACTION_USER:
                     SMsgActionUser CurMsgActionUser = (SMsgActionUser)param;
                     switch (CurMsgActionUser.Msg)
                     {
-                        case CommandSymbol.UserDelete:
+                        case SMsg.ACTION_USER_DELETE:
                             {
                                 var listActions = new List<Action>();
                                 CreateActionUserDelete(listActions);
@@ -138,7 +138,7 @@ namespace SymbolLib
                                 CurMsgActionUser.Action = MacroAction.CreateAction(listActions);
                                 break;
                             }
-                        case CommandSymbol.UserChangeIndexFirst:
+                        case SMsg.ACTION_USER_BRING_TO_BOTTOM:
                             {
                                 var listActions = new List<Action>();
                                 foreach (var curSymbol in Symbols.GetSelected())
@@ -151,7 +151,7 @@ namespace SymbolLib
                                 CurMsgActionUser.Action = MacroAction.CreateAction(listActions);
                                 break;
                             }
-                        case CommandSymbol.UserChangeIndexLast:
+                        case SMsg.ACTION_USER_BRING_TO_TOP:
                             {
                                 // Last index is taken from the count before any move; an empty
                                 // list gives -1.
@@ -164,10 +164,10 @@ namespace SymbolLib
                                 CurMsgActionUser.Action = MacroAction.CreateAction(listActions);
                                 break;
                             }
-                        case CommandSymbol.UserAlignSymbolLeft:
-                        case CommandSymbol.UserAlignSymbolRight:
-                        case CommandSymbol.UserAlignSymbolTop:
-                        case CommandSymbol.UserAlignSymbolBottom:
+                        case SMsg.ACTION_USER_ALIGN_LEFT:
+                        case SMsg.ACTION_USER_ALIGN_RIGHT:
+                        case SMsg.ACTION_USER_ALIGN_TOP:
+                        case SMsg.ACTION_USER_ALIGN_BOTTOM:
                             {
                                 var sl = Symbols.GetSelected();
                                 // The bounding box of the whole selection is the reference edge,
@@ -181,16 +181,16 @@ namespace SymbolLib
                                     int incY = 0;
                                     switch (CurMsgActionUser.Msg)
                                     {
-                                        case CommandSymbol.UserAlignSymbolLeft:
+                                        case SMsg.ACTION_USER_ALIGN_LEFT:
                                             incX = rectSelectedSymbols.Left - rectCurrentSymbol.Left;
                                             break;
-                                        case CommandSymbol.UserAlignSymbolRight:
+                                        case SMsg.ACTION_USER_ALIGN_RIGHT:
                                             incX = rectSelectedSymbols.Right - rectCurrentSymbol.Right;
                                             break;
-                                        case CommandSymbol.UserAlignSymbolTop:
+                                        case SMsg.ACTION_USER_ALIGN_TOP:
                                             incY = rectSelectedSymbols.Top - rectCurrentSymbol.Top;
                                             break;
-                                        case CommandSymbol.UserAlignSymbolBottom:
+                                        case SMsg.ACTION_USER_ALIGN_BOTTOM:
                                             incY = rectSelectedSymbols.Bottom - rectCurrentSymbol.Bottom;
                                             break;
                                     }

@@ -34,23 +34,23 @@ namespace SymbolLib
             int ret = 0;
             switch (msg)
             {
-                case SymbolHandler.Msg_MinSize:
+                case SMsg.MINIMUM_SIZE:
                     SMsgSize ms = (SMsgSize)param;
                     ms.Size.Width = 1 + PropPadding.Size.Width + ThickOutline * 2;
                     ms.Size.Height = 1 + PropPadding.Size.Height + ThickOutline * 2;
                     ret = 1;
                     break;
-                case SymbolHandler.Msg_CreateTrackerResize:
+                case SMsg.CREATE_TRACKER:
                     ((SMsgType<SSymbol>)param).Value = new SSymbolTrackerResize((SSymbol)this);
                     break;
-                case C.Msg_Structs:
+                case SMsgVSynth.CREATE_OTHER_SYMBOL:
                     SMsgType<SSymbol> mt = (SMsgType<SSymbol>)param;
                     mt.Value = new StructTextSymbol();
                     mt.Value.Create(false);
                     mt.Value.Name = "Unique";
                     ret = 1;
                     break;
-                case C.Msg_MouseClick:
+                case SMsg.MOUSE_DOWN:
                     {
                         ret = PanelWrapper.Msg(this, msg, param);
                         SoundModule soundModule = PanelWrapper.GetSoundModule(this);

@@ -80,7 +80,7 @@ namespace SymbolLib {
         public static int Msg(SSymbol symbol, int msg, object param) {
             int ret = 0;
             switch (msg) {
-                case SSymbol.MSG_MOUSE_DOWN:
+                case SMsg.MOUSE_DOWN:
                     SMsgMouse ms = (SMsgMouse)param;
                     // Only left clicks on this panel's own paint device change the selection.
                     if (ms.PaintDevice == GetParentPanelSymbolGroup(symbol).ContextPaintDevice &&
@@ -102,7 +102,7 @@ namespace SymbolLib {
                     break;
 
                 //Add / Remove Tracker
-                case SSymbol.MSG_SELECT_ONE:
+                case SMsg.SELECT:
                     // This runs before Selected is set; callers must keep that order, or the
                     // tracker is never added.
                     if (!symbol.Selected) {
@@ -120,7 +120,7 @@ namespace SymbolLib {
                     }
                     break;
 
-                case SSymbol.MSG_UNSELECT_ONE:
+                case SMsg.DESELECT:
                     if (symbol.Selected) {
                         // A selected symbol is expected to own a tracker; none would throw here.
                         SSymbolTracker symbolTracker = GetSymbolTracker(symbol);
@@ -144,7 +144,7 @@ namespace SymbolLib {
                     ret = (GetSymbolTracker(symbol) != null) ? 1 : 0;
                     break;
 
-                case SSymbol.MSG_ALIGN_GET:
+                case SMsgVSynth.GET_COPY_DATA_TYPE:
                     ret = 1;
                     break;
             }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using SymbolLib.SymbolControl;
 using System.Drawing;
 
 namespace SymbolLib {
@@ -310,13 +309,13 @@ namespace SymbolLib {
                 const int result_std = 0;
                 int result = result_std;
                 switch (msg) {
-                    case SMsg.User_MouseDown:
+                    case SMsg.MOUSE_DOWN:
                         SMsgMouse msg_mouse_down = (SMsgMouse)param;
                         if (msg_mouse_down.Button == MouseButtons.Left) {
                             RecordNoteUserControl.NoteOnOff(this, true);                            
                         }
                         break;
-                    case SMsg.User_MouseUp:
+                    case SMsg.MOUSE_UP:
                         SMsgMouse msg_mouse_up = (SMsgMouse)param;
                         if (msg_mouse_up.Button == MouseButtons.Left) {
                             RecordNoteUserControl.NoteOnOff(this, false);

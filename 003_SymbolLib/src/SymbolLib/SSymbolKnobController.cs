@@ -8,7 +8,6 @@ using System.Xml.Serialization;
 using PropBag;
 using XmlClasses;
 using Utilities;
-using Utilities.Extensions;
 using Time = System.Int64;
 
 namespace SymbolLib

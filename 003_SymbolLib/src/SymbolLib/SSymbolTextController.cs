@@ -114,7 +114,7 @@ namespace SymbolLib {
 			int ret = 0;
 
 			switch (msg) {
-				case SSymbolManager.SM_MOUSE_DOWN: {
+				case SMsg.MOUSE_DOWN: {
 					SMsgMouse prm = (SMsgMouse)param;
 					if (EnableChangeValue && prm.Button == MouseButtons.Left) {
 						_CursorPos = Cursor.Position.Y + (int)Math.Round(_ValueMinMaxRange.Percent);
@@ -125,16 +125,16 @@ namespace SymbolLib {
 						_ValueMinMaxRange.MarkValue();
 						SetValueFromMouse(prm.AbsolutePoint.X);
 
-						CallMsgCallback(InteractiveUserControl.MC_SYMBOLMOUSECLICKED, null);
+						CallMsgCallback(SMsg.SELECT, null);
 					}
 					break; }
-				case SSymbolManager.SM_MOUSE_MOVE: {
+				case SMsg.MOUSE_MOVE: {
 					SMsgMouse prm = (SMsgMouse)param;
 					if (_CanMove && prm.Button == MouseButtons.Left) {
 						SetValueFromMouse(prm.AbsolutePoint.X);
 					}
 					break; }
-				case SSymbolManager.SM_MOUSE_UP:
+				case SMsg.MOUSE_UP:
 					if (_CanMove) {
 
 						BaseLib.ActionManager am = SymbolManager.ActionManager;
@@ -147,7 +147,7 @@ namespace SymbolLib {
 					}
 					break;
 
-				case SSymbolManager.SM_CURSOR: {
+				case SMsg.CURSOR: {
 					SMsgCursor prm = (SMsgCursor)param;
 					// Hand cursor only while idle and editable; the message counts as handled in
 					// all cases.
@@ -157,7 +157,7 @@ namespace SymbolLib {
 					ret = 1;
 					break; }
 
-				case SSymbolManager.SM_SETTYPE: {
+				case SMsg.SET_VALUE: {
 					this.ValueMinMaxRange = (ValueMinMaxRange)param;
 					if (_ValueMinMaxRange != null) {
 						// Pushes all change types at once so the text shows the new range
@@ -165,14 +165,14 @@ namespace SymbolLib {
 						this.ValueMinMaxRange.SendAllChangeTypes();
 					}
 					break; }
-				case SSymbolManager.SM_GETTYPE: {
+				case SMsg.GET_VALUE: {
 					SMsgType<ValueMinMaxRange> prm = (SMsgType<ValueMinMaxRange>)param;
 					prm.Value = _ValueMinMaxRange;
 					break; }
 
-				case SSymbol.SYMBOL_PROPERTIES:
+				case SMsg.GET_PROPERTYBAG:
 					base.Msg(msg, param);
-					SMsgType<PropBag.ExpandablePropertyBag> prms = (SMsgType<PropBag.ExpandablePropertyBag>)param;
+					SMsgType<ExpandablePropertyBag> prms = (SMsgType<ExpandablePropertyBag>)param;
 					
 					// The base text property is removed because the text always comes from the
 					// range value.
@@ -183,9 +183,9 @@ namespace SymbolLib {
 					prms.Value.Properties.Add(new PropBag.PropertySpec("EnableChangeValue", typeof(bool), VSynth.Resources.Strings.Panel, "Allowed User to change the Value", true));
 					break;
 
-				case SSymbol.SYMBOL_GETPROPERTY:
+				case SMsg.GET_PROPERTY:
 					base.Msg(msg, param);
-					PropBag.SMsgProperty prmg = (PropBag.SMsgProperty)param;
+					SMsgProperty prmg = (SMsgProperty)param;
 					if (prmg.Name == "ProgressShow")
 						prmg.Value = ShowProgress;
 					else if (prmg.Name == "ProgressColor")
@@ -194,9 +194,9 @@ namespace SymbolLib {
 						prmg.Value = EnableChangeValue;
 					break;
 
-				case SSymbol.SYMBOL_SETPROPERTY:
+				case SMsg.SET_PROPERTY:
 					base.Msg(msg, param);
-					PropBag.SMsgProperty prms2 = (PropBag.SMsgProperty)param;
+					SMsgProperty prms2 = (SMsgProperty)param;
 					if (prms2.Name == "ProgressShow")
 						ShowProgress = (bool)prms2.Value;
 					else if (prms2.Name == "ProgressColor")

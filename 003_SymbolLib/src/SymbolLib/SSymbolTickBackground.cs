@@ -190,7 +190,7 @@ namespace SymbolLib
                         ret = 1;
                         break;
                     }
-                case MSG_GET_PROPERTIES://256
+                case SMsg.GET_PROPERTYBAG://256
                     // The base adds its properties first. These are appended after them.
                     base.Msg(msg, param);
                     SMsgType<ExpandablePropertyBag> container = (SMsgType<ExpandablePropertyBag>)param;
@@ -200,12 +200,12 @@ namespace SymbolLib
                     container.Value.Properties.Add(new PropertySpec("TickSize", typeof(int), null, "Show Size Ticks", 10));
                     container.Value.Properties.Add(new PropertySpec("LineColor", typeof(Color), null, "Show the middle Line Color", null));
                     break;
-                case MSG_GET_PROPERTY_VALUE://257
+                case SMsg.GET_PROPERTY://257
                     {
                         base.Msg(msg, param);
                         SMsgProperty prop = (SMsgProperty)param;
                         // Names compared here must match the PropertySpec names added under
-                        // MSG_GET_PROPERTIES. Orientation comes from the resource strings, the
+                        // SMsg.GET_PROPERTYBAG. Orientation comes from the resource strings, the
                         // rest are literals.
                         if (prop.Name == Resources.Strings.Orientation)
                             prop.Value = Orientation;
@@ -219,7 +219,7 @@ namespace SymbolLib
                             prop.Value = PropLineColor;
                         break;
                     }
-                case MSG_SET_PROPERTY_VALUE://258
+                case SMsg.SET_PROPERTY://258
                     {
                         base.Msg(msg, param);
                         SMsgProperty prop = (SMsgProperty)param;

@@ -53,13 +53,13 @@ namespace SymbolLib
                 case TrackerPosCoordinate.TopLeft:
                     r = new Rectangle(0, 0, _BorderSize, _BorderSize);
                     break;
-                case TrackerPosCoordinate.TopCenter:
+                case TrackerPosCoordinate.TopMiddle:
                     r = new Rectangle((Rect.Rectangle.Width >> 1) - minimalSize, 0, _BorderSize, _BorderSize);
                     break;
                 case TrackerPosCoordinate.TopRight:
                     r = new Rectangle(Rect.Rectangle.Width - _BorderSize, 0, _BorderSize, _BorderSize);
                     break;
-                case TrackerPosCoordinate.RightCenter:
+                case TrackerPosCoordinate.MiddleRight:
                     r = new Rectangle(Rect.Rectangle.Width - _BorderSize,
                         (Rect.Rectangle.Height >> 1) - minimalSize, _BorderSize, _BorderSize);
                     break;
@@ -67,14 +67,14 @@ namespace SymbolLib
                     r = new Rectangle(Rect.Rectangle.Width - _BorderSize, Rect.Rectangle.Height - _BorderSize,
                         _BorderSize, _BorderSize);
                     break;
-                case TrackerPosCoordinate.BottomCenter:
+                case TrackerPosCoordinate.BottomMiddle:
                     r = new Rectangle((Rect.Rectangle.Width >> 1) - minimalSize,
                         Rect.Rectangle.Height - _BorderSize, _BorderSize, _BorderSize);
                     break;
-                case TrackerPosCoordinate.BottomLeft:
+                case TrackerPosCoordinate.LeftBottom:
                     r = new Rectangle(0, Rect.Rectangle.Height - _BorderSize, _BorderSize, _BorderSize);
                     break;
-                case TrackerPosCoordinate.LeftCenter:
+                case TrackerPosCoordinate.LeftMiddle:
                     r = new Rectangle(0, (Rect.Rectangle.Height >> 1) - minimalSize,
                         _BorderSize, _BorderSize);
                     break;
@@ -125,7 +125,7 @@ namespace SymbolLib
             // handles are hit-tested; a miss returns All.
             foreach (TrackerPosCoordinate pos in Enum.GetValues(typeof(TrackerPosCoordinate)))
             {
-                if (((int)pos & (int)TrackerCoordinate.All) != (int)TrackerCoordinate.All &&
+                if (((int)pos & (int)TrackerCoordinate.a) != (int)TrackerCoordinate.a &&
                     XmlRectangle.Contains(GetRectangle(pos), point))
                     return pos;
             }
@@ -149,18 +149,18 @@ namespace SymbolLib
             {
                 msgCursor.Cursor = Cursors.SizeNWSE;
             }
-            else if (pos == TrackerPosCoordinate.TopCenter ||
-                     pos == TrackerPosCoordinate.BottomCenter)
+            else if (pos == TrackerPosCoordinate.TopMiddle ||
+                     pos == TrackerPosCoordinate.BottomMiddle)
             {
                 msgCursor.Cursor = Cursors.SizeNS;
             }
             else if (pos == TrackerPosCoordinate.TopRight ||
-                     pos == TrackerPosCoordinate.BottomLeft)
+                     pos == TrackerPosCoordinate.LeftBottom)
             {
                 msgCursor.Cursor = Cursors.SizeNESW;
             }
-            else if (pos == TrackerPosCoordinate.RightCenter ||
-                     pos == TrackerPosCoordinate.LeftCenter)
+            else if (pos == TrackerPosCoordinate.MiddleRight ||
+                     pos == TrackerPosCoordinate.LeftMiddle)
             {
                 msgCursor.Cursor = Cursors.SizeWE;
             }
@@ -210,7 +210,7 @@ namespace SymbolLib
             int nw = Rect.Rectangle.Width;
             int nh = Rect.Rectangle.Height;
 
-            if ((tAll & TrackerCoordinate.Left) != 0)
+            if ((tAll & TrackerCoordinate.x) != 0)
             {
                 // When the left edge is already at the range edge, further left motion is cut back
                 // to it.
@@ -231,7 +231,7 @@ namespace SymbolLib
                 nx += diff_X;
             }
 
-            if ((tAll & TrackerCoordinate.Top) != 0)
+            if ((tAll & TrackerCoordinate.y) != 0)
             {
                 if (diff_Y < 0 && ny + _BorderSize <= rectRange.Top)
                 {
@@ -248,7 +248,7 @@ namespace SymbolLib
                 ny += diff_Y;
             }
 
-            if ((tAll & TrackerCoordinate.Right) != 0)
+            if ((tAll & TrackerCoordinate.w) != 0)
             {
                 if (diff_X > 0 && Rect.Rectangle.Right - _BorderSize + 1 >= rectRange.Right)
                 {
@@ -267,7 +267,7 @@ namespace SymbolLib
                 SSymbolManager.MovePoint.X += diff_X;
             }
 
-            if ((tAll & TrackerCoordinate.Bottom) != 0)
+            if ((tAll & TrackerCoordinate.h) != 0)
             {
                 if (diff_Y > 0 && Rect.Rectangle.Bottom - _BorderSize + 1 >= rectRange.Bottom)
                 {

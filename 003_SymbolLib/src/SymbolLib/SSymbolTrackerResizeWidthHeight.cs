@@ -30,9 +30,9 @@ namespace SymbolLib
 
                     // Only these three handles register a hit; the rest of the tracker lets clicks
                     // pass through.
-                    result = XmlRectangle.Contains(GetRectangleAbsolute(TrackerPosCoordinate.RightCenter), mit.Point) ||
+                    result = XmlRectangle.Contains(GetRectangleAbsolute(TrackerPosCoordinate.MiddleRight), mit.Point) ||
                         XmlRectangle.Contains(GetRectangleAbsolute(TrackerPosCoordinate.BottomRight), mit.Point) ||
-                        XmlRectangle.Contains(GetRectangleAbsolute(TrackerPosCoordinate.BottomCenter), mit.Point) ? 1 : 0;
+                        XmlRectangle.Contains(GetRectangleAbsolute(TrackerPosCoordinate.BottomMiddle), mit.Point) ? 1 : 0;
 
                     if (result != 0)
                         mit.Symbol = this;

@@ -125,7 +125,7 @@ namespace SymbolLib
 
             switch (msg)
             {
-                case SMsg.GETPROPERTYBAG: {
+                case SMsg.GET_PROPERTYBAG: {
                         base.Msg(msg, param);
                         SMsgType<ExpandablePropertyBag> getPropertyBag = (SMsgType<ExpandablePropertyBag>)param;
 
@@ -175,7 +175,7 @@ namespace SymbolLib
                         getPropertyBag.Value.Properties.Add(ps);
                         break;
                     }
-                case SMsg.PROPERTYBAG_GETVALUE: {
+                case SMsg.GET_PROPERTY: {
                         base.Msg(msg, param);
 
                         SMsgProperty msgProperty = (SMsgProperty)param;
@@ -205,7 +205,7 @@ namespace SymbolLib
                         }
                         break;
                     }
-                case SMsg.PROPERTYBAG_SETVALUE: {
+                case SMsg.SET_PROPERTY: {
                         base.Msg(msg, param);
                         SMsgProperty msgProperty = (SMsgProperty)param;
                         bool updateAction = false;
@@ -248,7 +248,7 @@ namespace SymbolLib
                             SymbolManager.ActionManager.MsgPropertyChange(SoundModule.UpdateStartStopAction(), 1);
                         break;
                     }
-                case SMsg.COMPILE_SCRIPT: {
+                case SMsgVSynth.MODULE_GET_SCRIPTCLASS: {
                         base.Msg(msg, param);
                         ClassScript c = (ClassScript)param;
 

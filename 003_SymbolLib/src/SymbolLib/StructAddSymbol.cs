@@ -38,7 +38,7 @@ namespace SymbolLib
       int result = 0;
       switch (msg)
       {
-        case SMsg.CREATE_SCRIPT_PROPERTIES:
+        case SMsgVSynth.MODULE_GET_SCRIPTCLASS:
           {
             base.Msg(msg, param);
 
@@ -69,7 +69,7 @@ namespace SymbolLib
 
           break;
 
-        case SMsg.CAN_START:
+        case SMsgVSynth.MODULE_CHECK_ACTIVE:
           {
             SMsgVSynth.SMsgCheckActive msg1 = (SMsgVSynth.SMsgCheckActive)param;
             result = this.CheckActiveForOneValidInput(msg1);
@@ -77,12 +77,12 @@ namespace SymbolLib
 
           break;
 
-        case SMsg.CAN_START_SHARED:
-        case SMsg.CAN_ADD_CHILD_SHARED:
+        case SMsgVSynth.ADD_PROPERTY_MONOPHONY_POLYPHONY:
+        case SMsgVSynth.SET_PROPERTY_DEFAULT_MONOPHONY_POLYPHONY:
           result = 1;
           break;
 
-        case SMsg.GET_PROPERTIES:
+        case SMsg.GET_PROPERTYBAG:
           {
             base.Msg(msg, param);
 
@@ -91,7 +91,7 @@ namespace SymbolLib
           }
           break;
 
-        case SMsg.GET_PROPERTIES_VALUE:
+        case SMsg.GET_PROPERTY:
           {
             result = base.Msg(msg, param);
 
@@ -104,7 +104,7 @@ namespace SymbolLib
           }
           break;
 
-        case SMsg.SET_PROPERTIES_VALUE:
+        case SMsg.SET_PROPERTY:
           {
             base.Msg(msg, param);
 

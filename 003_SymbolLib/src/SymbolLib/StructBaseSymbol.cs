@@ -27,8 +27,8 @@ namespace SymbolLib
         static Color ColorTitleBarNotSelect = Color.Silver;
 
         /// <summary>
-        /// True only while the title bar shows ColorTitleBarSelect, which Select(true) sets on
-        /// hover; this is not the same as the Selected property.
+        /// True only while the title bar shows ColorTitleBarSelect, which Select(true) sets; the
+        /// Selected property reads this state.
         /// </summary>
         bool IsSelect { get { return TitleBar.PropFrontColor == ColorTitleBarSelect; } }
 
@@ -116,7 +116,7 @@ namespace SymbolLib
 
             switch (msg)
             {
-                case SSymbol.MSG_MOUSE_DOWN:
+                case SMsg.MOUSE_DOWN:
                     {
                         SMsgMouse msgMouse = (SMsgMouse)param;
                         if (msgMouse.Button == MouseButtons.Left)
@@ -152,7 +152,7 @@ namespace SymbolLib
                         }
                     }
                     break;
-                case SSymbol.MSG_MOUSE_MOVE:
+                case SMsg.MOUSE_MOVE:
                     {
                         SMsgMouse msgMouse = (SMsgMouse)param;
                         if (_CanMove && msgMouse.Button == MouseButtons.Left)
@@ -182,7 +182,7 @@ namespace SymbolLib
                         }
                     }
                     break;
-                case SSymbol.MSG_MOUSE_UP:
+                case SMsg.MOUSE_UP:
                     _CanMove = false;
                     // The undo step records how far this block moved since mouse-down, from
                     // StartMoveRect, and applies that distance to the whole selection. It is added
@@ -229,11 +229,11 @@ namespace SymbolLib
 
             switch (msg)
             {
-                case MSG_PROPERTY_INITIALIZED:
-                    // Returning this result marks the block as one that uses the Delete key.
-                    result = MSG_RESULT_USED_DELETE_KEY;
+                case SMsgVSynth.GET_COPY_DATA_TYPE:
+                    // Struct blocks answer copy data type 2 (struct symbol).
+                    result = 2;
                     break;
-                case MSG_RESIZE:
+                case SMsg.RESIZE:
                     {
                         Size size = (Size)param;
                         // The title bar takes only the new width, so its height of 15 stays fixed.
@@ -242,21 +242,21 @@ namespace SymbolLib
                         Client.Resize(size.Width, size.Height);
                     }
                     break;
-                case MSG_MOUSE_ENTER:
+                case SMsg.SELECT:
                     if (!Selected)
                         Select(true);
                     break;
-                case MSG_MOUSE_LEAVE:
+                case SMsg.DESELECT:
                     if (Selected)
                         Select(false);
                     break;
-                case MSG_PROPERTY_IS_SELECTED:
+                case SMsg.ISSELECT:
                     result = IsSelect ? 1 : 0;
                     break;
-                case MSG_LOST_FOCUS:
+                case SMsgVSynth.LOCKMODUS:
                     Select(false);
                     break;
-                case MSG_PROPERTY_EXPAND:
+                case SMsg.GET_PROPERTYBAG:
                     {
                         base.Msg(msg, param);
                         SMsgType<ExpandablePropertyBag> msgProp = (SMsgType<ExpandablePropertyBag>)param;
@@ -270,7 +270,7 @@ namespace SymbolLib
                             other_symbol.Msg(1075, msgProp.Value);
                     }
                     break;
-                case MSG_SET_PROPERTY:
+                case SMsg.GET_PROPERTY:
                     {
                         base.Msg(msg, param);
                         SMsgProperty msgProp = (SMsgProperty)param;
@@ -287,7 +287,7 @@ namespace SymbolLib
                             other_symbol.Msg(msg, param);
                     }
                     break;
-                case MSG_GET_PROPERTY:
+                case SMsg.SET_PROPERTY:
                     {
                         SMsgProperty msgProp = (SMsgProperty)param;
                         SSymbol other_symbol = OtherPanelSymbol;
@@ -304,7 +304,7 @@ namespace SymbolLib
                             TitleBar.Text = (string)msgProp.Value;
                         other_symbol = OtherPanelSymbol;
                         if (null != other_symbol)
-                            other_symbol.Msg(MSG_GET_PROPERTY, msgProp);
+                            other_symbol.Msg(SMsg.SET_PROPERTY, msgProp);
                     }
                     break;
                 default:

@@ -150,7 +150,7 @@ namespace SymbolLib
 					break;
 
 					#region Panel MSGs
-				case SMsgPanel.CreateExpandableProps:
+				case SMsg.GET_PROPERTYBAG:
 					base.Msg(msg, param);
 
 					SMsgType<ExpandablePropertyBag> sMsgCreatePropBag = (SMsgType<ExpandablePropertyBag>)param;
@@ -166,7 +166,7 @@ namespace SymbolLib
 					sMsgCreatePropBag.Value.Properties.Add(new PropertySpec("AutoReset", typeof(bool), "", "Resets the Filter, if internal Values are out of Range", true));
 					break;
 
-				case SMsgPanel.GetProperty :
+				case SMsg.GET_PROPERTY :
 					result = base.Msg(msg, param);
 
 					SMsgProperty sMsgGPdummy = (SMsgProperty)param;
@@ -185,7 +185,7 @@ namespace SymbolLib
 					}
 					break;
 
-				case SMsgPanel.SetProperty :
+				case SMsg.SET_PROPERTY :
 					base.Msg(msg, param);
 
 					SMsgProperty sMsgSPdummy = (SMsgProperty)param;
@@ -223,7 +223,7 @@ namespace SymbolLib
 					#endregion
 
 					#region Soundscript Generation
-				case SMsgSoundScript.CreateClassScript://Soundscript-------
+				case SMsgVSynth.MODULE_GET_SCRIPTCLASS://Soundscript-------
 					base.Msg(msg, param);
 
 					VSynth.Script.ClassScript script = (VSynth.Script.ClassScript)param;

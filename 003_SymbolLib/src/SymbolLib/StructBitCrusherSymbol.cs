@@ -36,7 +36,7 @@ namespace SymbolLib
       int result = 0;
       switch (msg)
       {
-        case SMsg.CREATE_SCRIPT_PROPERTIES:
+        case SMsgVSynth.MODULE_GET_SCRIPTCLASS:
           {
             base.Msg(msg, param);
 
@@ -54,8 +54,8 @@ namespace SymbolLib
           }
           break;
 
-        case SMsg.CAN_START_SHARED:
-        case SMsg.CAN_ADD_CHILD_SHARED:
+        case SMsgVSynth.ADD_PROPERTY_MONOPHONY_POLYPHONY:
+        case SMsgVSynth.SET_PROPERTY_DEFAULT_MONOPHONY_POLYPHONY:
           {
             result = 1;
           }

@@ -50,7 +50,7 @@ namespace SymbolLib
 
 			switch(msg)
 			{	
-				case SMsgSoundScript.CreateClassScript://Soundscript-------
+				case SMsgVSynth.MODULE_GET_SCRIPTCLASS://Soundscript-------
 					base.Msg(msg, param);
 
 					VSynth.Script.ClassScript script = (VSynth.Script.ClassScript)param;

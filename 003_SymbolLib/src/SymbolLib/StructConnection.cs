@@ -118,12 +118,12 @@ namespace SymbolLib
 		}
 		public override int Msg(int msg, object param)
 		{
-			int res = (int)DR_Result.DR_OK;
+			int res = SMsg.NONE;
 			switch (msg)
 			{
-				// Connections report Skip here, so they are left out of the file rectangle.
-				case (int)Msgs.SSM_GET_FILE_RECT:
-					res = (int)DR_Result.DR_Skip;
+				// Connections answer copy data type 4 (connection).
+				case SMsgVSynth.GET_COPY_DATA_TYPE:
+					res = 4;
 					break;
 				default:
 					res = base.Msg(msg, param);

@@ -68,7 +68,7 @@ namespace SymbolLib
                     ret = 1;
                     break;
 
-                case SSymbol.MSG_PROPERTY_GET:
+                case SMsg.GET_PROPERTYBAG:
                     base.Msg(msg, param);
                     {
                         SMsgType<ExpandablePropertyBag> pb = (SMsgType<ExpandablePropertyBag>)param;
@@ -78,7 +78,7 @@ namespace SymbolLib
                     }
                     break;
 
-                case SSymbol.MSG_PROPERTY_GET_VALUE:
+                case SMsg.GET_PROPERTY:
                     ret = base.Msg(msg, param);
                     {
                         SMsgProperty ppg = (SMsgProperty)param;
@@ -89,7 +89,7 @@ namespace SymbolLib
                     }
                     break;
 
-                case SSymbol.MSG_PROPERTY_SET_VALUE:
+                case SMsg.SET_PROPERTY:
                     base.Msg(msg, param);
                     {
                         SMsgProperty ppg = (SMsgProperty)param;

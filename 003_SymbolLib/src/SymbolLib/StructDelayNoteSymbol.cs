@@ -71,7 +71,7 @@ namespace SymbolLib
       int result = 0;
       switch (msg)
       {
-        case SMsg.CREATE_SCRIPT_PROPERTIES:
+        case SMsgVSynth.MODULE_GET_SCRIPTCLASS:
           {
             base.Msg(msg, param);
 
@@ -131,7 +131,7 @@ namespace SymbolLib
           }
           break;
 
-        case SMsg.GET_PROPERTIES:
+        case SMsg.GET_PROPERTYBAG:
           {
             base.Msg(msg, param);
 
@@ -141,7 +141,7 @@ namespace SymbolLib
 
           break;
 
-        case SMsg.GET_PROPERTIES_VALUE:
+        case SMsg.GET_PROPERTY:
           {
             result = base.Msg(msg, param);
 
@@ -151,7 +151,7 @@ namespace SymbolLib
           }
           break;
 
-        case SMsg.SET_PROPERTIES_VALUE:
+        case SMsg.SET_PROPERTY:
           {
             base.Msg(msg, param);
 

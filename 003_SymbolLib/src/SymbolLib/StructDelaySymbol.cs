@@ -76,12 +76,12 @@ namespace SymbolLib
 			switch (msg)
 			{
 
-                case (int)PanelMsgID.SYM_CREATE_PANEL:
-                case (int)PanelMsgID.SYM_CREATE_PANEL_PROPERTIES:
+                case SMsgVSynth.ADD_PROPERTY_MONOPHONY_POLYPHONY:
+                case SMsgVSynth.SET_PROPERTY_DEFAULT_MONOPHONY_POLYPHONY:
                     rc = 1;
                     break;
 			
-				case (int)GeneralMsgID.SYM_GET_PROPBAG:
+				case SMsg.GET_PROPERTYBAG:
 					{
 						base.Msg(msg, param);
 						SMsgType<ExpandablePropertyBag> msgPropBag = (SMsgType<ExpandablePropertyBag>)param;
@@ -91,7 +91,7 @@ namespace SymbolLib
 					}
 					break;
 
-				case (int)GeneralMsgID.SYM_GET_PROPVALUE:
+				case SMsg.GET_PROPERTY:
 					{
 						rc = base.Msg(msg, param);
 						SMsgProperty msgPropInfo = (SMsgProperty)param;
@@ -105,7 +105,7 @@ namespace SymbolLib
 					}
 					break;
 
-				case (int)GeneralMsgID.SYM_SET_PROPVALUE:
+				case SMsg.SET_PROPERTY:
 					{
 						base.Msg(msg, param);
 						SMsgProperty msgPropInfo = (SMsgProperty)param;
@@ -132,7 +132,7 @@ namespace SymbolLib
 					}
 					break;
 
-				case (int)SoundModuleID.SND_GENERATE_WAVE:
+				case SMsgVSynth.MODULE_GET_SCRIPTCLASS:
 					{
 						base.Msg(msg, param);
 						ClassScript script = (ClassScript)param;

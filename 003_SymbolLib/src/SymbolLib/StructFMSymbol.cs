@@ -39,7 +39,7 @@ namespace SymbolLib
       int result = 0;
       switch (msg)
       {
-        case (int)VSynth.Msg.Script_Create:
+        case (int)SMsgVSynth.MODULE_GET_SCRIPTCLASS:
           {
             base.Msg(msg, param);
             VSynth.Script.ClassScript cs = (VSynth.Script.ClassScript)param;
@@ -56,8 +56,8 @@ namespace SymbolLib
 
             break;
           }
-        case (int)VSynth.Msg.Symbol_Align:
-        case (int)VSynth.Msg.Symbol_Create:
+        case (int)SMsgVSynth.ADD_PROPERTY_MONOPHONY_POLYPHONY:
+        case (int)SMsgVSynth.SET_PROPERTY_DEFAULT_MONOPHONY_POLYPHONY:
           {
             result = 1;
             break;

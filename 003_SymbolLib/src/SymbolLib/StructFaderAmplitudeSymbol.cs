@@ -25,7 +25,7 @@ namespace SymbolLib
                 AddOutput(outA);
 
                 ResizeTo(92, 34, false);
-                Align(SMsgAlign.ETyp.Left | SMsgAlign.ETyp.Top);
+                Align(SMsgAlign.ETyp.LEFT | SMsgAlign.ETyp.TOP);
             }
             // Limits are set outside the stream check, so they also apply to faders restored from
             // a stream.
@@ -39,7 +39,7 @@ namespace SymbolLib
             int ret = 0;
             switch (msg)
             {
-                case SSymbol.MSG_COPY_PANEL:
+                case SMsgVSynth.CREATE_OTHER_SYMBOL:
                     SMsgType<SSymbol> msn = (SMsgType<SSymbol>)param;
                     // The copy is a new panel symbol built from scratch; nothing is taken from
                     // this fader.

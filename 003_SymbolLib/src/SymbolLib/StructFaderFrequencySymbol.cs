@@ -31,7 +31,7 @@ namespace SymbolLib
                 structOutputFrequency.Mono = Mono;
                 AddOutput(structOutputFrequency);
                 ResizeTo(92, 34);
-                Align(SMsgAlign.ETyp.Down);
+                Align(SMsgAlign.ETyp.BOTTOM);
             }
             // These limits are set on every Create, including loaded symbols, so the file cannot
             // widen them beyond 0.00001 to 22000.

@@ -9,7 +9,6 @@ using BaseLib;
 using VSynth;
 using VSynth.Script;
 using VSynth.Sound;
-using VSynth.Wave;
 
 namespace SymbolLib
 {
@@ -135,12 +134,12 @@ namespace SymbolLib
             int ret = 0;
             switch (msg)
             {
-                // Both are answered YES here and are not passed to base.
-                case SymbolMsg.DBCLICK:
-                case SymbolMsg.PROPERTIES:
-                    ret = SymbolMsg.YES;
+                // Both are answered 1 here and are not passed to base.
+                case SMsgVSynth.ADD_PROPERTY_MONOPHONY_POLYPHONY:
+                case SMsgVSynth.SET_PROPERTY_DEFAULT_MONOPHONY_POLYPHONY:
+                    ret = 1;
                     break;
-                case SymbolMsg.PROPBAG_BEGIN:
+                case SMsg.GET_PROPERTYBAG:
                     base.Msg(msg, param);
                     SMsgType<ExpandablePropertyBag> msgBegin = (SMsgType<ExpandablePropertyBag>)param;
 
@@ -210,7 +209,7 @@ namespace SymbolLib
 
                     break;
 
-                case SymbolMsg.PROPBAG_GETVALUE:
+                case SMsg.GET_PROPERTY:
                     // Base fills its own properties first; names known here then override the
                     // value.
                     ret = base.Msg(msg, param); SMsgProperty msg2 = (SMsgProperty)param;
@@ -236,7 +235,7 @@ namespace SymbolLib
                     }
                     break;
 
-                case SymbolMsg.PROPBAG_SETVALUE:
+                case SMsg.SET_PROPERTY:
                     base.Msg(msg, param); SMsgProperty msg3 = (SMsgProperty)param;
 
                     // Only user edits set changed, so programmatic sets record no action. A wave
@@ -345,7 +344,7 @@ namespace SymbolLib
                     break;
 
                 //- Script, Create Code
-                case SymbolMsg.SCRIPTFUNCTIONS:
+                case SMsgVSynth.MODULE_GET_SCRIPTCLASS:
                     base.Msg(msg, param);
                     ClassScript classScript = (ClassScript)param;
 

@@ -120,21 +120,21 @@ namespace SymbolLib
             string ai, sa;
             int cnt;
             string cntout;
-            SMsgType<PropBag.ExpandablePropertyBag> pr;
+            SMsgType<ExpandablePropertyBag> pr;
             PropBag.PropertySpec pe2;
             SMsgProperty pros;
             bool update_script;
 
             switch (msg)
             {
-                // Returning 1 with no script for open and close; all the work is in SCRIPT_VAR.
-                case SymbolIDM.SCRIPT_OPEN:
-                case SymbolIDM.SCRIPT_CLOSE:
+                // Answering 1 offers the monophony/polyphony voice property.
+                case SMsgVSynth.ADD_PROPERTY_MONOPHONY_POLYPHONY:
+                case SMsgVSynth.SET_PROPERTY_DEFAULT_MONOPHONY_POLYPHONY:
                     ret = 1;
                     break;
-                case SymbolIDM.MSG_CREATEPROPERTIES:
+                case SMsg.GET_PROPERTYBAG:
                     base.Msg(msg, param);
-                    pr = (SMsgType<PropBag.ExpandablePropertyBag>)param;
+                    pr = (SMsgType<ExpandablePropertyBag>)param;
                     pe2 = new PropBag.PropertySpec("Filter Type", typeof(string), "", "Select the Filter Type", FilterType.ToString(), string.Empty, typeof(VSynth.ComboBoxStringListConverter));
                     pe2.Attributes = new System.Attribute[] { new Attributes.GenericAttribute(FilterHelper.TypeNames(SupportedTypes())) };
                     pr.Value.Properties.Add(pe2);
@@ -143,14 +143,14 @@ namespace SymbolLib
                     pr.Value.Properties.Add(new PropBag.PropertySpec("Order [1-30]", typeof(int), "", "Select Size of Order", Order));
                     pr.Value.Properties.Add(new PropBag.PropertySpec("Frequency Offset", typeof(double), "", "Value add to the input frequency", _FreqOffset));
                     break;
-                case SymbolIDM.MSG_GETPROPERTIES:
+                case SMsg.GET_PROPERTY:
                     ret = base.Msg(msg, param);
                     pros = (SMsgProperty)param;
                     if (pros.Name == "Filter Type") { pros.Value = FilterType.ToString(); }
                     else if (pros.Name == "Order [1-30]") { pros.Value = Order; }
                     else if (pros.Name == "Frequency Offset") { pros.Value = _FreqOffset; }
                     break;
-                case SymbolIDM.MSG_SETPROPERTIES:
+                case SMsg.SET_PROPERTY:
                     base.Msg(msg, param);
                     pros = (SMsgProperty)param;
                     update_script = false;
@@ -174,9 +174,9 @@ namespace SymbolLib
                         FreqOffset = (double)pros.Value;
                         update_script = pros.User;
                     }
-                    if (update_script) { SymbolManager.ActionManager.MsgPropertyChange(SoundModule.UpdateStartStopAction(), (int)ActionManager.Types.SERVER_SCRIPT); }
+                    if (update_script) { SymbolManager.ActionManager.MsgPropertyChange(SoundModule.UpdateStartStopAction(), (int)BaseLib.ActionManager.Types.SERVER_SCRIPT); }
                     break;
-                case SymbolIDM.SCRIPT_VAR:
+                case SMsgVSynth.MODULE_GET_SCRIPTCLASS:
                     base.Msg(msg, param);
                     cs = (VSynth.Script.ClassScript)param;
 

@@ -56,7 +56,7 @@ namespace SymbolLib
 			private StructInOutput _InOutput = null;
 			private int _Index;
 
-			public ActionAddInOutputSymbol(StructInOutSymbol structInOutSymbol, StructInOutput inOutput, int index)
+			public ActionAddInOutputSymbol(StructInOutSymbol structInOutSymbol, StructInOutput inOutput, int index = -1)
 				{
 				_StructInOutSymbol = structInOutSymbol;
 				_InOutput = inOutput;
@@ -174,7 +174,7 @@ namespace SymbolLib
 		/// only, so repeated calls never attach a second handler. With showAsButton the box is the
 		/// image plus 2 pixels on each side, for example a 16x16 image gives 20x20.
 		/// </summary>
-		public void SetImageButton(Image image, bool showAsButton, bool serialize)
+		public void SetImageButton(Image image, bool showAsButton, bool serialize = false)
 			{
 			bool AddHandler = false;
 			SSymbolImage imageButton = ImageButton;
@@ -343,7 +343,7 @@ namespace SymbolLib
 
 		public StructInOutSymbol GetStructInOutSymbol(StructInOutput InOutput)
 			{
-			return SMsgTypeEx<StructInOutput, StructInOutSymbol>.GetValue(this, SMsgVSynth.WM_GETSTRUCTINOUTSYMBOL, InOutput);
+			return SMsgTypeEx<StructInOutput, StructInOutSymbol>.GetValue(this, SMsgVSynth.GET_STRUCTINOUTSYMBOL, InOutput);
 			}
 
 		/// <summary>
@@ -467,7 +467,7 @@ namespace SymbolLib
 				else if (msgActive.List.IndexOf(outputStructInoutSymbol) == -1)
 					{
 					msgActive.InOutput = structConnection.StructOutput;
-					if (outputStructInoutSymbol.Msg(SMsgVSynth.WM_CHECKACTIVE, msgActive) != 0)
+					if (outputStructInoutSymbol.Msg(SMsgVSynth.MODULE_CHECK_ACTIVE, msgActive) != 0)
 						success = 1;
 					}
 
@@ -507,7 +507,7 @@ namespace SymbolLib
 						{
 						SMsgVSynth.SMsgCheckActive msg = msgActive.Clone();
 						msg.InOutput = structConnection.StructOutput;
-						if (structInOutSymbol.Msg(SMsgVSynth.WM_CHECKACTIVE, msg) != 0)
+						if (structInOutSymbol.Msg(SMsgVSynth.MODULE_CHECK_ACTIVE, msg) != 0)
 							{
 							success = 1;
 							break;
@@ -528,7 +528,7 @@ namespace SymbolLib
 						if (structInOutSymbol.ActiveState == States.INACTIVE && msgActive.List.IndexOf(structInOutSymbol) == -1)
 							{
 							msgActive.InOutput = structConnection.StructOutput;
-							structInOutSymbol.Msg(SMsgVSynth.WM_CHECKACTIVE, msgActive);
+							structInOutSymbol.Msg(SMsgVSynth.MODULE_CHECK_ACTIVE, msgActive);
 							}
 						}
 					}
@@ -587,7 +587,7 @@ namespace SymbolLib
 								{
 								SMsgVSynth.SMsgCheckActive msg = msgActive.Clone();
 								msg.InOutput = structConnection.StructOutput;
-								if (structInOutSymbol.Msg(SMsgVSynth.WM_CHECKACTIVE, msg) == 0)
+								if (structInOutSymbol.Msg(SMsgVSynth.MODULE_CHECK_ACTIVE, msg) == 0)
 									{
 									success = 0;
 									break;
@@ -612,7 +612,7 @@ namespace SymbolLib
 							else if (state == States.INACTIVE && msgActive.List.IndexOf(structInOutSymbol) == -1 && msgActive.WorkerList.IndexOf(structInOutSymbol) == -1)
 								{
 								msgActive.InOutput = structConnection.StructOutput;
-								if (structInOutSymbol.Msg(SMsgVSynth.WM_CHECKACTIVE, msgActive) == 0)
+								if (structInOutSymbol.Msg(SMsgVSynth.MODULE_CHECK_ACTIVE, msgActive) == 0)
 									{
 									success = 0;
 									break;
@@ -642,7 +642,7 @@ namespace SymbolLib
 		protected void CheckActive(SMsgTypeList<StructInOutSymbol> msgWorkerList)
 			{
 			SMsgVSynth.SMsgCheckActive msg = new SMsgVSynth.SMsgCheckActive();
-			if (Msg(SMsgVSynth.WM_CHECKACTIVE, msg) != 0)
+			if (Msg(SMsgVSynth.MODULE_CHECK_ACTIVE, msg) != 0)
 				{
 				foreach (StructInOutSymbol s in msg.WorkerList)
 					{
@@ -763,26 +763,26 @@ namespace SymbolLib
 			{
 			switch (msg)
 				{
-				case SMsgVSynth.WM_RBUTTONUP:
-					// Right-click counts only inside the button's own area, in local coordinates.
+				case SMsg.MOUSE_UP:
+					// A click counts only inside the button's own area, in local coordinates.
 					// If no one handles the edit, this module becomes the only selection.
 					Rectangle rect = new Rectangle(Point.Empty, ImageButton.GetRect.Size);
 					SMsgMouse mouseMsg = (SMsgMouse)param;
 					if (rect.Contains(mouseMsg.RelativePoint))
-						if (MsgSymbol(sender, SMsgVSynth.WM_EDITSYMBOL, param) == 0)
+						if (MsgSymbol(sender, SMsg.BUTTON, param) == 0)
 							{
 							SymbolManager.Selected = false;
 							Selected = true;
 							}
 					break;
-				case SMsgVSynth.WM_MOUSEENTER:
+				case SMsg.MOUSE_OVER_ENTER:
 					SMsgMouse enterMsg = (SMsgMouse)param;
 					SSymbolImage imageButton = ImageButton;
 					imageButton.PropTopLeftColor = ImageButtonTopLeftActiveColor;
 					imageButton.PropBottomRightColor = ImageButtonBottomRightActiveColor;
 					imageButton.Invalidate();
 					break;
-				case SMsgVSynth.WM_MOUSELEAVE:
+				case SMsg.MOUSE_OVER_RELEASE:
 					SSymbolImage imageButton2 = ImageButton;
 					imageButton2.PropTopLeftColor = ImageButtonTopLeftInactiveColor;
 					imageButton2.PropBottomRightColor = ImageButtonBottomRightInactiveColor;
@@ -823,18 +823,18 @@ namespace SymbolLib
 			switch (msg)
 				{
 				#region other
-				case SMsgVSynth.WM_GETSTRUCTINOUTSYMBOL:
+				case SMsgVSynth.GET_STRUCTINOUTSYMBOL:
 					SMsgTypeEx<StructInOutput, StructInOutSymbol> msgInOut = (SMsgTypeEx<StructInOutput, StructInOutSymbol>)param;
 					msgInOut.Value2 = this;
 					break;
 
-				case SMsgVSynth.WM_CREATEXML:
+				case SMsgVSynth.MODULE_GET_SCRIPTCLASS:
 					VSynth.Script.ClassScript script = (VSynth.Script.ClassScript)param;
 					break;
 
 				// Resets the lamp and clears SoundId before a new build, then passes the init on
 				// to the inputs.
-				case SMsgVSynth.WM_INIT:
+				case SMsgVSynth.MODULES_SET_INACTIVE:
 					ActiveState = States.INACTIVE;
 					SoundId = "";
 					StructInputs structInputs = Inputs;
@@ -843,20 +843,20 @@ namespace SymbolLib
 					Invalidate();
 					break;
 
-				case SMsgVSynth.WM_CHECKACTIVE:
+				case SMsgVSynth.MODULE_CHECK_ACTIVE:
 					success = CheckActiveForAllValidInputs((SMsgVSynth.SMsgCheckActive)param, true);
 					break;
 
-				case SMsgVSynth.WM_OTHERPANELSYMBOLCHANGED:
+				case SMsgVSynth.CONNECT_PANELSTRUCT_SYMBOLS:
 					SSymbol otherPanelSymbol = OtherPanelSymbol;
 					if (otherPanelSymbol != null)
 						otherPanelSymbol.Msg(msg, param);
 					break;
 
 				// Height is the tallest of inputs, outputs and image, plus 3 pixels of padding top
-				// and bottom. With Expand, the width is the sum of all three widths plus 6. The
+				// and bottom. With NewSymbol, the width is the sum of all three widths plus 6. The
 				// status lamp is then kept 2 pixels in from the title bar's right edge.
-				case SMsgVSynth.WM_ALIGN:
+				case SMsg.ALIGN:
 					SMsgAlign alignMsg = (SMsgAlign)param;
 
 					Size inputsSize = Size.Empty;
@@ -885,7 +885,7 @@ namespace SymbolLib
 
 					Size size = Client.Size;
 					int width = size.Width;
-					if ((alignMsg.Type & SMsgAlign.ETyp.Expand) != 0)
+					if ((alignMsg.Type & SMsgAlign.ETyp.NewSymbol) != 0)
 						{
 						width = inputsSize.Width + outputsSize.Width + imageButtonRect.Size.Width + 3 * 2;
 						width = Math.Max(width, imageButtonRect.Size.Width);
@@ -905,22 +905,22 @@ namespace SymbolLib
 				#endregion
 
 				#region hidden
-				case SMsgVSynth.WM_HIDDEN:
+				case SMsgVSynth.HIDDEN:
 					success = 1;
 					break;
 				#endregion
 
 				#region PropertyBag
-				case SMsgPropertyBag.WM_PREAPAREPROPERTYBAG:
+				case SMsg.GET_PROPERTYBAG:
 					base.Msg(msg, param);
 					SMsgType<ExpandablePropertyBag> propertyBagMsg = (SMsgType<ExpandablePropertyBag>)param;
 					// The voice property is shown only for subclasses that answer
-					// WM_PROPERTY_ISVOICE.
-					if (Msg(SMsgVSynth.WM_PROPERTY_ISVOICE, null) != 0)
+					// ADD_PROPERTY_MONOPHONY_POLYPHONY.
+					if (Msg(SMsgVSynth.ADD_PROPERTY_MONOPHONY_POLYPHONY, null) != 0)
 						propertyBagMsg.Value.Properties.Add(new PropertySpec(VSynth.Resources.Strings.Voice, typeof(VoiceType), "", "Monophony / Polyphony", VoiceType.Polyphony));
 					break;
 
-				case SMsgPropertyBag.WM_GETPROPERTY:
+				case SMsg.GET_PROPERTY:
 					base.Msg(msg, param);
 					SMsgProperty propertyMsg = (SMsgProperty)param;
 
@@ -932,16 +932,16 @@ namespace SymbolLib
 						propertyMsg.Value = SoundId;
 					break;
 
-				case SMsgPropertyBag.WM_SETPROPERTY:
+				case SMsg.SET_PROPERTY:
 					base.Msg(msg, param);
 					propertyMsg = (SMsgProperty)param;
 					if (propertyMsg.Name == VSynth.Resources.Strings.Voice)
 						{
 						// Mono is stored first; it reaches the socket containers only when a
-						// subclass accepts WM_PROPERTY_SETISVOICE.
+						// subclass accepts SET_PROPERTY_DEFAULT_MONOPHONY_POLYPHONY.
 						Mono = ((VoiceType)propertyMsg.Value) == VoiceType.Monophony;
 						// when the method is not overwriten; don't set Mono
-						if (Msg(SMsgVSynth.WM_PROPERTY_SETISVOICE, null) != 0)
+						if (Msg(SMsgVSynth.SET_PROPERTY_DEFAULT_MONOPHONY_POLYPHONY, null) != 0)
 							{
 							if (Inputs != null)
 								Inputs.Mono = Mono;

@@ -77,12 +77,12 @@ namespace SymbolLib
         public bool Mono
         {
             get { return _Mono; }
-            // The setter never writes _Mono itself. It sends UPDATE_START_STOP_ACTIONS, and the
+            // The setter never writes _Mono itself. It sends MONO_STEREO, and the
             // Msg handler stores the value, so a subclass that swallows that message keeps the old
             // value.
             set
             {
-                if (value != _Mono) { Msg((int)EMsg.UPDATE_START_STOP_ACTIONS, value); }
+                if (value != _Mono) { Msg((int)SMsgVSynth.MONO_STEREO, value); }
             }
         }
 
@@ -124,7 +124,7 @@ namespace SymbolLib
 
         public void UpdateColors()
         {
-            Msg((int)EMsg.SET_DEFAULT_FUNCTION, null);
+            Msg((int)SMsgVSynth.UPDATE_COLORS, null);
         }
 
         public void SetState(StructInOutSymbol.States state)
@@ -145,23 +145,23 @@ namespace SymbolLib
 
         public bool AcceptInOutput(StructInOutput otherInOuptut)
         {
-            return Msg((int)EMsg.IS_COMPATIBLE_INOUTPUT, otherInOuptut) != 0;
+            return Msg((int)SMsgVSynth.INOUTPUT_ACCEPT_TYPE, otherInOuptut) != 0;
         }
 
         public void SetConnectionPoint(StructConnection structConnection)
         {
-            Msg((int)EMsg.CREATE_CONNECTION_POINT, structConnection);
+            Msg((int)SMsgVSynth.INOUTPUT_SET_CONNECTION_POINT, structConnection);
         }
 
         public void SetConnectionReference(StructConnection structConnection)
         {
-            Msg((int)EMsg.CREATE_CONNECTION_INFO, structConnection);
+            Msg((int)SMsgVSynth.INOUTPUT_SET_CONNECTION_REFERENCE, structConnection);
         }
 
         public List<StructConnection> GetConnections()
         {
             SMsgTypeList<StructConnection> tConnections = new SMsgTypeList<StructConnection>();
-            Msg((int)EMsg.GET_CONNECTIONS, tConnections);
+            Msg((int)SMsgVSynth.INOUTPUT_GET_CONNECTIONS, tConnections);
             // The list can come back null. Every caller tests for null before using it.
             return tConnections.List;
         }
@@ -206,7 +206,7 @@ namespace SymbolLib
         protected StructConnection CreateConnection()
         {
             SMsgType<SSymbol> tMsgConnection = new SMsgType<SSymbol>();
-            Msg((int)EMsg.CREATE_CONNECTION, tMsgConnection);
+            Msg((int)SMsgVSynth.INOUTPUT_CREATE_CONNECTION, tMsgConnection);
             return tMsgConnection.Value as StructConnection;
         }
 
@@ -277,28 +277,28 @@ namespace SymbolLib
             int ret = 0;
             switch (msg)
             {
-                case (int)SMsgStructInOutSymbol.EMsg.RESET_STATE:
+                case (int)SMsgVSynth.MODULES_SET_INACTIVE:
                     SetState(StructInOutSymbol.States.INACTIVE);
                     Invalidate();
                     break;
-                case (int)EMsg.UPDATE_START_STOP_ACTIONS:
+                case (int)SMsgVSynth.MONO_STEREO:
                     // The only place _Mono is written, through the Mono setter.
                     _Mono = (bool)param;
                     break;
-                case (int)EMsg.MOVE:
-                case (int)EMsg.RESIZE:
+                case (int)SMsg.MOVETO:
+                case (int)SMsg.RESIZE:
                     // The base handles the move first, so line endpoints are worked out from the
                     // new rectangle.
                     base.Msg(msg, param); MoveResizeForConnections();
                     break;
-                case (int)EMsg.CREATE_CONNECTION:
+                case (int)SMsgVSynth.INOUTPUT_CREATE_CONNECTION:
                     SMsgType<SSymbol> tMsgConnection = (SMsgType<SSymbol>)param;
                     StructConnection tConnection = new StructConnection();
                     tConnection.Create(false);
                     tConnection.PropLineColor = DefaultColor;
                     tMsgConnection.Value = tConnection;
                     break;
-                case (int)SMsgVSynth.EMsg.VSYNTH_MAIN_MENU:
+                case (int)SMsg.GET_MENUITEMS:
                     SMsgTypeList<ToolStripItem> tMenuItems = (SMsgTypeList<ToolStripItem>)param;
                     if (GetConnections() != null)
                     {
@@ -309,11 +309,11 @@ namespace SymbolLib
                         tMenuItems.Add(tRemoveMenuItem);
                     }
                     break;
-                case (int)EMsg.CLICK_DOUBLE:
+                case (int)SMsg.MOUSE_DBL_CLICK:
                     if (GetConnections() != null) { ActionRemoveConnections(); }
                     break;
                 // maken van een nieuwe connectie/lijn
-                case (int)EMsg.MOUSE_DOWN:
+                case (int)SMsg.MOUSE_DOWN:
                     SMsgMouse tMouse = (SMsgMouse)param;
                     if (tMouse.Button == MouseButtons.Left)
                     {
@@ -330,7 +330,7 @@ namespace SymbolLib
                     }
                     break;
                 // move connection line when connecting
-                case (int)EMsg.MOUSE_MOVE:
+                case (int)SMsg.MOUSE_MOVE:
                     tMouse = (SMsgMouse)param;
                     if (_Connection != null)
                     {
@@ -349,7 +349,7 @@ namespace SymbolLib
                     }
                     break;
                 // toevoegen van de nieuwe connectie
-                case (int)EMsg.MOUSE_UP:
+                case (int)SMsg.MOUSE_UP:
                     if (_Connection != null)
                     {
                         tMouse = (SMsgMouse)param;
@@ -368,8 +368,8 @@ namespace SymbolLib
                             if (StructInOutSymbol.UserCheckMidiInOutConnect(_Connection))
                             {
                                 tInOutput.SetConnectionPoint(_Connection);
-                                tActions.Add(GetAction((int)EMsg.INSERT_CONNECTION, _Connection));
-                                tActions.Add(tInOutput.GetAction((int)EMsg.INSERT_CONNECTION, _Connection));
+                                tActions.Add(GetAction((int)SMsgVSynth.USER_INOUTPUT_CONNECT, _Connection));
+                                tActions.Add(tInOutput.GetAction((int)SMsgVSynth.USER_INOUTPUT_CONNECT, _Connection));
                             }
                         }
                         // remove connection
@@ -388,25 +388,25 @@ namespace SymbolLib
                             SymbolManager.ActionManager.Add(MacroAction.CreateAction(tActions)).Do();
                         }
                         Invalidate();
-                        // Clearing this ends the drag. MOUSE_MOVE and SET_CURSOR ignore nodes
+                        // Clearing this ends the drag. MOUSE_MOVE and CURSOR ignore nodes
                         // while it is null.
                         _Connection = null;
                     }
                     break;
 
                 // mouse hover toont de lange tekst
-                case (int)EMsg.MOUSE_HOVER:
+                case (int)SMsg.MOUSE_OVER_ENTER:
                     tMouse = (SMsgMouse)param;
                     // The tooltip is anchored at the bottom centre of the box. For example a box
                     // at Left 100, Width 21, Bottom 50 gives (110, 50).
                     SSymbolManager.ShowToolTip(this, GetLongText(), new Point(Rect.Rectangle.Left + (Rect.Rectangle.Width >> 1), Rect.Rectangle.Bottom), tMouse.PaintDevice, 1000);
                     break;
-                case (int)EMsg.MOUSE_LEAVE:
+                case (int)SMsg.MOUSE_OVER_RELEASE:
                     SSymbolManager.HideToolTip();
                     break;
 
                 // set cursor shape when moving line
-                case (int)SMsgWindow.EMsg.SET_CURSOR:
+                case (int)SMsg.CURSOR:
                     SMsgCursor tMsgCursor = (SMsgCursor)param;
                     if (_Connection != null)
                     {

@@ -125,7 +125,7 @@ namespace SymbolLib
                 // Distance at the bottom. Width is the widest pin plus Distance. Example: heights
                 // 10 and 12, widths 30 and 40 give 1+10+2+12+1 = 26 high and 41 wide. An empty
                 // group gives 1 by 2.
-                case SymbolMsg.RESIZENONE:
+                case SMsg.MINIMUM_SIZE:
                     SMsgSize act = (SMsgSize)param;
                     //- Calculate size
                     int biggestWidth = 0;
@@ -148,10 +148,10 @@ namespace SymbolLib
                     sumHeight += Distance;
                     //-
                     act.Size = new Size(biggestWidth, sumHeight);
-                    ret = SymbolMsg.YES;
+                    ret = 1;
                     break;
                 // Every pin is reset to INACTIVE. The message is not passed to base and returns 0.
-                case SymbolMsg.UPDATESTATE:
+                case SMsgVSynth.MODULES_SET_INACTIVE:
                     foreach (StructInOutput inout in List)
                     {
                         inout.SetState(StructInOutSymbol.States.INACTIVE);

@@ -98,7 +98,7 @@ namespace SymbolLib
 
             // automatically create output display
             SMsgType<SSymbol> tMsgResponceOutputDisplay = new SMsgType<SSymbol>();
-            symbolFader.Msg((int)SMsgStructInOutSymbol.EMsg.SOUND_GET_RELATED_OUTPUT_DISPLAY, tMsgResponceOutputDisplay);
+            symbolFader.Msg((int)SMsgVSynth.CREATE_OTHER_SYMBOL, tMsgResponceOutputDisplay);
             if (tMsgResponceOutputDisplay.Value != null)
             {
                 // The display shares the fader's name so the two stay paired across the panels.
@@ -188,7 +188,7 @@ namespace SymbolLib
             StructConnection tConnection;
             switch (msg)
             {
-                case (int)EMsg.CREATE_CONNECTION_POINT:
+                case (int)SMsgVSynth.INOUTPUT_SET_CONNECTION_POINT:
                     // get connection point on my point
                     tConnection = (StructConnection)param;
                     // The line ends one pixel left of the input box, at mid height. For example
@@ -196,19 +196,19 @@ namespace SymbolLib
                     tConnection.End.X = Rect.Rectangle.Left - 1;
                     tConnection.End.Y = Rect.Rectangle.Top + (Rect.Rectangle.Height >> 1);
                     break;
-                case (int)EMsg.CREATE_CONNECTION_INFO:
+                case (int)SMsgVSynth.INOUTPUT_SET_CONNECTION_REFERENCE:
                     tConnection = (StructConnection)param;
                     tConnection.InputSymbol = StructInOutSymbol.Name;
                     tConnection.InputId = Name;
                     break;
-                case (int)EMsg.GET_CONNECTIONS:
+                case (int)SMsgVSynth.INOUTPUT_GET_CONNECTIONS:
                     SMsgTypeList<StructConnection> tConnections = (SMsgTypeList<StructConnection>)param;
                     tConnection = GetConnection();
                     if (tConnection != null) { tConnections.Add(tConnection); }
                     break;
-                case (int)SMsgStructInOutSymbol.EMsg.ON_INPUT_CHANGED:
+                case (int)SMsg.ACTION_USER:
                     SMsgActionUser tMsgActionUser = (SMsgActionUser)param;
-                    if (tMsgActionUser.Msg == (int)EMsg.INSERT_CONNECTION)
+                    if (tMsgActionUser.Msg == (int)SMsgVSynth.USER_INOUTPUT_CONNECT)
                     {
                         List<Action> tActions = new List<Action>();
                         // remove old connection, because only 1 input node is allowed to have a connection

@@ -28,22 +28,22 @@ namespace SymbolLib
             {
                 // White colours amplitude nodes and their lines. StructOutputAmplitude uses the
                 // same colour.
-                case (int)EMsg.SET_DEFAULT_FUNCTION: DefaultColor = Color.White; break;
+                case (int)SMsgVSynth.UPDATE_COLORS: DefaultColor = Color.White; break;
                 // manages creation of faders
                 // ask structsymbol parent if they are compatible
-                case (int)EMsg.IS_COMPATIBLE_INOUTPUT:
+                case (int)SMsgVSynth.INOUTPUT_ACCEPT_TYPE:
                     StructOutputAmplitude tStructOutput = param as StructOutputAmplitude;
-                    if (tStructOutput != null) { ret = StructInOutSymbol.Msg((int)SMsgStructInOutSymbol.EMsg.IS_COMPATIBLE_INOUT, tStructOutput.StructInOutSymbol); }
+                    if (tStructOutput != null) { ret = StructInOutSymbol.Msg((int)SMsgVSynth.MODULE_ACCEPT_CONNECTION, tStructOutput.StructInOutSymbol); }
                     break;
                 // als de user dubbel klinkt maak dan automatisch een fader aan (als er geen connectie nog is)
-                case (int)EMsg.CLICK_DOUBLE:
+                case (int)SMsg.MOUSE_DBL_CLICK:
                     // A double click on a free input adds a fader. On a connected one, the base
                     // removes the connection.
                     if (GetConnections() == null) { OnAddFader(null, EventArgs.Empty); }
                     else { ret = base.Msg(msg, param); }
                     break;
                 // voeg ook een add fader toe aan het contextmenu
-                case (int)SMsgVSynth.EMsg.VSYNTH_MAIN_MENU:
+                case (int)SMsg.GET_MENUITEMS:
                     // The base menu items come first, so "Add Fader" follows "Remove
                     // Connection(s)". Only one of them appears, depending on whether a connection
                     // exists.

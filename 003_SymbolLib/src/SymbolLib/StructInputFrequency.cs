@@ -28,18 +28,18 @@ namespace SymbolLib
             {
                 // manages creation of faders
                 // ask structsymbol parent if they are compatible
-                case (int)EMsg.SET_DEFAULT_FUNCTION: DefaultColor = Color.Blue; break;
-                case (int)EMsg.CLICK_DOUBLE:
+                case (int)SMsgVSynth.UPDATE_COLORS: DefaultColor = Color.Blue; break;
+                case (int)SMsg.MOUSE_DBL_CLICK:
                     if (GetConnections() == null) { OnAddFader(null, EventArgs.Empty); }
                     else { ret = base.Msg(msg, param); }
                     break;
-                case (int)EMsg.IS_COMPATIBLE_INOUTPUT:
+                case (int)SMsgVSynth.INOUTPUT_ACCEPT_TYPE:
                     // Only frequency outputs can connect. The parent block makes the final check.
                     StructOutputFrequency tStructOutput = param as StructOutputFrequency;
-                    if (tStructOutput != null) { ret = StructInOutSymbol.Msg((int)SMsgStructInOutSymbol.EMsg.IS_COMPATIBLE_INOUT, tStructOutput.StructInOutSymbol); }
+                    if (tStructOutput != null) { ret = StructInOutSymbol.Msg((int)SMsgVSynth.MODULE_ACCEPT_CONNECTION, tStructOutput.StructInOutSymbol); }
                     break;
                 // voeg ook een add fader toe aan het contextmenu
-                case (int)SMsgVSynth.EMsg.VSYNTH_MAIN_MENU:
+                case (int)SMsg.GET_MENUITEMS:
                     ret = base.Msg(msg, param);
                     SMsgTypeList<ToolStripItem> tMenuItems = (SMsgTypeList<ToolStripItem>)param;
                     if (GetConnections() == null)

@@ -25,14 +25,14 @@ namespace SymbolLib
             switch (msg)
             {
                 // manages creation of faders
-                case (int)EMsg.SET_DEFAULT_FUNCTION: DefaultColor = Color.Black; break;
+                case (int)SMsgVSynth.UPDATE_COLORS: DefaultColor = Color.Black; break;
                 // ask structsymbol parent if they are compatible
-                case (int)EMsg.IS_COMPATIBLE_INOUTPUT:
+                case (int)SMsgVSynth.INOUTPUT_ACCEPT_TYPE:
                     StructOutputMidi tStructOutput = param as StructOutputMidi;
-                    if (tStructOutput != null) { ret = StructInOutSymbol.Msg((int)SMsgStructInOutSymbol.EMsg.IS_COMPATIBLE_INOUT, tStructOutput.StructInOutSymbol); }
+                    if (tStructOutput != null) { ret = StructInOutSymbol.Msg((int)SMsgVSynth.MODULE_ACCEPT_CONNECTION, tStructOutput.StructInOutSymbol); }
                     break;
                 // midi has no mono or stereo setting
-                case (int)EMsg.UPDATE_START_STOP_ACTIONS: break;
+                case (int)SMsgVSynth.MONO_STEREO: break;
                 default:
                     ret = base.Msg(msg, param);
                     break;

@@ -42,14 +42,14 @@ namespace SymbolLib
             {
                 // Resize first, so GetRect already holds the new bounds when the pin positions are
                 // computed. The message returns 0 and is not passed to base.
-                case SymbolMsg.ALIGN:                    
+                case SMsg.ALIGN:                    
                     //- Calculate right size
                     Size size = MinimumSize;
                     ResizeTo(size.Width, size.Height, false);
                     //- Align
                     Rectangle rect = GetRect;
                     // Starts Distance below the top and steps by pin height plus the gap. This is
-                    // the same spacing that RESIZENONE sums up.
+                    // the same spacing that MINIMUM_SIZE sums up.
                     int y = rect.Top + Distance;
                     foreach (SSymbol symbol in List)
                     {

@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using SSCore;
 using Utilities;
 
 namespace SymbolLib
@@ -103,7 +102,7 @@ namespace SymbolLib
             int ret = 0;
             switch (msg)
             {
-                case SSConst.SM_SCRIPT_PARSE:
+                case SMsgVSynth.MODULE_GET_SCRIPTCLASS:
                     {
                         base.Msg(msg, param);
                         VSynth.Script.ClassScript obj = (VSynth.Script.ClassScript)param;
@@ -119,11 +118,10 @@ namespace SymbolLib
                         obj.WorkFunction = Script_ParseInOutput(obj.WorkFunction);
                     }
                     break;
-                case SSConst.SM_P2P_PINDOWN:
-                case SSConst.SM_P2P_PINUP:
-                    // Returns handled so the base pin checks do not run for this symbol.
+                case SMsgVSynth.ADD_PROPERTY_MONOPHONY_POLYPHONY:
+                case SMsgVSynth.SET_PROPERTY_DEFAULT_MONOPHONY_POLYPHONY:
+                    // Answering 1 offers the monophony/polyphony voice property.
                     ret = 1;
-                    // We do not want to check the inputs because we already execute a script
                     break;
                 default:
                     ret = base.Msg(msg, param);

@@ -79,7 +79,7 @@ namespace SymbolLib
 
             switch (msg)
             {
-                case MSG_SCRIPT_CREATE:
+                case SMsgVSynth.MODULE_GET_SCRIPTCLASS:
                     base.Msg(msg, param);
                     ClassScript classScript = (ClassScript)param;
                     // Invariant culture keeps a decimal point in the generated script whatever the
@@ -122,7 +122,7 @@ namespace SymbolLib
                         classScript.InitFunction += classScript.CreateLoop(list);
                     }
                     break;
-                case MSG_PROPERTY_GET:
+                case SMsg.GET_PROPERTYBAG:
                     base.Msg(msg, param);
                     SMsgType<ExpandablePropertyBag> msgProperties = (SMsgType<ExpandablePropertyBag>)param;
                     string[] items = new string[] { StringMonoAftertouch, StringPolyAftertouch };
@@ -135,7 +135,7 @@ namespace SymbolLib
                     msgProperties.Value.Properties.Add(new PropBag.PropertySpec(Strings.Minimum, typeof(double), Strings.Values, "Change Minimum", 0));
                     msgProperties.Value.Properties.Add(new PropBag.PropertySpec(Strings.Maximum, typeof(double), Strings.Values, "Change Maximum", 1));
                     break;
-                case MSG_PROPERTY_READ:
+                case SMsg.GET_PROPERTY:
                     result = base.Msg(msg, param);
                     SMsgProperty propertyRead = (SMsgProperty)param;
                     if (propertyRead.Name == "Type")
@@ -151,7 +151,7 @@ namespace SymbolLib
                         propertyRead.Value = Maximum;
                     }
                     break;
-                case MSG_PROPERTY_WRITE:
+                case SMsg.SET_PROPERTY:
                     base.Msg(msg, param);
                     SMsgProperty propertyChange = (SMsgProperty)param;
                     bool action = false;
@@ -181,7 +181,7 @@ namespace SymbolLib
                     // Only user edits add an undoable action; writes made by code do not.
                     if (action)
                     {
-                        SymbolManager.ActionManager.MsgPropertyChange(SoundModule.UpdateStartStopAction(), MSG_ACTION_DO);
+                        SymbolManager.ActionManager.MsgPropertyChange(SoundModule.UpdateStartStopAction(), 1);
                     }
                     break;
                 default:

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Reflection;
-using SSCore;
 using VSynth.Script;
 using System.Globalization;
 namespace SymbolLib
@@ -139,7 +138,7 @@ namespace SymbolLib
         {
             // Any range change clamps the start value again so it stays inside the new bounds.
             SetStartValue(this.StartValue, false);
-            if (changeType == ValueMinMaxRange.ChangeTypes.Value)
+            if (changeType == ValueMinMaxRange.ChangeTypes.VALUE)
             {
                 VSynth.Sound.SoundModule sm = this.SoundModule;
                 // A new value goes into the running sound module field only when a module exists
@@ -212,10 +211,10 @@ namespace SymbolLib
             int ret = 0;
             switch (msg)
             {
-                case SSConst.SM_CREATE_PROPBAG:
+                case SMsg.GET_PROPERTYBAG:
                     {
                         base.Msg(msg, param);
-                        SSCore.SMsgType<PropBag.ExpandablePropertyBag> infoProperty = (SSCore.SMsgType<PropBag.ExpandablePropertyBag>)param;
+                        SMsgType<ExpandablePropertyBag> infoProperty = (SMsgType<ExpandablePropertyBag>)param;
                         infoProperty.Value.Properties.Add(new PropBag.PropertySpec(SymbolLib.Resources.Strings.Visible, typeof(bool), VSynth.Resources.Strings.Panel, "Set Visible", true));
                         PropBag.PropertySpec prop = new PropBag.PropertySpec("Event", typeof(string), "", "Select Event", null, string.Empty, typeof(VSynth.ComboBoxStringListConverter));
                         prop.Attributes = new Attribute[] { new Attributes.GenericAttribute(this.GetControls().ToArray()) };
@@ -229,7 +228,7 @@ namespace SymbolLib
                 case MsgGetProperty:
                     {
                         ret = base.Msg(msg, param);
-                        SSCore.SMsgProperty msgProperty = (SSCore.SMsgProperty)param;
+                        SMsgProperty msgProperty = (SMsgProperty)param;
                         if (msgProperty.Name == SymbolLib.Resources.Strings.Visible)
                         {
                             msgProperty.Value = OtherPanelSymbol.Visible;
@@ -255,7 +254,7 @@ namespace SymbolLib
                 case MsgSetProperty:
                     {
                         base.Msg(msg, param);
-                        SSCore.SMsgProperty msgProperty = (SSCore.SMsgProperty)param;
+                        SMsgProperty msgProperty = (SMsgProperty)param;
                         bool update = false;
                         if (msgProperty.Name == SymbolLib.Resources.Strings.Visible)
                         {
@@ -299,18 +298,18 @@ namespace SymbolLib
                         ret = 1;
                     }
                     break;
-                case SSConst.SM_START:
-                    // On start the output jumps to the start value only when that option is on;
-                    // the value is otherwise kept as it was.
+                case SMsg.USER_OPEN:
+                    // When the sound view opens, the output jumps to the start value only when that
+                    // option is on; the value is otherwise kept as it was.
                     if (UseStartValue)
                         this.ValueMinMaxRange.Value = this.StartValue;
                     break;
-                case SSConst.SM_SCRIPT_CALLBACK_ADD:
+                case SMsgVSynth.SOUNDGENERATOR_CREATED:
                     {
                         SetCallbackFunction(true);
                     }
                     break;
-                case SSConst.SM_SCRIPT_CALLBACK_REMOVE:
+                case SMsg.USER_CLOSE:
                     {
                         SetCallbackFunction(false);
                         // The callback is removed from the module before the base class handles
@@ -318,14 +317,14 @@ namespace SymbolLib
                         ret = base.Msg(msg, param);
                     }
                     break;
-                case SSConst.SM_GET_INFO:
+                case SMsg.GET_VALUE:
                     {
                         SMsgType<ValueMinMaxRange> smsg = (SMsgType<ValueMinMaxRange>)param;
                         smsg.Value = this.ValueMinMaxRange;
                         ret = 1;
                     }
                     break;
-                case SSConst.SM_SCRIPT_PARSE:
+                case SMsgVSynth.MODULE_GET_SCRIPTCLASS:
                     {
                         base.Msg(msg, param);
                         VSynth.Script.ClassScript obj = (VSynth.Script.ClassScript)param;

@@ -1,8 +1,4 @@
 using BaseLib;
-using SymbolLib.Colors;
-using SymbolLib.MouseInput;
-using SymbolLib.Settings;
-using VSynth.Events;
 using VSynth.Properties;
 using VSynth.Script;
 
@@ -39,7 +35,7 @@ namespace SymbolLib
                 AddOutput(outputA);
             }
 
-            SetImageButton(Resources.midiinImage, false, false);
+            SetImageButton(VSynth.Properties.Resources.midiinImage, false, false);
 
             Align();
         }
@@ -54,10 +50,10 @@ namespace SymbolLib
                     // a symbol manager or group.
                     ret = 1;
                     break;
-                case (int)SMsg.GETPROPERTY:
+                case (int)SMsg.GET_PROPERTY:
                     ret = base.Msg(msg, param);
                     break;
-                case (int)SMsg.SETPROPERTY:
+                case (int)SMsg.SET_PROPERTY:
                     ret = base.Msg(msg, param);
                     break;
                 case (int)SMsgVSynth.MODULE_GET_SCRIPTCLASS:

@@ -75,8 +75,8 @@ namespace SymbolLib {
         public override int Msg( int msg, object param ) {
             int res = 0;
             switch( msg ) {
-                case SMsgMouse.DOWN:
-                case SMsgMouse.MOVE:
+                case SMsg.MOUSE_DOWN:
+                case SMsg.MOUSE_MOVE:
                     res = base.Msg( msg, param );
                     // Mouse input is forwarded to the panel counterpart so that clicking the keys
                     // plays notes there.
@@ -86,14 +86,14 @@ namespace SymbolLib {
                     }
                     break;
 
-                case SMsgSymbolManager.PANEL_SYMBOL:
+                case SMsgVSynth.CREATE_OTHER_SYMBOL:
                     SMsgType<SSymbol> msg_panel_symbol = (SMsgType<SSymbol>)param;
                     msg_panel_symbol.Value = new PanelMIDIKeyboardSymbol();
                     msg_panel_symbol.Value.Create( false );
                     res = 1;
                     break;
 
-                case SMsgVSynth.INIT_CLASS_SCRIPT: {
+                case SMsgVSynth.MODULE_GET_SCRIPTCLASS: {
                         base.Msg( msg, param );
                         ClassScript class_script = (ClassScript)param;
 
@@ -126,7 +126,7 @@ namespace SymbolLib {
                         }
                     } break;
 
-                case SMsgVSynth.MIDI_STRUCT_USED: {
+                case SMsgVSynth.MODULE_CHECK_ACTIVE: {
                         res = base.Msg( msg, param );
                         // Registers itself as a MIDI worker only if the base did not already
                         // handle the message.
@@ -138,7 +138,7 @@ namespace SymbolLib {
                         break;
                     }
 
-                case SMsgType.INIT_PROPERTYBAG:
+                case SMsg.GET_PROPERTYBAG:
                     base.Msg( msg, param );
                     SMsgType<ExpandablePropertyBag> msg_init_prop_bag = (SMsgType<ExpandablePropertyBag>)param;
 
@@ -162,7 +162,7 @@ namespace SymbolLib {
 
                     break;
 
-                case SMsgProperty.SET_VALUE: {
+                case SMsg.GET_PROPERTY: {
                         res = base.Msg( msg, param );
                         SMsgProperty msg_prop = (SMsgProperty)param;
 
@@ -183,7 +183,7 @@ namespace SymbolLib {
                         }
                     } break;
 
-                case SMsgProperty.GET_VALUE: {
+                case SMsg.SET_PROPERTY: {
                         base.Msg( msg, param );
                         SMsgProperty msg_prop = (SMsgProperty)param;
 
@@ -191,7 +191,7 @@ namespace SymbolLib {
                             Range = (NoteRange)msg_prop.Value;
 
                         } else if( msg_prop.Name == VSynth.Resources.Strings.MidiChannel ) {
-                            // Inverse of the +1 mapping in SET_VALUE, so "-1 = module channel"
+                            // Inverse of the +1 mapping in GET_PROPERTY, so "-1 = module channel"
                             // sits at index 0.
                             Channel = Array.IndexOf<string>( VSynth.PropertyHelperFunctions.ChannelStrings, (string)msg_prop.Value ) - 1;
 
@@ -217,7 +217,7 @@ namespace SymbolLib {
                             SymbolManager.ActionManager.MsgPropertyChange( SoundModule.UpdateStartStopAction(), 1 );
                         }
                     } break;
-                case SMsgHelp.PAGE:
+                case SMsgVSynth.HELP:
                     SMsgHelp helpMsg = (SMsgHelp)param;
                     helpMsg.page = typeof( PanelMIDIKeyboardSymbol ).Name;
                     res = 1;

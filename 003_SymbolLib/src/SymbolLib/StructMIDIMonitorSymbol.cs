@@ -79,8 +79,8 @@ namespace SymbolLib
 			int ret = 0;
 			switch (msg)
 			{
-			case Msgs.Pick:	
-			case Msgs.Document_New:
+			case SMsg.USER_CLOSE:	
+			case SMsg.REMOVE_SYMBOL:
 				{
 					if(MonitorForm != null)
 					{
@@ -90,13 +90,13 @@ namespace SymbolLib
 				}
 				break;
 
- 			case Msgs.Start :
+ 			case SMsgVSynth.SOUNDGENERATOR_CREATED :
 				{
 					SetCallbackFunction(true);
 				}
 				break;
 
-            case VSynth.Msgs.Script :
+            case SMsgVSynth.MODULE_GET_SCRIPTCLASS :
                 {
 					base.Msg(msg, param);
 
@@ -115,15 +115,15 @@ namespace SymbolLib
                 }
                 break;
 
-			case Msgs.CheckActiveGroup :
+			case SMsgVSynth.MODULES_GET_ACTIVE_LIST :
 				{
 					CheckActive((SMsgTypeList<StructInOutSymbol>)param);
 				}
 				break;
-			case Msgs.Do :
+			case SMsg.MSG_SYMBOL :
 				{
 					SMsgSymbol symbol_msg = (SMsgSymbol)param;
-					if(symbol_msg.Msg == ToolbarButton.msgLeftClickUp)
+					if(symbol_msg.Msg == SMsg.BUTTON)
 					{
 						if(MonitorForm == null)
 						{
@@ -167,7 +167,7 @@ namespace SymbolLib
 				}
 				break;
 
-			case Msgs.SetupDynamicProperty:
+			case SMsg.GET_PROPERTYBAG:
 				{
 					base.Msg(msg, param);
 					SMsgType<ExpandablePropertyBag> p = (SMsgType<ExpandablePropertyBag>)param;
@@ -175,7 +175,7 @@ namespace SymbolLib
 				}
 				break;
 
-			case Msgs.QueryProperty :
+			case SMsg.GET_PROPERTY :
 				{
 					ret = base.Msg(msg, param);
 
@@ -185,7 +185,7 @@ namespace SymbolLib
 				}
 				break;
 
-			case Msgs.SetProperty :
+			case SMsg.SET_PROPERTY :
 				{
 					base.Msg(msg, param);
 

@@ -53,7 +53,7 @@ namespace SymbolLib
 				}
 
 			// Runs on both new and loaded boxes, because the image is not serialised.
-			SetImageButton(Resources.noteOffsetImage, false, false);
+			SetImageButton(VSynth.Properties.Resources.noteOffsetImage, false, false);
 			Align();
 			}
 
@@ -63,7 +63,7 @@ namespace SymbolLib
 			switch (msg)
 				{
 				#region create xml
-				case SMsgVSynth.WM_CREATEXML:
+				case SMsgVSynth.MODULE_GET_SCRIPTCLASS:
 					base.Msg(msg, param);
 					ClassScript script = (ClassScript)param;
 
@@ -91,12 +91,12 @@ namespace SymbolLib
 				#endregion
 
 				#region PropertyBag
-				case SMsgPropertyBag.WM_PREAPAREPROPERTYBAG:
+				case SMsg.GET_PROPERTYBAG:
 					base.Msg(msg, param);
 					SMsgType<ExpandablePropertyBag> propertyBagMsg = (SMsgType<ExpandablePropertyBag>)param;
 					propertyBagMsg.Value.Properties.Add(new PropBag.PropertySpec("Note Offset", typeof(int), "", "Note Offset +-12", null));
 					break;
-				case SMsgPropertyBag.WM_GETPROPERTY:
+				case SMsg.GET_PROPERTY:
 					success = base.Msg(msg, param);
 					SMsgProperty propertyMsg = (SMsgProperty)param;
 
@@ -104,7 +104,7 @@ namespace SymbolLib
 						propertyMsg.Value = NoteOffset;
 					break;
 
-				case SMsgPropertyBag.WM_SETPROPERTY:
+				case SMsg.SET_PROPERTY:
 					base.Msg(msg, param);
 					propertyMsg = (SMsgProperty)param;
 					if (propertyMsg.Name == "Note Offset")

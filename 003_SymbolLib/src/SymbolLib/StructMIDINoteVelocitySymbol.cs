@@ -46,10 +46,10 @@ namespace SymbolLib
             int ret = 0;
 			switch (msg)
 			{
-			case Msgs.Do:
+			case SMsg.MSG_SYMBOL:
 				{
 					SMsgSymbol symbol_msg = (SMsgSymbol)param;
-					if(symbol_msg.Msg == ToolbarButton.msgLeftClickUp)
+					if(symbol_msg.Msg == SMsg.BUTTON)
 					{
 						MIDIVelocityUserControl uc = new MIDIVelocityUserControl(NoteVelocities);
                         VSynth.FormUserControl f = new VSynth.FormUserControl(uc);
@@ -68,7 +68,7 @@ namespace SymbolLib
 				}
 				break;
 
-			case Msgs.SetupDynamicProperty:
+			case SMsg.GET_PROPERTYBAG:
 				{
                     base.Msg(msg, param);
                     SMsgType<ExpandablePropertyBag> p = (SMsgType<ExpandablePropertyBag>)param;
@@ -84,7 +84,7 @@ namespace SymbolLib
 				}
 				break;
 
-			case Msgs.QueryProperty :
+			case SMsg.GET_PROPERTY :
 				{
 					ret = base.Msg(msg, param);
 
@@ -99,7 +99,7 @@ namespace SymbolLib
 				}
 				break;
 
-			case Msgs.SetProperty :
+			case SMsg.SET_PROPERTY :
 				{
 					base.Msg(msg, param);
 
@@ -114,7 +114,7 @@ namespace SymbolLib
 				}
 				break;
                 
-             case VSynth.Msgs.Script :
+             case SMsgVSynth.MODULE_GET_SCRIPTCLASS :
                 {
                     base.Msg(msg, param);
                 

@@ -76,7 +76,7 @@ namespace SymbolLib
       switch (msg)
       {
 
-        case SMsg.CREATE_SCRIPT_PROPERTIES:
+        case SMsgVSynth.MODULE_GET_SCRIPTCLASS:
           {
             base.Msg(msg, param);
 
@@ -116,7 +116,7 @@ namespace SymbolLib
           }
           break;
 
-        case SMsg.GET_PROPERTIES:
+        case SMsg.GET_PROPERTYBAG:
           {
             base.Msg(msg, param);
 
@@ -127,7 +127,7 @@ namespace SymbolLib
 
           break;
 
-        case SMsg.GET_PROPERTIES_VALUE:
+        case SMsg.GET_PROPERTY:
           {
             result = base.Msg(msg, param);
 
@@ -139,7 +139,7 @@ namespace SymbolLib
           }
           break;
 
-        case SMsg.SET_PROPERTIES_VALUE:
+        case SMsg.SET_PROPERTY:
           {
             base.Msg(msg, param);
 

@@ -72,10 +72,10 @@ namespace SymbolLib
 
 			switch(msg)
 			{	
-				case SMsgSymbol.Create :
+				case SMsg.BROADCAST :
 					result = base.Msg(msg, param);
 
-					// The sub-patch handles Create only when the base class leaves it unhandled,
+					// The sub-patch gets the broadcast only when the base class leaves it unhandled,
 					// that is, when base.Msg returns 0.
 					if(result == 0)
 					{
@@ -83,28 +83,28 @@ namespace SymbolLib
 					}
 					break;
 
-				case SMsgIO.GetChilds :
-					// A request to add a child opens the macro editor instead of adding the child
-					// here; returning 1 marks it as handled.
+				case SMsg.MSG_SYMBOL :
+					// A click on the image button opens the macro editor; returning 1 marks it as
+					// handled.
 					SMsgSymbol cmsg = (SMsgSymbol)param;
 
-					if(cmsg.Msg == SMsgIO.AddChild)
+					if(cmsg.Msg == SMsg.BUTTON)
 					{
 						this.OpenMacroForm();
 						result = 1;
 					}
 					 break;
 
-				case SMsgActionUser.Exec :
+				case SMsg.ACTION_USER :
 					SMsgActionUser smsgButton = (SMsgActionUser)param;
 
-					if(smsgButton.Msg == SButtonRound.Clicked)
+					if(smsgButton.Msg == SMsg.BUTTON)
 					{
 						
 					}
                      break;
 
-				case SMsgPanel.CreateExpandableProps:
+				case SMsg.GET_PROPERTYBAG:
                      base.Msg(msg, param);
 
                      SMsgType<ExpandablePropertyBag> sMsgCreatePropBag = (SMsgType<ExpandablePropertyBag>)param;
@@ -112,7 +112,7 @@ namespace SymbolLib
 
 					break;
 
-				case SMsgPanel.GetProperty:
+				case SMsg.GET_PROPERTY:
                     base.Msg(msg, param);
 
 					SMsgProperty sMsgGPdummy = (SMsgProperty)param;
@@ -127,7 +127,7 @@ namespace SymbolLib
 					}
 					break;
 
-				case SMsgPanel.SetProperty:
+				case SMsg.SET_PROPERTY:
                     base.Msg(msg, param);
 
 					SMsgProperty sMsgSPdummy = (SMsgProperty)param;

@@ -21,9 +21,9 @@ namespace SymbolLib
 			int ret = 0;
 			switch (msg) 
 			{
-			case Msgs.GetSoundXmlType :
-				// Marks this group as a macro in the sound XML.
-				ret = SoundXmlTypes.Macro;
+			case SMsgVSynth.GET_COPY_DATA_TYPE :
+				// A macro group takes struct symbols (2) and macro inputs/outputs (8).
+				ret = 2 | 8;
 				break;
 			default :
 				ret = base.Msg(msg, param);

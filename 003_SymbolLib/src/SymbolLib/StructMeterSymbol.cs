@@ -47,7 +47,7 @@ namespace SymbolLib
 
             switch(msg)
             {
-                case SMsg.CREATE_VIEW:                    
+                case SMsgVSynth.CREATE_OTHER_SYMBOL:                    
                     {
                         SMsgType<SSymbol> mparam = (SMsgType<SSymbol>) param;
                         mparam.Value = new PanelMeterSymbol();
@@ -58,7 +58,7 @@ namespace SymbolLib
                 // The generated code runs per sample and averages the absolute input over a block.
                 // At 44100 Hz with one voice, MaxCounter is 44100 / 20 = 2205, so Value changes
                 // about 20 times a second.
-                case (int) CodeGenerator.CodeMsg.PREPARE_CODE:
+                case SMsgVSynth.MODULE_GET_SCRIPTCLASS:
                     base.Msg(msg,param);
                     ClassScript script = (ClassScript) param;
                     script.AddVar("double","Counter");
@@ -80,10 +80,10 @@ namespace SymbolLib
                         script.WorkFunction+= "this.TempValue += Math.Abs("+iVal+");";
                     }
                     break;
-                case SMsg.CHECK_ACTIVE:
+                case SMsgVSynth.MODULES_GET_ACTIVE_LIST:
                     CheckActive((SMsgTypeList<StructInOutSymbol>)param);
                     break;
-                case (int) SMsgVSynth.SMsgVSynthForceUpdateActive:
+                case SMsgVSynth.MODULE_CHECK_ACTIVE:
                     res = CheckActiveForAllValidInputs((SMsgVSynth.SMsgCheckActive) param, true);
                     SoundModule sm = SoundModule;
                     PanelMeterSymbol pms = PanelMeterSymbol;
@@ -103,7 +103,7 @@ namespace SymbolLib
                     // The panel is repainted in both cases, so it shows the new state at once.
                     pms.Invalidate();
                     break;
-                case SMsg.GET_PROPERTIES:
+                case SMsg.GET_PROPERTYBAG:
                     base.Msg(msg,param);
                     SMsgType<ExpandablePropertyBag> sm2 = (SMsgType<ExpandablePropertyBag>) param;
                     sm2.Value.Properties.Add(new PropBag.PropertySpec("Orientation",typeof(System.Windows.Forms.Orientation)));					

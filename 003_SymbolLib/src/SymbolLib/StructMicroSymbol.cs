@@ -9,7 +9,6 @@ using BaseLib;
 using System.Xml.Serialization;
 using VSynth;
 using VSynth.Properties;
-using VSynth.MIDI.Note;
 using PropBag;
 
 namespace SymbolLib
@@ -42,12 +41,12 @@ namespace SymbolLib
             int ret = 0;
             switch (msg)
             {
-                case C.Msg_GotFocus:
+                case SMsgVSynth.IS_UNIQUE_SOUND_SYMBOL:
                     {
                         ret = 1;
                         break;
                     }
-                case SymbolHandler.Msg_AddProperty:
+                case SMsg.GET_PROPERTYBAG:
                     base.Msg(msg, param);
                     SMsgType<ExpandablePropertyBag> mt = (SMsgType<ExpandablePropertyBag>)param;
                     PropertySpec ps = new PropertySpec(Strings.Stereo, typeof(bool), "", "Stereo/Mono", false);
@@ -55,13 +54,13 @@ namespace SymbolLib
                         ps.Attributes = new Attribute[] { ReadOnlyAttribute.Yes };
                     mt.Value.Properties.Add(ps);
                     break;
-                case SymbolHandler.Msg_GetProperty:
+                case SMsg.GET_PROPERTY:
                     ret = base.Msg(msg, param);
                     SMsgProperty me = (SMsgProperty)param;
                     if (me.Name == Strings.Stereo)
                         me.Value = Outputs.List.Count > 1;
                     break;
-                case SymbolHandler.Msg_SetProperty:
+                case SMsg.SET_PROPERTY:
                     {
                         ret = base.Msg(msg, param);
                         SMsgProperty msp = (SMsgProperty)param;
@@ -97,7 +96,7 @@ namespace SymbolLib
                         }
                         break;
                     }
-                case C.Msg_Script_Code:
+                case SMsgVSynth.MODULE_GET_SCRIPTCLASS:
                     {
                         base.Msg(msg, param);
                         ClassScript cs = (ClassScript)param;

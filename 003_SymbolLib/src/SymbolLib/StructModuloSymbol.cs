@@ -43,7 +43,7 @@ namespace SymbolLib
                 this.AddOutput(new StructOutputAmplitude());
             }
 
-            SetImageButton(Resources.moduloImage, false, false);
+            SetImageButton(VSynth.Properties.Resources.moduloImage, false, false);
             Align();
         }
 
@@ -53,16 +53,16 @@ namespace SymbolLib
 
             switch (msg)
             {
-                // Returning 1 marks these messages as handled, so the base class never answers
-                // them for this symbol.
-                case (int)SSymbol.MSG.GET_NAME_VALUE:
-                case (int)SSymbol.MSG.GET_INOUTPUT_VALUE:
+                // Answering 1 offers the monophony/polyphony voice property; the base class never
+                // answers them for this symbol.
+                case SMsgVSynth.ADD_PROPERTY_MONOPHONY_POLYPHONY:
+                case SMsgVSynth.SET_PROPERTY_DEFAULT_MONOPHONY_POLYPHONY:
                     rc = 1; // Just ignore
                     break;
 
                 // The base fills in the common script data first, then the work function is set on
                 // top of it.
-                case (int)SSymbol.MSG.GET_WORK_DESCRIPTION:
+                case SMsgVSynth.MODULE_GET_SCRIPTCLASS:
                     base.Msg(msg, param);
 
                     ClassScript msgScript = (ClassScript)param;

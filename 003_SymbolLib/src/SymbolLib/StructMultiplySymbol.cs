@@ -51,7 +51,7 @@ namespace SymbolLib
 
 			switch ( msg )
 			{
-			case ( int )SMsgCommandId.CmdScript:
+			case ( int )SMsgVSynth.MODULE_GET_SCRIPTCLASS:
 				base.Msg( msg, param );
 
 				ClassScript scriptData = ( ClassScript )param;
@@ -71,31 +71,31 @@ namespace SymbolLib
 				scriptData.WorkFunction += Script_Infinity( scriptAdd );
 				break;
 
-			// Inputs can be added and removed by the user.
-			case ( int )SMsgCommandId.CmdCanAddInputs:
-			case ( int )SMsgCommandId.CmdCanRemoveInputs:
+			// The module offers the monophony/polyphony voice property.
+			case ( int )SMsgVSynth.ADD_PROPERTY_MONOPHONY_POLYPHONY:
+			case ( int )SMsgVSynth.SET_PROPERTY_DEFAULT_MONOPHONY_POLYPHONY:
 				result = 1;
 				break;
 
-			case ( int )SMsgCommandId.CmdCheckActiveInput:
+			case ( int )SMsgVSynth.MODULE_CHECK_ACTIVE:
 				SMsgVSynth.SMsgCheckActive scriptActive = ( SMsgVSynth.SMsgCheckActive )param;
 				result = CheckActiveForOneValidInput( scriptActive );
 				break;
 
-			case ( int )SMsgCommandId.CmdFillSymbolProperty:
+			case ( int )SMsg.GET_PROPERTYBAG:
 				base.Msg( msg, param );
 				SMsgType<ExpandablePropertyBag> prop = ( SMsgType<ExpandablePropertyBag> )param;
 				prop.Value.Properties.Add( new PropBag.PropertySpec( "Inputs [2-100]", typeof( int ), "", "add remove input(s)", 0 ) );
 				break;
 
-			case ( int )SMsgCommandId.CmdGetPropertyValue:
+			case ( int )SMsg.GET_PROPERTY:
 				result = base.Msg( msg, param );
 				SMsgProperty msgProp_00 = ( SMsgProperty )param;
 				if ( msgProp_00.Name == "Inputs [2-100]" )
 					msgProp_00.Value = ( ( StructInputs )Inputs ).List.Count;
 				break;
 
-			case ( int )SMsgCommandId.CmdSetPropertyValue:
+			case ( int )SMsg.SET_PROPERTY:
 				base.Msg( msg, param );
 				SMsgProperty msgProp_01 = ( SMsgProperty )param;
 				if ( msgProp_01.Name == "Inputs [2-100]" )

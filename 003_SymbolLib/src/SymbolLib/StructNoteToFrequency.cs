@@ -46,7 +46,7 @@ namespace SymbolLib
       int retValue = 0;
       switch (msg)
       {
-        case Msgs.SM_PROPBAG_FUNCTIONS:
+        case SMsg.GET_PROPERTYBAG:
           {
             base.Msg(msg, param);
             SMsgType<ExpandablePropertyBag> prop = (SMsgType<ExpandablePropertyBag>)param;
@@ -61,7 +61,7 @@ namespace SymbolLib
             prop.Value.Properties.Add(spec);
             break;
           }
-        case Msgs.SM_PROPBAG_GETVALUE:
+        case SMsg.GET_PROPERTY:
           retValue = base.Msg(msg, param);
           SMsgProperty propGetValue = (SMsgProperty)param;
           if (propGetValue.Name == "Adjust Input")
@@ -69,7 +69,7 @@ namespace SymbolLib
             propGetValue.Value = HasAdjustInput();
           }
           break;
-        case Msgs.SM_PROPBAG_SETVALUE:
+        case SMsg.SET_PROPERTY:
           base.Msg(msg, param);
           SMsgProperty propSetValue = (SMsgProperty)param;
           if (propSetValue.Name == "Adjust Input")
@@ -97,7 +97,7 @@ namespace SymbolLib
             }
           }
           break;
-        case Msgs.SM_CREATE_INIT_SCRIPT:
+        case SMsgVSynth.MODULE_GET_SCRIPTCLASS:
           base.Msg(msg, param);
           ClassScript classScript = (ClassScript)param;
           string output = Script_Output("F");

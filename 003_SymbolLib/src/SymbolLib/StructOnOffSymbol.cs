@@ -85,7 +85,7 @@ namespace SymbolLib
       int result = 0;
       switch (msg)
       {
-        case (int)VSynth.Msg.Symbol_CreateOtherPanelSymbol:
+        case (int)SMsgVSynth.CREATE_OTHER_SYMBOL:
           {
             SMsgType<SSymbol> smsg = (SMsgType<SSymbol>)param;
             smsg.Value = new PanelOnOffSymbol();
@@ -93,20 +93,20 @@ namespace SymbolLib
             result = 1;
             break;
           }
-        case (int)VSynth.Msg.Symbol_InputChange:
+        case (int)SMsgVSynth.MODULE_CHECK_ACTIVE:
           {
             // While disabled, result stays 0, so the input is not treated as active.
             if (IsEnabled && DefaultInput.GetConnection() != null)
               result = this.CheckActiveForAllValidInputs((SMsgVSynth.SMsgCheckActive)param, true);
             break;
           }
-        case (int)VSynth.Msg.Symbol_Align:
-        case (int)VSynth.Msg.Symbol_Create:
+        case (int)SMsgVSynth.ADD_PROPERTY_MONOPHONY_POLYPHONY:
+        case (int)SMsgVSynth.SET_PROPERTY_DEFAULT_MONOPHONY_POLYPHONY:
           {
             result = 1;
             break;
           }
-        case (int)VSynth.Msg.Symbol_AddProperty:
+        case (int)SMsg.GET_PROPERTYBAG:
           {
             base.Msg(msg, param);
             SMsgType<ExpandablePropertyBag> smsg = (SMsgType<ExpandablePropertyBag>)param;
@@ -114,7 +114,7 @@ namespace SymbolLib
             smsg.Value.Properties.Add(new PropertySpec(VSynth.Resources.Strings.PresetActive, typeof(bool), "", "Enable Preset Selection", true));
             break;
           }
-        case (int)VSynth.Msg.Symbol_GetProperty:
+        case (int)SMsg.GET_PROPERTY:
           {
             result = base.Msg(msg, param);
             SMsgProperty mp = (SMsgProperty)param;
@@ -122,7 +122,7 @@ namespace SymbolLib
             else if (mp.Name == VSynth.Resources.Strings.PresetActive) mp.Value = PresetActive;
             break;
           }
-        case (int)VSynth.Msg.Symbol_PropertyChange:
+        case (int)SMsg.SET_PROPERTY:
           {
             result = base.Msg(msg, param);
             SMsgProperty mp = (SMsgProperty)param;
@@ -140,12 +140,12 @@ namespace SymbolLib
             else if (mp.Name == VSynth.Resources.Strings.PresetActive) PresetActive = (bool)mp.Value;
             break;
           }
-        case (int)VSynth.Msg.Symbol_BroadCast:
+        case (int)SMsg.BROADCAST:
           {
             SMsgBroadcast sma = (SMsgBroadcast)param;
             switch (sma.Msg)
             {
-              case (int)VSynth.Msg.Preset_Load:
+              case (int)SMsgVSynth.PRESET_SELECT:
                 {
                   // With PresetActive off, preset loads leave the state unchanged.
                   if (!PresetActive) break;
@@ -159,7 +159,7 @@ namespace SymbolLib
                     }
                 }
                 break;
-              case (int)VSynth.Msg.Preset_New:
+              case (int)SMsgVSynth.PRESET_SAVE:
                 {
                   int preset = (int)sma.Value;
                   SetValidPresets();
@@ -167,7 +167,7 @@ namespace SymbolLib
                   Presets[preset] = _IsEnabled;
                   break;
                 }
-              case (int)VSynth.Msg.Preset_NameChange:
+              case (int)SMsgVSynth.PRESET_INDEX:
                 {
                   SMsgTypeEx<int, int> smsg = (SMsgTypeEx<int, int>)sma.Value;
                   if (Presets == null)
@@ -175,7 +175,7 @@ namespace SymbolLib
                   Presets.Change(smsg.Value1, smsg.Value2);
                   break;
                 }
-              case (int)VSynth.Msg.Preset_Refresh:
+              case (int)SMsgVSynth.PRESET_MERGE:
                 {
                   VS.Presets presets = (VS.Presets)sma.Value;
                   if (Presets == null)

@@ -73,19 +73,19 @@ namespace SymbolLib
             StructConnection tConnection;
             switch (msg)
             {
-                case (int)EMsg.CREATE_CONNECTION_POINT:
+                case (int)SMsgVSynth.INOUTPUT_SET_CONNECTION_POINT:
                     // get connection point on my point
                     tConnection = (StructConnection)param;
                     // The line starts one pixel right of the output box, at mid height.
                     tConnection.Start.X = Rect.Rectangle.Right + 1;
                     tConnection.Start.Y = Rect.Rectangle.Top + (Rect.Rectangle.Height >> 1);
                     break;
-                case (int)EMsg.CREATE_CONNECTION_INFO:
+                case (int)SMsgVSynth.INOUTPUT_SET_CONNECTION_REFERENCE:
                     tConnection = (StructConnection)param;
                     tConnection.OutputSymbol = StructInOutSymbol.Name;
                     tConnection.OutputId = Name;
                     break;
-                case (int)EMsg.GET_CONNECTIONS:
+                case (int)SMsgVSynth.INOUTPUT_GET_CONNECTIONS:
                     SSymbolGroup tSSymbolGroup = ConnectionGroup;
                     if (tSSymbolGroup != null)
                     {

@@ -17,14 +17,14 @@ namespace SymbolLib
             int ret = 0;
             switch (msg)
             {
-                case (int)EMsg.SET_DEFAULT_FUNCTION:
+                case (int)SMsgVSynth.UPDATE_COLORS:
                     DefaultColor = Color.White;
                     break;
                 // manages creation of faders
                 // ask structsymbol parent if they are compatible
-                case (int)EMsg.IS_COMPATIBLE_INOUTPUT:
+                case (int)SMsgVSynth.INOUTPUT_ACCEPT_TYPE:
                     StructInputAmplitude tStructInput = param as StructInputAmplitude;
-                    if (tStructInput != null) { ret = StructInOutSymbol.Msg((int)SMsgStructInOutSymbol.EMsg.IS_COMPATIBLE_INOUT, tStructInput.StructInOutSymbol); }
+                    if (tStructInput != null) { ret = StructInOutSymbol.Msg((int)SMsgVSynth.MODULE_ACCEPT_CONNECTION, tStructInput.StructInOutSymbol); }
                     break;
                 default:
                     ret = base.Msg(msg, param);

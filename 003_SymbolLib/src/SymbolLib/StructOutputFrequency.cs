@@ -18,15 +18,15 @@ namespace SymbolLib
             int ret = 0;
             switch (msg)
             {
-                case (int)EMsg.SET_DEFAULT_FUNCTION:
+                case (int)SMsgVSynth.UPDATE_COLORS:
                     DefaultColor = Color.Blue;
                     break;
                 // manages creation of faders
                 // ask structsymbol parent if they are compatible
-                case (int)EMsg.IS_COMPATIBLE_INOUTPUT:
+                case (int)SMsgVSynth.INOUTPUT_ACCEPT_TYPE:
                     // Only frequency inputs are accepted, and the parent block has the final say.
                     StructInputFrequency tStructInput = param as StructInputFrequency;
-                    if (tStructInput != null) { ret = StructInOutSymbol.Msg((int)SMsgStructInOutSymbol.EMsg.IS_COMPATIBLE_INOUT, tStructInput.StructInOutSymbol); }
+                    if (tStructInput != null) { ret = StructInOutSymbol.Msg((int)SMsgVSynth.MODULE_ACCEPT_CONNECTION, tStructInput.StructInOutSymbol); }
                     break;
                 default:
                     ret = base.Msg(msg, param);

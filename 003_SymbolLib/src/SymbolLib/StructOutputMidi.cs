@@ -48,20 +48,20 @@ namespace SymbolLib
             StructInputMidi CurStructInputMidi;
             switch (msg)
             {
-                case Messages.SSymbol.GetDefaultColor:
+                case SMsgVSynth.UPDATE_COLORS:
                     DefaultColor = Color.Black;
                     break;
                 // A new MIDI input is forwarded to the owning symbol so it can add an entry for
                 // it; any other parameter type leaves the result at zero.
-                case Messages.StructSymbol.In.ConnectNewEntryInput:
+                case SMsgVSynth.INOUTPUT_ACCEPT_TYPE:
                     CurStructInputMidi = param as StructInputMidi;
                     // evtl. gibt es noch ein Parameter mit diesem Input
                     if (CurStructInputMidi != null)
-                        result = StructInOutSymbol.Msg(Messages.StructSymbol.In.AddNewEntryInput, CurStructInputMidi.StructInOutSymbol);
+                        result = StructInOutSymbol.Msg(SMsgVSynth.MODULE_ACCEPT_CONNECTION, CurStructInputMidi.StructInOutSymbol);
 
                     break;
                 // Handled here so the base class never sees this message.
-                case Messages.PanelSymbol.CallInternalSound:
+                case SMsgVSynth.MONO_STEREO:
                     break;
                 default:
                     result = base.Msg(msg, param);

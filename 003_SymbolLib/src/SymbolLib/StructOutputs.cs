@@ -40,7 +40,7 @@ namespace SymbolLib
             int ret = 0;
             switch (msg)
             {
-                case SymbolMsg.ALIGN:
+                case SMsg.ALIGN:
                     //- Calculate right size
                     Size size = MinimumSize;
                     ResizeTo(size.Width, size.Height, false);

@@ -15,7 +15,7 @@ namespace SymbolLib
     {
         private double _PWMin = -1.0;
         private double _PWMax = 1.0;
-        private StructGeneratorSymbol.SynchTypes _SynchType = StructGeneratorSymbol.SynchTypes.Zero;
+        private StructGeneratorSymbol.SynchTypes _SynchType = StructGeneratorSymbol.SynchTypes.None;
         private double _SynchPhase = 0.0;
 
         public double PWMin
@@ -123,7 +123,7 @@ namespace SymbolLib
                 AddInput(PW).Name = "PW";
                 AddOutput(new StructOutputAmplitude()).Name = "A";
             }
-            SetImageButton(Resources.generatorRectPWImage, false, false);
+            SetImageButton(VSynth.Properties.Resources.generatorRectPWImage, false, false);
             Align();
         }
         public override int Msg(int msg, object param)

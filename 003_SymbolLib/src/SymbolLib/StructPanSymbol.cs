@@ -2,11 +2,7 @@ using System;
 using System.Drawing;
 using BaseLib;
 using PropBag;
-using SymbolLib.MouseInput;
-using SymbolLib.Settings;
-using VSynth.Events;
 using VSynth.Properties;
-using SymbolLib.Colors;
 using VSynth.Script;
 using System.Globalization;
 
@@ -84,7 +80,7 @@ namespace SymbolLib
                 AddOutput(r);
             }
 
-            Image img = Resources.panImage;
+            Image img = VSynth.Properties.Resources.panImage;
             // RotateFlip changes the shared resource image in place, so the flip is applied to
             // whatever object Resources returns.
             img.RotateFlip(RotateFlipType.RotateNoneFlipX);
@@ -109,13 +105,13 @@ namespace SymbolLib
                     // We want a own Polyphone Implementation so no default implementation will be loaded.
                     ret = 1;
                     break;
-                case (int)SMsg.SET_PROPERTY_BAG:
+                case (int)SMsg.GET_PROPERTYBAG:
                     base.Msg(msg, param);
                     SMsgType<ExpandablePropertyBag> paramB = (SMsgType<ExpandablePropertyBag>)param;
                     // The default of 0 matches the initial _Center.
                     paramB.Value.Properties.Add(new PropertySpec("Pan Center", typeof(double), String.Empty, "Set Center Value", 0));
                     break;
-                case (int)SMsg.GETPROPERTY:
+                case (int)SMsg.GET_PROPERTY:
                     ret = base.Msg(msg, param);
                     SMsgProperty paramC = (SMsgProperty)param;
 
@@ -124,7 +120,7 @@ namespace SymbolLib
                     if (paramC.Name == "Pan Center")
                         paramC.Value = _Center;
                     break;
-                case (int)SMsg.SETPROPERTY:
+                case (int)SMsg.SET_PROPERTY:
                     base.Msg(msg, param);
                     SMsgProperty paramD = (SMsgProperty)param;
 

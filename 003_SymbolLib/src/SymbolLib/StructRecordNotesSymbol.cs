@@ -108,7 +108,7 @@ namespace SymbolLib {
                 AddOutput( new StructOutputMidi() ).Name = "M";
 
                 // -1 means "use the module's MidiChannel" in the generated script. It also maps to
-                // ChannelStrings[0] through the +1 offset in SET_VALUE.
+                // ChannelStrings[0] through the +1 offset in GET_PROPERTY.
                 Channel = -1;
                 _Velocity = 127;
 
@@ -132,19 +132,19 @@ namespace SymbolLib {
         public override int Msg( int msg, object param ) {
             int res = 0;
             switch( msg ) {
-                case SMsgSymbolManager.PANEL_SYMBOL:
+                case SMsgVSynth.CREATE_OTHER_SYMBOL:
                     SMsgType<SSymbol> msg_panel_symbol = (SMsgType<SSymbol>)param;
                     msg_panel_symbol.Value = new PanelRecordNotesSymbol();
                     msg_panel_symbol.Value.Create( false );
                     res = 1;
                     break;
 
-                case SMsgSymbolManager.MOUSEDOUBLECLICK:
+                case SMsg.MOUSE_DBL_CLICK:
                     res = base.Msg( msg, param );
                     PanelRecordNotesSymbol.SetState( PanelRecordNotesSymbol.State.Inactive, true );
                     break;
 
-                case SMsgVSynth.INIT_CLASS_SCRIPT: {
+                case SMsgVSynth.MODULE_GET_SCRIPTCLASS: {
                         base.Msg( msg, param );
                         ClassScript class_script = (ClassScript)param;
 
@@ -155,7 +155,7 @@ namespace SymbolLib {
 
                         ClassScript.CreateMIDIFunctions( midi_function );
 
-                        class_script.AddVar( "Events.Action<int, double[], double[]>", GetCallbackFunctionString( false ) );
+                        class_script.AddVar( "System.Action<int, double[], double[]>", GetCallbackFunctionString( false ) );
 
                         class_script.AddVar( "int[]", "Notes" );
                         // -1 marks the recorder as idle. The work code does nothing until
@@ -237,9 +237,9 @@ namespace SymbolLib {
 
                     } break;
 
-                case SMsgType.MOUSE_RIGHT_CLICK: {
+                case SMsg.MSG_SYMBOL: {
                         SMsgSymbol msg_symbol = (SMsgSymbol)param;
-                        if( msg_symbol.Msg == SMsgTypeMouse.DOUBLE_CLICK ) {
+                        if( msg_symbol.Msg == SMsg.BUTTON ) {
                             // The dialog edits a copy shown in rnuc. The change goes through an
                             // undoable action together with a start/stop update rather than being
                             // assigned directly.
@@ -251,7 +251,7 @@ namespace SymbolLib {
                         }
                     } break;
 
-                case SMsgType.INIT_PROPERTYBAG:
+                case SMsg.GET_PROPERTYBAG:
                     base.Msg( msg, param );
                     SMsgType<ExpandablePropertyBag> msg_init_prop_bag = (SMsgType<ExpandablePropertyBag>)param;
 
@@ -283,7 +283,7 @@ namespace SymbolLib {
                     msg_init_prop_bag.Value.Properties.Add( specStereo );
                     break;
 
-                case SMsgProperty.SET_VALUE: {
+                case SMsg.GET_PROPERTY: {
                         res = base.Msg( msg, param );
                         SMsgProperty msg_prop = (SMsgProperty)param;
                         if( msg_prop.Name == "Notes" ) {
@@ -304,7 +304,7 @@ namespace SymbolLib {
                             msg_prop.Value = NoteOnLength;
 
                         } else if( msg_prop.Name == VSynth.Resources.Strings.MidiChannel ) {
-                            // Channel -1..15 maps to ChannelStrings index 0..16. The GET_VALUE
+                            // Channel -1..15 maps to ChannelStrings index 0..16. The SET_PROPERTY
                             // branch applies the inverse, IndexOf - 1.
                             msg_prop.Value = PropertyHelperFunctions.ChannelStrings[ Channel + 1 ];
 
@@ -326,7 +326,7 @@ namespace SymbolLib {
                         }
                     } break;
 
-                case SMsgProperty.GET_VALUE: {
+                case SMsg.SET_PROPERTY: {
                         base.Msg( msg, param );
                         SMsgProperty msg_prop = (SMsgProperty)param;
 

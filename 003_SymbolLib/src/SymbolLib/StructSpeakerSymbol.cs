@@ -58,7 +58,7 @@ namespace SymbolLib
 		/// <summary>
 		/// Allgemeine Methode zum empfang von Nachrichten.
 		/// </summary>
-		/// <param name="msg">Nachricht die empfangen wurde. <see cref="SMsgCommandId"/></param>
+		/// <param name="msg">Nachricht die empfangen wurde. <see cref="SMsg"/></param>
 		/// <param name="param">Parameter die zur Nachricht gehören oder <b>null</b>.</param>
 		/// <returns>Ergebnis.</returns>
 		public override int Msg( int msg, object param )
@@ -67,7 +67,7 @@ namespace SymbolLib
 
 			switch ( msg )
 			{
-			case ( int )SMsgCommandId.CmdScript:
+			case ( int )SMsgVSynth.MODULE_GET_SCRIPTCLASS:
 				base.Msg( msg, param );
 
 				ClassScript script = ( ClassScript )param;
@@ -79,16 +79,16 @@ namespace SymbolLib
 				script.WorkFunction += "WaveOutRight[WorkIndex] = " + ( Stereo ? scr_1[1] : scr_1[0] ) + " * Volume;";
 				break;
 
-			case ( int )SMsgCommandId.CmdInfinity:
-				// A speaker reports 1 for the infinity query, so it always counts as an end point.
+			case ( int )SMsgVSynth.IS_UNIQUE_SOUND_SYMBOL:
+				// A speaker reports 1: a sound may hold only one speaker.
 				result = 1;
 				break;
 
-			case ( int )SMsgCommandId.CmdCheckActive:
+			case ( int )SMsgVSynth.MODULES_GET_ACTIVE_LIST:
 				CheckActive( ( SMsgTypeList<StructInOutSymbol> )param );
 				break;
 
-			case ( int )SMsgCommandId.CmdFillSymbolProperty:
+			case ( int )SMsg.GET_PROPERTYBAG:
 				base.Msg( msg, param );
 
 				SMsgType<ExpandablePropertyBag> prop = ( SMsgType<ExpandablePropertyBag> )param;
@@ -102,7 +102,7 @@ namespace SymbolLib
 				prop.Value.Properties.Add( resProperty );
 				break;
 
-			case ( int )SMsgCommandId.CmdGetPropertyValue:
+			case ( int )SMsg.GET_PROPERTY:
 				result = base.Msg( msg, param );
 
 				SMsgProperty msgProp_00 = ( SMsgProperty )param;
@@ -110,7 +110,7 @@ namespace SymbolLib
 					msgProp_00.Value = ( ( StructInputs )Inputs ).List.Count > 1;
 				break;
 
-			case ( int )SMsgCommandId.CmdSetPropertyValue:
+			case ( int )SMsg.SET_PROPERTY:
 				result = base.Msg( msg, param );
 
 				SMsgProperty msgProp_01 = ( SMsgProperty )param;

@@ -137,7 +137,7 @@ namespace SymbolLib {
             int ret = 0;
             switch (msg) {
 
-                case SMsgCommon.sMsgInitForm:
+                case SMsgVSynth.CREATE_OTHER_SYMBOL:
                     SMsgType<SSymbol> mft = param as SMsgType<SSymbol>;
                     mft.Value = new PanelSwitchSymbol();
                     mft.Value.Create(false);
@@ -150,7 +150,7 @@ namespace SymbolLib {
                         break;
                     }
 
-                case SMsgCommon.sMsgCheckActive: {
+                case SMsgVSynth.MODULE_CHECK_ACTIVE: {
                         StructInput si = GetSelectedInput();
                         if (si == null)
                             break;
@@ -169,7 +169,7 @@ namespace SymbolLib {
                 case 1540:
                     break;
 
-                case SMsgCommon.sMsgAddPropertyBag: {
+                case SMsg.GET_PROPERTYBAG: {
                         base.Msg(msg, param);
                         SMsgType<ExpandablePropertyBag> mt = param as SMsgType<ExpandablePropertyBag>;
                         mt.Value.Properties.Add(new PropertySpec(
@@ -195,7 +195,7 @@ namespace SymbolLib {
                     }
                     break;
 
-                case SMsgCommon.sMsgGetProperty: {
+                case SMsg.GET_PROPERTY: {
                         ret = base.Msg(msg, param);
                         SMsgProperty mp = param as SMsgProperty;
                         if (mp.Name == sInputs) {
@@ -225,7 +225,7 @@ namespace SymbolLib {
                         break;
                     }
 
-                case SMsgCommon.sMsgSetProperty: {
+                case SMsg.SET_PROPERTY: {
                         base.Msg(msg, param);
                         SMsgProperty mp = param as SMsgProperty;
                         if (mp.Name == sInputs) {
@@ -359,12 +359,12 @@ namespace SymbolLib {
                         break;
                     }
 
-                case SMsgCommon.sMsgBroadcast: {
+                case SMsg.BROADCAST: {
                         ret = 0;
                         SMsgBroadcast smb = param as SMsgBroadcast;
                         switch (smb.Msg) {
 
-                            case SMsgBroadcast.sMsgActivatePreset: {
+                            case SMsgVSynth.PRESET_SELECT: {
                                     // With PresetActive off, preset changes leave the current
                                     // selection alone.
                                     if (!PresetActive)
@@ -387,7 +387,7 @@ namespace SymbolLib {
                                 }
                                 break;
 
-                            case SMsgBroadcast.sMsgSetPreset: {
+                            case SMsgVSynth.PRESET_SAVE: {
                                     int preset = (int)smb.Value;
                                     SetValidPresets();
                                     // -1 is stored when nothing is selected.
@@ -395,14 +395,14 @@ namespace SymbolLib {
                                 }
                                 break;
 
-                            case SMsgBroadcast.sMsgChangePreset: {
+                            case SMsgVSynth.PRESET_INDEX: {
                                     SMsgTypeEx<int, int> a = smb.Value as SMsgTypeEx<int, int>;
                                     if (Presets != null)
                                         Presets.Change(a.Value1, a.Value2);
                                 }
                                 break;
 
-                            case SMsgBroadcast.sMsgRemovePreset: {
+                            case SMsgVSynth.PRESET_MERGE: {
                                     VSynth.Sound.Presets smsg = smb.Value as VSynth.Sound.Presets;
                                     if (Presets != null) {
                                         // Entries are dropped for presets that no longer exist. An

@@ -61,35 +61,35 @@ namespace SymbolLib
 
       switch (msg)
       {
-        case Msgs.SM_GETSELECTED:
+        case SMsg.HITTEST:
           retValue = DefaultMsg(msg, param);
           break;
-        case Msgs.SM_SELECTALL:
+        case SMsg.SELECT:
           retValue = base.Msg(msg, param);
           // Connections are selected separately; a rectangle spanning the full int range covers
           // every connection.
           Connections.List.SelectSymbols(Rectangle.FromLTRB(Int32.MinValue, Int32.MinValue, Int32.MaxValue, Int32.MaxValue), true);
           break;
-        case Msgs.SM_DESELECTALL:
+        case SMsg.DESELECT:
           retValue = base.Msg(msg, param);
           // An empty rectangle with false clears every connection's selection.
           Connections.List.SelectSymbols(Rectangle.Empty, false);
           break;
-        case Msgs.SM_HELP:
+        case SMsgVSynth.GET_COPY_DATA_TYPE:
           retValue = 2;
           break;
-        case Msgs.SM_MOVE_AFTER_LOAD:
+        case SMsg.USER_OPEN:
           retValue = base.Msg(msg, param);
           Tracker.Visible = true;
           break;
-        case Msgs.SM_KEYMOVE:
+        case SMsg.KEY_DOWN:
           // Key moves return 0.
           KeyMoveSelected((SMsgKey)param);
           break;
-        case Msgs.SM_DESIGN:
-        case Msgs.SM_DESIGN_CHANGEACCESS:
+        case SMsgVSynth.MODULES_SET_INACTIVE:
+        case SMsgVSynth.MODULES_GET_ACTIVE_LIST:
           retValue = base.Msg(msg, param);
-          // Design messages also go to the Symbols children so they follow the mode change.
+          // The module reset and active-list messages also go to the Symbols children.
           Symbols.List.Msg(msg, param);
           break;
         default:

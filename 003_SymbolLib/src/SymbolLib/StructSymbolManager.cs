@@ -38,7 +38,7 @@ namespace SymbolLib
 		/// <summary>
 		/// Allgemeine Methode zum empfang von Nachrichten.
 		/// </summary>
-		/// <param name="msg">Nachricht die empfangen wurde. <seealso cref="SMsgCommandId"/></param>
+		/// <param name="msg">Nachricht die empfangen wurde. <seealso cref="SMsg"/></param>
 		/// <param name="param">Parameter die zur Nachricht gehören oder <b>null</b>.</param>
 		/// <returns>Ergebnis.</returns>
 		public override int Msg( int msg, object param )
@@ -46,21 +46,21 @@ namespace SymbolLib
 			int result = 0;
 			switch ( msg )
 			{
-			case ( int )SMsgCommandId.CmdSelectAll:
+			case ( int )SMsg.SELECT:
 				SymbolGroupStruct.Selected = true;
 				break;
 
-			case ( int )SMsgCommandId.CmdDeselectAll:
+			case ( int )SMsg.DESELECT:
 				SymbolGroupStruct.Selected = false;
 				break;
 
-			case ( int )SMsgCommandId.CmdUserAction:
+			case ( int )SMsg.ACTION_USER:
 				// A user action carries its own sub-message and receives the resulting action for
 				// undo.
 				SMsgActionUser msgUser = ( SMsgActionUser )param;
 				switch ( msgUser.Msg )
 				{
-				case ( int )SMsgCommandId.CmdDeleteSelectedSymbol:
+				case ( int )SMsg.ACTION_USER_DELETE:
 					List<BaseLib.Action> actions = new List<BaseLib.Action>();
 					CreateActionUserDelete( actions );
 					// Connections attached to a selected symbol on either side are deleted too, so

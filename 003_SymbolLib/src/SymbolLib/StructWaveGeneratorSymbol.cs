@@ -9,10 +9,9 @@ using System.Globalization;
 using VSynth;
 
 using BaseLib;
-using BaseLib.Settings;
-using SymbolLib.Attributes;
+using Attributes;
 using PropBag;
-using VSynth.Forms.ScriptFunctionUserControl;
+using static VSynth.Forms.ScriptFunctionUserControl;
 
 
 namespace SymbolLib
@@ -161,7 +160,7 @@ namespace SymbolLib
 
       switch (msg)
       {
-        case SMsg.CREATE_SCRIPT_PROPERTIES:
+        case SMsgVSynth.MODULE_GET_SCRIPTCLASS:
           {
             base.Msg(msg, param);
 
@@ -257,8 +256,8 @@ namespace SymbolLib
           }
           break;
 
-        case SMsg.CAN_START_SHARED:
-        case SMsg.CAN_ADD_CHILD_SHARED:
+        case SMsgVSynth.ADD_PROPERTY_MONOPHONY_POLYPHONY:
+        case SMsgVSynth.SET_PROPERTY_DEFAULT_MONOPHONY_POLYPHONY:
           {
             result = 1;
           }
@@ -283,7 +282,7 @@ namespace SymbolLib
             break;
           }
 
-        case SMsg.GET_PROPERTIES:
+        case SMsg.GET_PROPERTYBAG:
           {
             base.Msg(msg, param);
 
@@ -329,7 +328,7 @@ namespace SymbolLib
 
           break;
 
-        case SMsg.GET_PROPERTIES_VALUE:
+        case SMsg.GET_PROPERTY:
           {
             result = base.Msg(msg, param);
             SMsgProperty m = (SMsgProperty)param;
@@ -359,7 +358,7 @@ namespace SymbolLib
 
           break;
 
-        case SMsg.SET_PROPERTIES_VALUE:
+        case SMsg.SET_PROPERTY:
           {
             base.Msg(msg, param);
 

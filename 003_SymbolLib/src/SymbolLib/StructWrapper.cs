@@ -87,7 +87,7 @@ namespace SymbolLib
 
 			switch(msg)
 			{
-				case SMsgMouse.MouseDown :
+				case SMsg.MOUSE_DOWN :
 					SMsgMouse sMsgMouse = (SMsgMouse)param;
 
 					// Only a left click on the struct view's own paint device selects the symbol;
@@ -114,7 +114,7 @@ namespace SymbolLib
 					}
 					break;
 
-				case SMsgAction.ActionExec :
+				case SMsg.SELECT :
 					if(symbol.Selected == false)
 					{
 						SSymbol tracker = symbol.CreateTracker();
@@ -142,7 +142,7 @@ namespace SymbolLib
 					}
 					break;
 
-				case SMsgAction.ActionUnexec :
+				case SMsg.DESELECT :
 					if(symbol.Selected == true)
 					{
 						SSymbolTracker tracker = GetSymbolTracker(symbol);
@@ -170,13 +170,13 @@ namespace SymbolLib
 					}
 					break;
 
-				case SMsgAction.IsExec :
+				case SMsg.ISSELECT :
 					// Execution state is read from whether a tracker exists, not from the Selected
 					// flag.
 					result = GetSymbolTracker(symbol) == null ? 0 : 1;
 					break;
 
-				case SMsgSoundScript.Create :
+				case SMsgVSynth.GET_COPY_DATA_TYPE :
 					result = 2;
 					break;
 			}

@@ -38,7 +38,7 @@ namespace SymbolLib {
             SelectedSymbol = selectedType;
         }
 
-        public SymbolDesignValues( SSymbol selectedType, ISymbolDesignItem[] items ) : this( selectedType ) {
+        public SymbolDesignValues( SSymbol selectedType, params ISymbolDesignItem[] items ) : this( selectedType ) {
             List = new List<ISymbolDesignItem>();
             List.AddRange( items );
         }

@@ -105,14 +105,14 @@ namespace SymbolLib
             int ret = 0;
             switch (msg)
             {
-                case MSG_GET_PROPERTIES://256
+                case SMsg.GET_PROPERTYBAG://256
                     base.Msg(msg, param);
                     SMsgType<ExpandablePropertyBag> container = (SMsgType<ExpandablePropertyBag>)param;
                     container.Value.Properties.Add(new PropertySpec("RightBottom", typeof(bool)));
                     // Hides a color that painting never reads.
                     container.Value.Remove(Resources.Strings.BottomRightColor);
                     break;
-                case MSG_GET_PROPERTY_VALUE://257
+                case SMsg.GET_PROPERTY://257
                     {
                         base.Msg(msg, param);
                         SMsgProperty prop = (SMsgProperty)param;
@@ -122,7 +122,7 @@ namespace SymbolLib
                             prop.Value = RightBottom;
                         break;
                     }
-                case MSG_SET_PROPERTY_VALUE://258
+                case SMsg.SET_PROPERTY://258
                     {
                         base.Msg(msg, param);
                         SMsgProperty prop = (SMsgProperty)param;

@@ -17,8 +17,7 @@ using System.Reflection.Emit;
 using System.Threading;
 using System.Runtime;
 
-using MidiLib;
-using AudioLib;
+using Devices;
 using BaseLib;
 using SymbolLib;
 using Utilities;
@@ -32,7 +31,7 @@ using VSynth.Forms;
 using VSynth.Forms.Wave;
 using VSynth.DataBase;
 using VSynth.Sound;
-using VSynth.MIDI;
+using MIDI;
 using VSynth.ToolBox;
 
 
@@ -41,7 +40,6 @@ using Navigation;
 using WaveMidiLib.MMSystem;
 
 
-using MidiBase = MidiLib.Devices;
 
 
 namespace VSynth
@@ -793,7 +791,7 @@ public void WaveEventOpenOutClose(WaveOutDevice sender, bool open)
 	// dropped.
 	if (this.IsHandleCreated)
 	{
-		BeginInvoke(new BaseLib.Events.Action<WaveOutDevice, bool>(InvokeWaveEventOpenOutClose), new object[]{sender, open});
+		BeginInvoke(new Events.Action<WaveOutDevice, bool>(InvokeWaveEventOpenOutClose), new object[]{sender, open});
 	}
 }
 /// <summary>

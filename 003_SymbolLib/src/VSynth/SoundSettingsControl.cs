@@ -8,7 +8,7 @@ using Utilities;
 using VSynth.Sound;
 using System.Drawing.Drawing2D;
 
-using VSynth.Devices;
+using Devices;
 
 namespace VSynth
 {

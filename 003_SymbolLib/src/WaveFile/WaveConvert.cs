@@ -1,5 +1,5 @@
 using System;
-using WaveFormat.Wave;
+using static WaveFormat.Wave;
 using System.Text;
 using System.IO;
 

@@ -1,5 +1,6 @@
 namespace WaveFormat
 {
+    using System;
     using System.Runtime.InteropServices;
     using System.Windows.Forms;
 
@@ -132,6 +133,105 @@ namespace WaveFormat
             public structSmpte smpte;
             [FieldOffset(0)]
             public structMidi midi;
+        }
+
+        /// <summary>
+        /// First field of WAVEFORMATEX, so it stays 2 bytes. 0 is not a format: callers use it to
+        /// mark a format not read yet.
+        /// </summary>
+        public enum WAVEFORMATTAG : short
+        {
+            WAVE_FORMAT_PCM = 1
+        }
+
+        /// <summary>
+        /// Header of one buffer handed to waveOutWrite/waveInAddBuffer; the sequential layout is
+        /// the native one.
+        /// </summary>
+        [StructLayout(LayoutKind.Sequential)]
+        public struct WAVEHDR
+        {
+            public IntPtr lpData;
+            public int dwBufferLength;
+            public int dwBytesRecorded;
+            public nuint dwUser;
+            public WAVEHDR_FLAGS dwFlags;
+            public int dwLoops;
+            public IntPtr lpNext;
+            public IntPtr reserved;
+
+            public static int Size()
+            {
+                return System.Runtime.InteropServices.Marshal.SizeOf(typeof(Wave.WAVEHDR));
+            }
+        }
+
+        [Flags]
+        public enum WAVEHDR_FLAGS : uint
+        {
+            WHDR_NONE = 0x00,
+            WHDR_DONE = 0x01,
+            WHDR_PREPARED = 0x02,
+            WHDR_BEGINLOOP = 0x04,
+            WHDR_ENDLOOP = 0x08,
+            WHDR_INQUEUE = 0x10
+        }
+
+        /// <summary>
+        /// uMsg of the waveOut (MM_WOM_*) and waveIn (MM_WIM_*) callback.
+        /// </summary>
+        public enum CALLBACKMSG : uint
+        {
+            MM_WOM_OPEN = 0x3BB,
+            MM_WOM_CLOSE = 0x3BC,
+            MM_WOM_DONE = 0x3BD,
+            MM_WIM_OPEN = 0x3BE,
+            MM_WIM_CLOSE = 0x3BF,
+            MM_WIM_DATA = 0x3C0
+        }
+
+        /// <summary>
+        /// dwFormats of WAVEINCAPS/WAVEOUTCAPS: one bit per rate (11, 22, 44, 48, 96 kHz), mono or
+        /// stereo, 8 or 16 bit.
+        /// </summary>
+        [Flags]
+        public enum FORMAT_WAVECAPS : uint
+        {
+            WAVE_INVALIDFORMAT = 0x00000,
+            WAVE_FORMAT_1M08 = 0x00001,
+            WAVE_FORMAT_1S08 = 0x00002,
+            WAVE_FORMAT_1M16 = 0x00004,
+            WAVE_FORMAT_1S16 = 0x00008,
+            WAVE_FORMAT_2M08 = 0x00010,
+            WAVE_FORMAT_2S08 = 0x00020,
+            WAVE_FORMAT_2M16 = 0x00040,
+            WAVE_FORMAT_2S16 = 0x00080,
+            WAVE_FORMAT_4M08 = 0x00100,
+            WAVE_FORMAT_4S08 = 0x00200,
+            WAVE_FORMAT_4M16 = 0x00400,
+            WAVE_FORMAT_4S16 = 0x00800,
+            WAVE_FORMAT_48M08 = 0x01000,
+            WAVE_FORMAT_48S08 = 0x02000,
+            WAVE_FORMAT_48M16 = 0x04000,
+            WAVE_FORMAT_48S16 = 0x08000,
+            WAVE_FORMAT_96M08 = 0x10000,
+            WAVE_FORMAT_96S08 = 0x20000,
+            WAVE_FORMAT_96M16 = 0x40000,
+            WAVE_FORMAT_96S16 = 0x80000
+        }
+
+        /// <summary>
+        /// dwSupport of WAVEOUTCAPS.
+        /// </summary>
+        [Flags]
+        public enum SUPPORTED_FLAGS : uint
+        {
+            WAVECAPS_PITCH = 0x01,
+            WAVECAPS_PLAYBACKRATE = 0x02,
+            WAVECAPS_VOLUME = 0x04,
+            WAVECAPS_LRVOLUME = 0x08,
+            WAVECAPS_SYNC = 0x10,
+            WAVECAPS_SAMPLEACCURATE = 0x20
         }
     }
 }

@@ -4,7 +4,7 @@ using System.Threading;
 using System.Xml.Serialization;
 using VSynth;
 using XmlClasses;
-using WaveFormat.Wave;
+using static WaveFormat.Wave;
 
 namespace WaveIO
 {

@@ -15,7 +15,7 @@ namespace VSynth.Tests.BaseLibTests
         [Fact]
         public void WrittenSettingsReadBackUntilDeleted()
         {
-            Settings settings = new Settings();
+            BaseLib.Settings.Settings settings = new BaseLib.Settings.Settings();
             SettingsTestsSample written = new SettingsTestsSample();
             written.Form.Size = new Size(300, 200);
             written.Form.TopMost = true;

@@ -38,7 +38,7 @@ namespace VSynth.Forms
 
       _AudioSettings = audioSettings;
 
-      _WaveDeviceInfos = Utilities.DeepCopy.CopyAsXml<List<VSynth.Devices.WaveSettingsInCoreAudioApi>>(
+      _WaveDeviceInfos = Utilities.DeepCopy.CopyAsXml<List<Devices.WaveSettingsInCoreAudioApi>>(
         _AudioSettings.AudioIn.WaveDeviceInfos);
       _SelectedDeviceIndex = _AudioSettings.AudioIn.SelectedDeviceIndex;
     }

@@ -6,7 +6,7 @@ using BaseLib;
 using VSynth.Settings;
 using Devices;
 using ApiWrapper;
-using WaveFormat.Wave;
+using static WaveFormat.Wave;
 using VSynthUtilities;
 using CoreAudioApi;
 using Utilities;

@@ -2,7 +2,7 @@ using SymbolLib;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using System.Drawing.Imaging;
-using VSynth.Devices;
+using Devices;
 using System.Drawing.Design;
 
 namespace VSynth.Sequencer

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using VSynth.Record;
 
 using BaseLib.Settings;
-using VSynth.Devices;
+using Devices;
 
 namespace VSynth.Settings
 {

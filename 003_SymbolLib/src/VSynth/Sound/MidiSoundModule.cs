@@ -2,7 +2,7 @@ using BaseLib.Settings;
 using Devices;
 using Events;
 using MIDI;
-using MIDI.Note;
+using static MIDI.Note;
 using System;
 using System.Windows.Forms;
 using System.Xml.Serialization;

@@ -4,7 +4,7 @@ using System.Drawing.Design;
 using System.Windows.Forms;
 using BaseLib;
 using System.Xml.Serialization;
-using VSynth.MIDI.Note;
+using static MIDI.Note;
 
 namespace VSynth.Sound
 {

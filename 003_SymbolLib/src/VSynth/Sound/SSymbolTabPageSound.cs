@@ -5,7 +5,7 @@ using System.Drawing;
 using SymbolLib;
 
 using VSynth.Sequencer.Symbols;
-using VSynth.Events;
+using Events;
 namespace VSynth.Sound
 {
     /// <summary>

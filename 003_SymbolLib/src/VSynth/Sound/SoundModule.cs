@@ -7,7 +7,7 @@ using System.Xml.Serialization;
 using System.Drawing;
 using Utilities;
 using MIDI;
-using MIDI.Note;
+using static MIDI.Note;
 using System.IO;
 using VSynth.Forms;
 using Events;

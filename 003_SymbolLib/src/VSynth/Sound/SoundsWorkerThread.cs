@@ -216,7 +216,7 @@ namespace VSynth.Sound
                     sb.Append(" SoundId: " + id.ToString());
 
 
-                    Utilities.ThreadPreCreate threadPreCreate = new Utilities.ThreadPreCreate(name: sb.ToString());
+                    Utilities.ThreadPreCreate threadPreCreate = new Utilities.ThreadPreCreate(threadName: sb.ToString());
 
                     lock (this.SoundGeneratorUpdateMap)
                     {
