@@ -104,7 +104,7 @@ namespace VSynth
 			Attributes.GenericAttribute genericAttribute = (Attributes.GenericAttribute)context.PropertyDescriptor.Attributes[typeof(Attributes.GenericAttribute)];
 			// Only reached when GetStandardValuesSupported returned true, so the attribute is
 			// there.
-			return new StandardValuesCollection(genericAttribute.Data);
+			return new StandardValuesCollection((System.Collections.ICollection)genericAttribute.Data);
 		} // GetStandardValues
 	}
 }

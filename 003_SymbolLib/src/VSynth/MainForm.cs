@@ -22,14 +22,10 @@ using BaseLib;
 using SymbolLib;
 using Utilities;
 using XmlClasses;
-using DataBaseLib;
-using DataBaseCache;
 using VSynth.Symbols;
 using VSynth.Settings;
-using VSynth.Modules;
 using VSynth.Forms;
 using VSynth.Forms.Wave;
-using VSynth.DataBase;
 using VSynth.Sound;
 using MIDI;
 using VSynth.ToolBox;
@@ -523,7 +519,7 @@ private void MainForm_FormClosed(object sender, FormClosedEventArgs e)
 	if (!Program.InfoSettings.Reg)
 	{
 		// Without registration, symbol data is cleared from the clipboard on exit.
-		VSynth.Utilities.Clipboard.ClearDataSymbols();
+		Utilities.Clipboard.ClearDataSymbols();
 	}
 }
 

@@ -6,7 +6,7 @@ using SymbolLib;
 using System.Xml.Serialization;
 using BaseLib;
 using VSynth.Sound;
-using VSynth.Sound.Presets;
+using static VSynth.Sound.Presets;
 using MIDI;
 
 namespace VSynth
@@ -100,7 +100,7 @@ namespace VSynth
             // OnMidiOutRouteNamesChange.
             midiOutRouteNamesChange(midiSound);
 
-            MidiSoundModule.OnMidiOutDeviceChange += new VSynth.Events.Action<ISound, bool>(midiOutDeviceChange);
+            MidiSoundModule.OnMidiOutDeviceChange += new Events.Action<ISound, bool>(midiOutDeviceChange);
             MidiSoundModule.OnMidiOutRouteNamesChange += new Action<ISound>(midiOutRouteNamesChange);
             panelSettings.MidiOutSelection.OnMsgCallback += new SSymbol.MsgCallback(midiOutSelection);
             // Raised after the handler at 249 is attached, so the route combo's enabled state is
@@ -332,16 +332,16 @@ namespace VSynth
             public override void SetState(int msg)
             {
                 // Both save messages go to the module. The flag is true only for Save As.
-                if (msg == (int)SMsg.SMSG_FILE_SAVE || msg == (int)SMsg.SMSG_FILE_SAVE_AS)
-                    _MidiSoundUserControl.MidiSoundModule.Save(msg == (int)SMsg.SMSG_FILE_SAVE_AS);
+                if (msg == (int)SMsg.ACTION_USER_SAVE || msg == (int)SMsg.ACTION_USER_SAVEAS)
+                    _MidiSoundUserControl.MidiSoundModule.Save(msg == (int)SMsg.ACTION_USER_SAVEAS);
             }
         }
         #endregion ActionReceiver Class
 
         private int MuteStripButton_Click(SSymbol sender, int msg, object param)
         {
-            // Only SMSG_MODIFIED_FINISHED toggles power. Other symbol messages are ignored.
-            if (msg == (int)SMsg.SMSG_MODIFIED_FINISHED)
+            // Only a button click (SMsg.BUTTON) toggles power. Other symbol messages are ignored.
+            if (msg == (int)SMsg.BUTTON)
                 MidiSoundModule.Mute = !MidiSoundModule.Mute;
             return 0;
         }
@@ -359,7 +359,7 @@ namespace VSynth
         private void Volume_SliderChange(ValueMinMaxRange.ChangeTypes changeType)
         {
             // Only the final value of a fader drag is stored. Intermediate changes are ignored.
-            if (changeType == ValueMinMaxRange.ChangeTypes.End)
+            if (changeType == ValueMinMaxRange.ChangeTypes.END)
             {
                 MidiSoundModule.Volume = panelSettings.VolumeFader.ValueMinMaxRange.Value;
                 MidiSoundModule.Changed = true;
@@ -368,7 +368,7 @@ namespace VSynth
 
         private int VoiceComboBox_SelectedIndexChanged(SSymbol sender, int msg, object param)
         {
-            if (msg == (int)SMsg.SMSG_VALUE_CHANGED)
+            if (msg == (int)SMsg.SELECTED_INDEX_CHANGED)
             {
                 int voices = panelSettings.VoicesCount.SelectedIndex + 1;
                 MidiSoundModule.Voices = voices;
@@ -438,7 +438,7 @@ namespace VSynth
 
         private int PresetPropertyButton_Click(SSymbol sender, int msg, object param)
         {
-            if (msg == (int)SMsg.SMSG_MODIFIED_FINISHED)
+            if (msg == (int)SMsg.BUTTON)
             {
                 MidiSoundModule.PresetDock = !MidiSoundModule.PresetDock;
                 ShowPreset();
@@ -465,7 +465,7 @@ namespace VSynth
 
         private int PresetComboBox_SelectedIndexChanged(SSymbol sender, int msg, object param)
         {
-            if (msg == (int)SMsg.SMSG_VALUE_CHANGED)
+            if (msg == (int)SMsg.SELECTED_INDEX_CHANGED)
             {
                 SMsgTypeEx<int, int> e = (SMsgTypeEx<int, int>)param;
                 // Value1 and Value2 are the old and new combo indices. Each item's Tag holds the
@@ -521,7 +521,7 @@ namespace VSynth
 
         private int midiOutSelection(SSymbol sender, int msg, object param)
         {
-            if (msg == (int)SMsg.SMSG_VALUE_CHANGED)
+            if (msg == (int)SMsg.SELECTED_INDEX_CHANGED)
             {
                 // The route name is taken from the combo text.
                 MidiSoundModule.MidiOutRouteName = panelSettings.MidiOutSelection.TextBox.Text;
@@ -567,7 +567,7 @@ namespace VSynth
 
         private int KeyboardButton_Click(SSymbol sender, int msg, object param)
         {
-            if (msg == (int)SMsg.SMSG_MODIFIED_FINISHED)
+            if (msg == (int)SMsg.BUTTON)
             {
                 // A fixed splitter means the keyboard is currently hidden, so its fixed state
                 // becomes the new KeyboardShow. This must be read before the flip at 679.

@@ -6,7 +6,6 @@ namespace VSynth {
     using Events;
     using SymbolLib;
     using Utilities;
-    using VSynth.Midi;
     using VSynth.Sound;
 
     public class MultiSoundUserControl : UserControl {
@@ -77,7 +76,7 @@ namespace VSynth {
         /// The parent is searched on each access. Every handler that flags Changed needs this row
         /// to be hosted in a MultiSoundsUserControl.
         /// </summary>
-        MultiSoundsUserControl MultiSoundsUserControl { get { return Forms.FindParentControl<MultiSoundsUserControl>(this) as MultiSoundsUserControl; } }
+        MultiSoundsUserControl MultiSoundsUserControl { get { return Utilities.Forms.FindParentControl<MultiSoundsUserControl>(this) as MultiSoundsUserControl; } }
 
         public MultiSoundModule MultiSoundModule;
         private System.ComponentModel.IContainer components;
@@ -122,7 +121,7 @@ namespace VSynth {
 
         void OnVolumeFaderChangePanel(ValueMinMaxRange.ChangeTypes changeType) {
             // Only value changes are written back. Other change types leave the module untouched.
-            if (changeType == ValueMinMaxRange.ChangeTypes.ChangeValue) {
+            if (changeType == ValueMinMaxRange.ChangeTypes.VALUE) {
                 MultiSoundModule.Volume = this.panelSettings.VolumeFader.ValueMinMaxRange.Value;
                 MultiSoundsUserControl.MultiSoundModule.Changed = true;
             }
@@ -144,7 +143,7 @@ namespace VSynth {
         }
 
         void TuneFine_SliderChange(ValueMinMaxRange.ChangeTypes changeType) {
-            if (changeType == ValueMinMaxRange.ChangeTypes.ChangeValue) {
+            if (changeType == ValueMinMaxRange.ChangeTypes.VALUE) {
                 MultiSoundModule.TuneFineMidiNoteTable = this.panelSettings.TuneFader.ValueMinMaxRange.Value;
                 MultiSoundsUserControl.MultiSoundModule.Changed = true;
             }

@@ -220,8 +220,8 @@ namespace VSynth
 
         private void Volume_SliderChange(SymbolLib.ValueMinMaxRange.ChangeTypes changeType)
         {
-            // Only Move changes are applied; other change types from the slider are ignored.
-            if (changeType == SymbolLib.ValueMinMaxRange.ChangeTypes.Move)
+            // Only value changes are applied; other change types from the slider are ignored.
+            if (changeType == SymbolLib.ValueMinMaxRange.ChangeTypes.VALUE)
                 MultiSoundModule.Volume = panelSettings.VolumeFader.ValueMinMaxRange.Value;
          }
 
@@ -244,7 +244,7 @@ namespace VSynth
 
         private void TuneFine_SliderChange(SymbolLib.ValueMinMaxRange.ChangeTypes changeType)
         {
-            if (changeType == SymbolLib.ValueMinMaxRange.ChangeTypes.Move)
+            if (changeType == SymbolLib.ValueMinMaxRange.ChangeTypes.VALUE)
             {
                 MultiSoundModule.TuneFineMidiNoteTable = panelSettings.TuneFader.ValueMinMaxRange.Value;
                 MultiSoundModule.Changed = true;

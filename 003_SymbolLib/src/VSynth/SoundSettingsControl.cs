@@ -80,16 +80,16 @@ namespace VSynth
                 switch (msg)
                 {
                     // result Enabled value
-                    case SSymbolEvents.MsgIsEnabled:
-                        // MsgIsEnabled returns 0 while enabled and 1 while disabled.
+                    case SMsg.ISENABLE:
+                        // ISENABLE returns 0 while enabled and 1 while disabled.
                         rVal = _Enabled ? 0 : 1;
                         break;
                     // set Enable value true
-                    case SSymbolEvents.MsgSetEnabled:
+                    case SMsg.ENABLE:
                         _Enabled = true;
                         break;
                     // set Enable value false
-                    case SSymbolEvents.MsgSetDisabled:
+                    case SMsg.DISABLE:
                         _Enabled = false;
                         break;
                     default:
@@ -542,7 +542,7 @@ namespace VSynth
 
         int midiChannelButton_Click(SSymbol sender, int msg, object param)
         {
-            if (msg == SSymbolEvents.MsgLeftButtonDown)
+            if (msg == SMsg.MOUSE_DOWN)
             {
                 SSymbolButtonImage button = sender as SSymbolButtonImage;
                 // Tag acts as an open flag: a second click while the menu is marked open only
@@ -661,7 +661,7 @@ namespace VSynth
 
         int labelTune_Click(SSymbol sender, int msg, object param)
         {
-            if (msg == SSymbolEvents.MsgLeftButtonDown)
+            if (msg == SMsg.MOUSE_DOWN)
             {
                 if (TuneButton.Tag != null)
                 {

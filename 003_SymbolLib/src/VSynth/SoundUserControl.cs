@@ -297,6 +297,29 @@ namespace VSynth
         }
 
         /// <summary>
+        /// Shows the sound's symbols. The panel group joins the panel view's manager (the struct
+        /// group is added by PanelStruct.Create), and the panel view paints through
+        /// RedirectPaintPanel, so the grid lies beneath the symbols in edit mode.
+        /// </summary>
+        private void Create(PanelSymbolGroup panelSymbols, StructSymbolGroup structSymbols)
+        {
+            PanelStruct.PanelPanel.SymbolManager.AddSymbol(panelSymbols);
+            PanelStruct.PanelPanel.OnOwnPaintEvent -= PanelStruct.PanelPanel.SymbolManager.Paint;
+            PanelStruct.PanelPanel.OnOwnPaintEvent += RedirectPaintPanel;
+            PanelStruct.Create(panelSymbols, structSymbols, false);
+        }
+
+        /// <summary>
+        /// The tab was closed: the sound stops and the property grid lets go of its symbols.
+        /// </summary>
+        public void Closed(object sender, FormClosedEventArgs e)
+        {
+            PaintTimer.Enabled = false;
+            SoundModule.Close();
+            Program.MainForm.SetProperty(null);
+        }
+
+        /// <summary>
         /// Closing
         /// </summary>
         public void Closing(object sender, FormClosingEventArgs e)
@@ -624,7 +647,7 @@ namespace VSynth
         {
             // Only the mouse-up marks a change, so dragging the fader writes the volume once, at
             // the end.
-            if (changeType == ValueMinMaxRange.ChangeTypes.MouseUp)
+            if (changeType == ValueMinMaxRange.ChangeTypes.END)
             {
                 SoundModule.Volume = panelSettings.VolumeFader.ValueMinMaxRange.Value;
                 SoundModule.Changed = true;
@@ -798,7 +821,7 @@ namespace VSynth
         void TuneFine_SliderChange(ValueMinMaxRange.ChangeTypes changeType)
         {
             // As with volume, only the mouse-up commits the fine tune and marks the sound changed.
-            if (changeType == ValueMinMaxRange.ChangeTypes.MouseUp)
+            if (changeType == ValueMinMaxRange.ChangeTypes.END)
             {
                 SoundModule.TuneFineMidiNoteTable = panelSettings.TuneFader.ValueMinMaxRange.Value;
                 SoundModule.Changed = true;

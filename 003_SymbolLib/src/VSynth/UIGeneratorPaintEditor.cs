@@ -3,7 +3,6 @@ using System.Drawing.Design;
 using System.Windows.Forms;
 using System.ComponentModel;
 using System.Drawing;
-using SymbolLib.Designer;
 using SymbolLib;
 using BaseLib.Settings;
 using Attributes;

@@ -2,7 +2,6 @@ using System;
 using System.Drawing.Design;
 using System.Windows.Forms;
 using System.ComponentModel;
-using SymbolLib.Designer;
 using System.Collections.Generic;
 using SymbolLib;
 

@@ -64,7 +64,7 @@ namespace VSynth
         /// </summary>
         private void Change(ValueMinMaxRange.ChangeTypes changeType)
         {
-            if (changeType == ValueMinMaxRange.ChangeTypes.Percent)
+            if (changeType == ValueMinMaxRange.ChangeTypes.VALUE)
             {
                 this.Invalidate();
             }

@@ -228,7 +228,7 @@ namespace VSynth.FileControl
             propbag.GetValue += new PropertySpecEventHandler(EventHandlerOnGetValue);
             propbag.SetValue += new PropertySpecEventHandler(EventHandlerOnSetValue);
 
-            PropertySpec propName = new PropertySpec(Resources.Strings.Name, typeof(string));
+            PropertySpec propName = new PropertySpec(SymbolLib.Resources.Strings.Name, typeof(string));
             propbag.Properties.Add(propName);
 
             // The name is shown read-only for items that do not allow label editing.
@@ -240,7 +240,7 @@ namespace VSynth.FileControl
 
         protected virtual object GetProperty(string name)
         {
-            if (name == Resources.Strings.Name)
+            if (name == SymbolLib.Resources.Strings.Name)
                 return Name;
             return null;
         }
@@ -252,7 +252,7 @@ namespace VSynth.FileControl
         {
             string oldName = Node.Text;
 
-            if (name == Resources.Strings.Name)
+            if (name == SymbolLib.Resources.Strings.Name)
             {
                 Name = (string)Value;
                 return null;

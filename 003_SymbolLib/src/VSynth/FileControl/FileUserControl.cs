@@ -5,13 +5,10 @@ namespace VSynth.FileControl
   using System.Windows.Forms;
 
   using XmlClasses;
-  using SymbolLib.SymbolData;
   using SymbolLib.Resources;
   using BaseLib;
   using Utilities;
   using BaseLib.Settings;
-  using BaseLib.IO;
-  using Utilities.Dialogs;
 
   public partial class FileUserControl : UserControl
   {
@@ -162,13 +159,13 @@ namespace VSynth.FileControl
     {
       // The dragged node is selected first because GetItemState(int) queries the selected node.
       treeView.SelectedNode = e.Item as TreeNode;
-      if(GetItemState(BaseLib.Commands.FILE_CANDRAG))
+      if(GetItemState(SMsgFiles.USER_DRAG_ENABLED))
       {
         DragNode = treeView.SelectedNode;
 
         // Set the drag node and initiate the DragDrop
         var data = treeView.SelectedNode.Tag as ItemData;
-        // DoDragDrop blocks until the drop finishes, so any FILE_DROP on a node of this tree runs
+        // DoDragDrop blocks until the drop finishes, so any ACTION_USER_DROP on a node of this tree runs
         // before the source is removed below. The item travels as XML text, so it can only be read
         // back through GetDragItemData.
         var effect = DoDragDrop(XmlSerialize.WriteAsText(Global.gXmlSerializerFileControlData, data), DragDropEffects.Copy | DragDropEffects.Move);
@@ -176,7 +173,7 @@ namespace VSynth.FileControl
         if(effect == DragDropEffects.Move)
         {
           // Only a Move drop removes the source node. A Copy drop leaves it in place.
-          this.SendItemMsg(DragNode, BaseLib.Commands.FILE_REMOVE, null);
+          this.SendItemMsg(DragNode, SymbolLib.SMsg.ACTION_USER_DELETE, null);
         }
       }
     }
@@ -211,7 +208,7 @@ namespace VSynth.FileControl
       {
         // The target decides whether it accepts the drop. DragEvent carries the dragged node, the
         // dropped file paths (null when none) and the parsed ItemData (null when none).
-        if(this.GetItemState(targetNode, BaseLib.Commands.FILE_CANDROP, new DragEvent(DragNode, (string[])e.Data.GetData(DataFormats.FileDrop), GetDragItemData(e))))
+        if(this.GetItemState(targetNode, SMsgFiles.ACTION_USER_DRAG, new DragEvent(DragNode, (string[])e.Data.GetData(DataFormats.FileDrop), GetDragItemData(e))))
         {
           // Bit 8 of KeyState is the Ctrl key. With Ctrl held, Copy is offered as well as Move.
           if((e.KeyState & 8) == 8)
@@ -247,9 +244,9 @@ namespace VSynth.FileControl
       // Select the node at the mouse position.
       TreeNode targetNode = treeView.GetNodeAt(targetPoint.X, targetPoint.Y);
       // These are the same conditions and the same DragEvent contents as in DragOver, so a drop
-      // only reaches nodes that reported FILE_CANDROP.
+      // only reaches nodes that reported ACTION_USER_DRAG.
       if((targetNode != null) && (DragNode != targetNode))
-        this.SendItemMsg(targetNode, BaseLib.Commands.FILE_DROP, new DragEvent(DragNode, (string[])e.Data.GetData(DataFormats.FileDrop), GetDragItemData(e)));
+        this.SendItemMsg(targetNode, SMsgFiles.ACTION_USER_DROP, new DragEvent(DragNode, (string[])e.Data.GetData(DataFormats.FileDrop), GetDragItemData(e)));
     }
 
 
@@ -297,43 +294,43 @@ namespace VSynth.FileControl
         {
           bool state;
 
-          state = _FileUserControl.GetItemState(BaseLib.Commands.EDIT_COLLECTION_CUT);
+          state = _FileUserControl.GetItemState(SymbolLib.SMsg.ACTION_USER_CUT);
           _FileUserControl.CutToolStripMenuItem.Enabled = state;
           // Cut, copy, paste and delete also drive the shared GUI. The remaining commands affect
           // only the context menu.
           this.ActionGUIWrapper.Enable_Cut(state);
 
-          state = _FileUserControl.GetItemState(BaseLib.Commands.EDIT_COLLECTION_COPY);
+          state = _FileUserControl.GetItemState(SymbolLib.SMsg.ACTION_USER_COPY);
           _FileUserControl.CopyToolStripMenuItem.Enabled = state;
           this.ActionGUIWrapper.Enable_Copy(state);
 
-          state = _FileUserControl.GetItemState(BaseLib.Commands.EDIT_COLLECTION_PASTE);
+          state = _FileUserControl.GetItemState(SymbolLib.SMsg.ACTION_USER_PASTE);
           _FileUserControl.PasteToolStripMenuItem.Enabled = state;
           this.ActionGUIWrapper.Enable_Paste(state);
 
-          state = _FileUserControl.GetItemState(BaseLib.Commands.FILE_REMOVE);
+          state = _FileUserControl.GetItemState(SymbolLib.SMsg.ACTION_USER_DELETE);
           _FileUserControl.DeleteToolStripMenuItem.Enabled = state;
           this.ActionGUIWrapper.Enable_Delete(state);
 
-          state = _FileUserControl.GetItemState(BaseLib.Commands.FILE_FOLDERNEW);
+          state = _FileUserControl.GetItemState(SMsgFiles.ACTION_USER_NEWFOLDER);
           _FileUserControl.NewFolderRootToolStripMenuItem.Enabled = state;
 
-          state = _FileUserControl.GetItemState(BaseLib.Commands.FILE_FILENEW);
+          state = _FileUserControl.GetItemState(SMsgFiles.ACTION_USER_ADDFILES);
           _FileUserControl.AddFilesToolStripMenuItem.Enabled = state;
 
-          state = _FileUserControl.GetItemState(BaseLib.Commands.FILE_OPEN);
+          state = _FileUserControl.GetItemState(SymbolLib.SMsg.USER_OPEN);
           _FileUserControl.OpenToolStripMenuItem.Enabled = state;
 
-          state = _FileUserControl.GetItemState(BaseLib.Commands.FILE_MOVEUP);
+          state = _FileUserControl.GetItemState(SMsgFiles.ACTION_USER_MOVEUP);
           _FileUserControl.UpToolStripMenuItem.Enabled = state;
 
-          state = _FileUserControl.GetItemState(BaseLib.Commands.FILE_MOVEDOWN);
+          state = _FileUserControl.GetItemState(SMsgFiles.ACTION_USER_MOVEDOWN);
           _FileUserControl.DownToolStripMenuItem.Enabled = state;
 
-          state = _FileUserControl.GetItemState(BaseLib.Commands.FILE_CANRENAME);
+          state = _FileUserControl.GetItemState(SMsgFiles.USER_LABEL_EDIT);
           _FileUserControl.EditToolStripMenuItem.Enabled = state;
 
-          state = _FileUserControl.GetItemState(BaseLib.Commands.FILE_SHOWPARENT);
+          state = _FileUserControl.GetItemState(SMsgFiles.ACTION_USER_PARENTFOLDER);
           _FileUserControl.ShowParentFolderToolStripMenuItem.Enabled = state;
         }
       }
@@ -349,32 +346,32 @@ namespace VSynth.FileControl
 
       public void OpenToolStripMenuItem_Click(object sender, EventArgs e)
       {
-        SetState(BaseLib.Commands.FILE_OPEN);
+        SetState(SymbolLib.SMsg.USER_OPEN);
       }
       public void NewFolderRootToolStripMenuItem_Click(object sender, EventArgs e)
       {
-        SetState(BaseLib.Commands.FILE_FOLDERNEW);
+        SetState(SMsgFiles.ACTION_USER_NEWFOLDER);
       }
       public void AddFilesToolStripMenuItem_Click(object sender, EventArgs e)
       {
-        SetState(BaseLib.Commands.FILE_FILENEW);
+        SetState(SMsgFiles.ACTION_USER_ADDFILES);
       }
       public void UpToolStripMenuItem_Click(object sender, EventArgs e)
       {
-        SetState(BaseLib.Commands.FILE_MOVEUP);
+        SetState(SMsgFiles.ACTION_USER_MOVEUP);
       }
       public void DownToolStripMenuItem_Click(object sender, EventArgs e)
       {
-        SetState(BaseLib.Commands.FILE_MOVEDOWN);
+        SetState(SMsgFiles.ACTION_USER_MOVEDOWN);
       }
       public void EditToolStripMenuItem_Click(object sender, EventArgs e)
       {
-        // This is reached only when FILE_CANRENAME is true, which needs a selected node.
+        // This is reached only when USER_LABEL_EDIT is true, which needs a selected node.
         this._FileUserControl.treeView.SelectedNode.BeginEdit();
       }
       public void ShowParentFolderToolStripMenuItem_Click(object sender, EventArgs e)
       {
-        SetState(BaseLib.Commands.FILE_SHOWPARENT);
+        SetState(SMsgFiles.ACTION_USER_PARENTFOLDER);
       }
     }
 
@@ -385,12 +382,12 @@ namespace VSynth.FileControl
 
     private void treeView_BeforeExpand(object sender, TreeViewCancelEventArgs e)
     {
-      this.SendItemMsg(e.Node, BaseLib.Commands.FILE_EXPAND, null);
+      this.SendItemMsg(e.Node, SMsgFiles.USER_NODE_EXPAND, null);
     }
 
     private void treeView_AfterCollapse(object sender, TreeViewEventArgs e)
     {
-      this.SendItemMsg(e.Node, BaseLib.Commands.FILE_COLLAPSE, null);
+      this.SendItemMsg(e.Node, SMsgFiles.USER_NODE_COLLAPSE, null);
     }
 
     private void treeView_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
@@ -436,7 +433,7 @@ namespace VSynth.FileControl
       {
         // A result of 0 means the item has no thumbnail. Any other result leaves the picture as
         // the item set it.
-        if(SendItemMsg(topNode, BaseLib.Commands.FILE_THUMBNAIL, null) == 0)
+        if(SendItemMsg(topNode, SMsgFiles.USER_SHOW_THUMBNAIL, null) == 0)
         { 
           HideThumbnail();
         }
@@ -452,7 +449,7 @@ namespace VSynth.FileControl
       // On leaving the tree, the preview falls back to the selected node, or is cleared.
       if(treeView.SelectedNode != null)
       {
-        if(SendItemMsg(treeView.SelectedNode, BaseLib.Commands.FILE_THUMBNAIL, null) == 0)
+        if(SendItemMsg(treeView.SelectedNode, SMsgFiles.USER_SHOW_THUMBNAIL, null) == 0)
         {
           HideThumbnail();
         }
@@ -469,7 +466,7 @@ namespace VSynth.FileControl
     private void treeView_BeforeLabelEdit(object sender, NodeLabelEditEventArgs e)
     {
       // The check uses the selected node, which is the node F2 and the Edit menu start editing.
-      e.CancelEdit = GetItemState(BaseLib.Commands.FILE_CANRENAME) == false;
+      e.CancelEdit = GetItemState(SMsgFiles.USER_LABEL_EDIT) == false;
     }
 
     private void treeView_AfterLabelEdit(object sender, NodeLabelEditEventArgs e)
@@ -507,45 +504,45 @@ namespace VSynth.FileControl
       // Key code 13 is Enter. SuppressKeyPress stops the tree from handling the key press itself.
       if(e.KeyValue == 13)
       {
-        FileActions.SetState(BaseLib.Commands.FILE_OPEN);
+        FileActions.SetState(SymbolLib.SMsg.USER_OPEN);
         this.Focus();
         e.SuppressKeyPress = true;
       }
       else if(e.KeyValue == 46)
       {
-        // Delete checks FILE_REMOVE first. The other shortcuts send their message directly.
-        if(GetItemState(BaseLib.Commands.FILE_REMOVE))
-          FileActions.SetState(BaseLib.Commands.FILE_REMOVE);
+        // Delete checks ACTION_USER_DELETE first. The other shortcuts send their message directly.
+        if(GetItemState(SymbolLib.SMsg.ACTION_USER_DELETE))
+          FileActions.SetState(SymbolLib.SMsg.ACTION_USER_DELETE);
       }
       else if(e.KeyValue == 116) // F5
       {
       }
       else if(e.KeyValue == 113)  // F2
       {
-        if(this.GetItemState(BaseLib.Commands.FILE_CANRENAME))
+        if(this.GetItemState(SMsgFiles.USER_LABEL_EDIT))
         {
           treeView.SelectedNode.BeginEdit();
         }
       }
       else if(e.KeyData == (Keys.X | Keys.Control))
       {
-        FileActions.SetState(BaseLib.Commands.EDIT_COLLECTION_CUT);
+        FileActions.SetState(SymbolLib.SMsg.ACTION_USER_CUT);
       }
       else if(e.KeyData == (Keys.C | Keys.Control))
       {
-        FileActions.SetState(BaseLib.Commands.EDIT_COLLECTION_COPY);
+        FileActions.SetState(SymbolLib.SMsg.ACTION_USER_COPY);
       }
       else if(e.KeyData == (Keys.V | Keys.Control))
       {
-        FileActions.SetState(BaseLib.Commands.EDIT_COLLECTION_PASTE);
+        FileActions.SetState(SymbolLib.SMsg.ACTION_USER_PASTE);
       }
       else if(e.KeyData == (Keys.Up | Keys.Control))
       {
-        FileActions.SetState(BaseLib.Commands.FILE_MOVEUP);
+        FileActions.SetState(SMsgFiles.ACTION_USER_MOVEUP);
       }
       else if(e.KeyData == (Keys.Down | Keys.Control))
       {
-        FileActions.SetState(BaseLib.Commands.FILE_MOVEDOWN);
+        FileActions.SetState(SMsgFiles.ACTION_USER_MOVEDOWN);
       }
     }
 

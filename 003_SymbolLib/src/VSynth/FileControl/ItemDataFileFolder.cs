@@ -201,13 +201,13 @@ namespace VSynth.FileControl
 		{
 			switch (msg)
 			{
-				case Global.WM.CREATEFOLDER:
-				case Global.WM.ADDFILES:
+				case SMsgFiles.ACTION_USER_NEWFOLDER:
+				case SMsgFiles.ACTION_USER_ADDFILES:
 				case 4096:
-				case Global.WM.DELETE:
+				case SymbolLib.SMsg.ACTION_USER_DELETE:
 				case 4112:
 					return true;
-				case Global.WM.TRANSFER:
+				case SMsgFiles.ACTION_USER_DRAG:
 					{
 						DragEvent de = (DragEvent)param;
 						// A folder refuses an internal drag of one of its own ancestors, which
@@ -218,7 +218,7 @@ namespace VSynth.FileControl
 							return true;
 					}
 					break;
-				case Global.WM.ITEMUP:
+				case SMsgFiles.ACTION_USER_CHILDMOVEUP:
 					if (param is ItemDataFileFolder)
 					{
 						return (Folder.IndexOf(param as ItemDataFileFolder) > 0);
@@ -228,7 +228,7 @@ namespace VSynth.FileControl
 						return (Files.IndexOf(param as ItemDataFile) > 0);
 					}
 					break;
-				case Global.WM.ITEMDOWN:
+				case SMsgFiles.ACTION_USER_CHILDMOVEDOWN:
 					if (param is ItemDataFileFolder)
 					{
 						return (Folder.IndexOf(param as ItemDataFileFolder) < Folder.Count - 1);
@@ -247,15 +247,15 @@ namespace VSynth.FileControl
 		{
 			switch (msg)
 			{
-				case Global.WM.EXPAND:
+				case SMsgFiles.USER_NODE_EXPAND:
 					this.Expand = true;
 					break;
-				case Global.WM.COLLAPSE:
+				case SMsgFiles.USER_NODE_COLLAPSE:
 					this.Expand = false;
 					break;
 				case 4112:
 					return 1;
-				case Global.WM.CREATEFOLDER:
+				case SMsgFiles.ACTION_USER_NEWFOLDER:
 					ItemDataFileFolder SubFolder = new ItemDataFileFolder();
 					SubFolder.Name = CreateUniqueNameFileFolder(Folder);
 					Folder.Add(SubFolder);
@@ -265,7 +265,7 @@ namespace VSynth.FileControl
 					this.Node.TreeView.SelectedNode = SubFolder.Node;
 					SubFolder.Node.BeginEdit();
 					break;
-				case Global.WM.ADDFILES:
+				case SMsgFiles.ACTION_USER_ADDFILES:
 					{
 						string[] strFiles = OpenFileDialog();
 						if (strFiles != null)
@@ -274,7 +274,7 @@ namespace VSynth.FileControl
 						}
 					}
 					break;
-				case Global.WM.REMOVE:
+				case SMsgFiles.ACTION_USER_CHILDDELETEFILE:
 					{
 						ItemDataFile File = (ItemDataFile)param;
 						// The tree node is removed before the item so the node is still reachable
@@ -283,10 +283,10 @@ namespace VSynth.FileControl
 						Files.Remove(File);
 					}
 					break;
-				case Global.WM.DELETE:
+				case SymbolLib.SMsg.ACTION_USER_DELETE:
 					//send removemsg to parent
-					return Parent.Msg(Global.WM.REMOVEFOLDER, this);
-				case Global.WM.REMOVEFOLDER:
+					return Parent.Msg(SMsgFiles.ACTION_USER_CHILDDELETEFOLDER, this);
+				case SMsgFiles.ACTION_USER_CHILDDELETEFOLDER:
 					ItemDataFileFolder subFolder = (ItemDataFileFolder)param;
 					Node.Nodes.Remove(subFolder.Node);
 					Folder.Remove(subFolder);
@@ -330,7 +330,7 @@ namespace VSynth.FileControl
 						}
 					}
 					break;
-				case Global.WM.ITEMUP:
+				case SMsgFiles.ACTION_USER_CHILDMOVEUP:
 					if (param is ItemDataFileFolder)
 					{
 						ItemDataFileFolder dataFolder = param as ItemDataFileFolder;
@@ -358,7 +358,7 @@ namespace VSynth.FileControl
 						}
 					}
 					break;
-				case Global.WM.ITEMDOWN:
+				case SMsgFiles.ACTION_USER_CHILDMOVEDOWN:
 					if (param is ItemDataFileFolder)
 					{
 						ItemDataFileFolder dataFolder = param as ItemDataFileFolder;

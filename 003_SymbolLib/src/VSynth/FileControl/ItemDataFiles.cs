@@ -30,7 +30,7 @@ namespace VSynth.FileControl
 				// messages too.
 				case 4112:
 				case 4096:
-				case Global.WM.DELETE:
+				case SymbolLib.SMsg.ACTION_USER_DELETE:
 					return false;
 			}
 			return base.GetState(msg, param);

@@ -112,7 +112,7 @@ namespace VSynth.FileControl
 			switch (msg)
 			{
 			    // The recent list does not accept dragged items or files.
-			    case Global.WM.TRANSFER:
+			    case SMsgFiles.ACTION_USER_DRAG:
                     return false;
 			}
 			return base.GetState(msg, param);
@@ -122,13 +122,13 @@ namespace VSynth.FileControl
 		{
 			switch (msg)
 			{
-				case Global.WM.EXPAND:
+				case SMsgFiles.USER_NODE_EXPAND:
 					this.Expand = true;
 					break;
-				case Global.WM.COLLAPSE:
+				case SMsgFiles.USER_NODE_COLLAPSE:
 					this.Expand = false;
 					break;
-				case Global.WM.REMOVE:
+				case SMsgFiles.ACTION_USER_CHILDDELETEFILE:
 					{
 						ItemDataFile File = (ItemDataFile)param;
 						Node.Nodes.Remove(File.Node);

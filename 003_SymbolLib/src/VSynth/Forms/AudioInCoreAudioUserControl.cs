@@ -238,7 +238,7 @@ namespace VSynth.Forms
                 right = waveFormatEx.nChannels == 1 ? -1 : right / numFramesAvailable;
                 // BeginInvoke does not wait for the UI thread; Stop joins this thread from the UI
                 // thread, so a blocking call there could deadlock.
-                BeginInvoke(new VSynth.Events.Action<double, double>(VolumeInvoke), new object[] { left, right });
+                BeginInvoke(new Events.Action<double, double>(VolumeInvoke), new object[] { left, right });
 
                 // Released only after summing, because frames points into the device's buffer.
                 _DeviceWaveInCoreAudioApi.ReleaseBuffer(frames, numFramesAvailable);

@@ -102,10 +102,11 @@ namespace VSynth.Forms
 
         private void SettingsForm_HelpRequested(object sender, HelpEventArgs hlpevent)
         {
-            // The pages name their topic without extension, e.g. "midiout" for midiout.htm.
-            string helpPage = _CurrentPage == null || string.IsNullOrEmpty(_CurrentPage.HelpPage) ? null : _CurrentPage.HelpPage + ".htm";
-            Global.ShowHelp(this, helpPage);
-            hlpevent.Handled = true;
+            if (_CurrentPage != null && !string.IsNullOrEmpty(_CurrentPage.HelpPage))
+            {
+                Global.ShowHelp(this, _CurrentPage.HelpPage);
+                hlpevent.Handled = true;
+            }
         }
     }
 }

@@ -23,7 +23,7 @@ namespace VSynth.Sequencer
 
         private void OnChangeValue(SymbolLib.ValueMinMaxRange.ChangeTypes changeType)
         {
-            if (changeType == SymbolLib.ValueMinMaxRange.ChangeTypes.Position)
+            if (changeType == SymbolLib.ValueMinMaxRange.ChangeTypes.VALUE)
             {
                 // Forwards only slider position changes, as a percent of the slider range.
                 if (OnZoomValue != null) { OnZoomValue(this.XZoomSymbol.Slider.ValueMinMaxRange.Percent); }

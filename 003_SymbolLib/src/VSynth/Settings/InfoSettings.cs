@@ -125,15 +125,15 @@ namespace VSynth.Settings
 				// returns.
 				if (Reg)
 				{
-					versionText += Resources.Professional;
+					versionText += Properties.Resources.Professional;
 				}
 				else if (FullVersion)
 				{
-					versionText += Resources.Professional + " [" + Resources.NotRegistered + "]";
+					versionText += Properties.Resources.Professional + " [" + Properties.Resources.NotRegistered + "]";
 				}
 				else
 				{
-					versionText += Resources.Demo;
+					versionText += Properties.Resources.Demo;
 				}
 
 				return versionText;

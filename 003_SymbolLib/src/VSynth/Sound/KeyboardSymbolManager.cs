@@ -207,7 +207,7 @@ namespace VSynth.Sound
 
 			switch (msg)
 			{
-				case (int)SKeyID.IDK_MOUSEDOWN:
+				case (int)SMsg.MOUSE_DOWN:
 					{
 						SMsgMouse msgMouse = (SMsgMouse)param;
 
@@ -220,7 +220,7 @@ namespace VSynth.Sound
 					}
 					break;
 
-				case (int)SKeyID.IDK_MOUSEMOVE:
+				case (int)SMsg.MOUSE_MOVE:
                     if (this.Slide)
 					{
 						SMsgMouse msgMouse = (SMsgMouse)param;
@@ -242,7 +242,7 @@ namespace VSynth.Sound
 					}
 					break;
 
-				case (int)SKeyID.IDK_MOUSEUP:
+				case (int)SMsg.MOUSE_UP:
 					{
 						SMsgMouse msgMouse = (SMsgMouse)param;
 						if (CurrentMouseNote != null && msgMouse.Button == MouseButtons.Left)
@@ -252,7 +252,7 @@ namespace VSynth.Sound
 					}
 					break;
 
-				case (int)SKeyID.IDK_MOUSEHOVER:
+				case (int)SMsg.MOUSE_OVER_ENTER:
 					{
 						SMsgMouse msgMouse = (SMsgMouse)param;
 						Rectangle rect = symbol.GetRect;
@@ -267,7 +267,7 @@ namespace VSynth.Sound
 					}
 					break;
 
-				case (int)SKeyID.IDK_MOUSELEAVE:
+				case (int)SMsg.MOUSE_OVER_RELEASE:
 					SSymbolManager.HideToolTip();
 					break;
 			}

@@ -2,11 +2,8 @@ using System;
 using System.IO;
 using System.Xml.Serialization;
 using VSynth.Sound;
-using WaveMidiLib.Parts;
 using VSynth.Sound.Generate;
-using VSynth.Sequencer.Track;
-using VSynth.XmlClasses;
-using VSynth.Ports;
+using XmlClasses;
 using PropBag;
 using SymbolLib.Resources;
 

@@ -44,7 +44,7 @@ namespace VSynth.Sound
 			{
 				// Each call returns a new copy of the shared resource image, so the caller owns
 				// and disposes it.
-				return Resources.MIDIImage.Clone() as Image;
+				return Properties.Resources.MIDIImage.Clone() as Image;
 			}
 		}
 

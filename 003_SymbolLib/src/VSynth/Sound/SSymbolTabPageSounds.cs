@@ -3,7 +3,6 @@ using SymbolLib.Resources;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
-using VSynth.Process;
 
 namespace VSynth.Sound
 {
@@ -79,12 +78,12 @@ namespace VSynth.Sound
             var ret = 0;
             switch (msg)
             {
-                case SMessages.SM_SIZE:
+                case SMsg.RESIZE:
                     base.Msg(msg, param);
                     ret = 1;
                     break;
 
-                case SMessages.SM_MOUSE_UP:
+                case SMsg.MOUSE_UP:
                     bool next = true;
                     var mouse = (SMsgMouse)param;
                     if (Image != null && mouse.Button == MouseButtons.Left)

@@ -218,7 +218,7 @@ namespace VSynth.Sound
     public const int TuneMidiNoteTableMin = -12;
 
     [XmlIgnore]
-    public VSynth.Sound.SoundUserControl SoundControl;
+    public VSynth.SoundUserControl SoundControl;
 
     private bool _Locked = true;
 

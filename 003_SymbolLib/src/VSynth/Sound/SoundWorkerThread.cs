@@ -1,6 +1,5 @@
 using System;
 using System.Threading;
-using VSynth.Timming;
 
 namespace VSynth.Sound
 {

@@ -35,17 +35,17 @@ namespace VSynth.ToolBox
                 int result = 0;
                 switch (msg)
                 {
-                    case Constants.MSG_MOUSE_OVER:
+                    case SMsg.MOUSE_OVER_ENTER:
                         result = base.Msg(msg, param);
                         // Returns 1 whatever the base returned, so mouse-over counts as handled.
                         result = 1;
                         break;
-                    case Constants.MSG_MOUSE_LEAVE:
+                    case SMsg.MOUSE_OVER_RELEASE:
                         result = base.Msg(msg, param);
                         // Repaints so the hover gradient is cleared once the mouse leaves.
                         Invalidate();
                         break;
-                    case Constants.MSG_GET_CURSOR:
+                    case SMsg.CURSOR:
                        SMsgCursor msgCursor = (SMsgCursor)param;
                        msgCursor.Cursor = Cursors.Hand;
                        result = 1;
@@ -92,16 +92,16 @@ namespace VSynth.ToolBox
 
             switch (msg)
             {
-                case Constants.MSG_MOUSE_DOWN:
+                case SMsg.MOUSE_DOWN:
                     result = CallMsgCallback(msg, param);
                     break;
-                case Constants.MSG_MOUSE_OVER:
+                case SMsg.MOUSE_OVER_ENTER:
                     result = CallMsgCallback(msg, param);
                     break;
-                case Constants.MSG_MOUSE_LEAVE:
+                case SMsg.MOUSE_OVER_RELEASE:
                     result = CallMsgCallback(msg, param);
                     break;
-                case Constants.MSG_MOUSE_UP:
+                case SMsg.MOUSE_UP:
                     // A release reaches callers only if the mouse is still over this button, which
                     // works like a click.
                     if (SymbolManager.MouseOverSymbol == Button)
@@ -109,7 +109,7 @@ namespace VSynth.ToolBox
                         result = CallMsgCallback(msg, param);
                     }
                     break;
-                case Constants.MSG_RESIZE:
+                case SMsg.RESIZE:
                     Rectangle r = GetRect;
                     // Centres the symbol in the button. Width 40 with a symbol of 20 puts it at
                     // left + 10.
@@ -133,7 +133,7 @@ namespace VSynth.ToolBox
 
             switch (msg)
             {
-                case Constants.MSG_RESIZE:
+                case SMsg.RESIZE:
                     // A resize is handed only to the button; the base does not get it.
                     Button.Msg(msg, param);
                     break;

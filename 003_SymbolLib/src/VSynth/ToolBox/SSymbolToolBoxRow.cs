@@ -21,7 +21,7 @@ namespace VSynth.ToolBox
             int result = 0;
             switch (msg)
             {
-                case Constants.MSG_RESIZE:
+                case SMsg.RESIZE:
                     // The resize parameter is a size delta added to the current rectangle.
                     Size offset = (Size)param;
                     Rectangle r = this.GetRect;

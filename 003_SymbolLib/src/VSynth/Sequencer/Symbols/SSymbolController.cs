@@ -66,7 +66,7 @@ namespace VSynth.Sequencer.Symbols
 
         private int MsgButtons(SSymbol sender, int msg, object param)
         {
-            if (msg == Constants.MSG_CLICK)
+            if (msg == SMsg.BUTTON)
             {
                 // Every click other than Start maps to Stop, so Rec. also sends Stop and
                 // State.Record is never sent.

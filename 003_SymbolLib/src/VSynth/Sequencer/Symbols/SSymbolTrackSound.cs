@@ -11,7 +11,6 @@ namespace VSynth.Sequencer.Symbols
 {
     public class SSymbolTrackSound : SSymbolGroupRect
     {
-        private Track Track;
 
         private ISound _Sound;
         /// <summary>
@@ -46,7 +45,7 @@ namespace VSynth.Sequencer.Symbols
                 MuteButton = new SSymbolButtonImage();
                 MuteButton.Create(false);
                 MuteButton.Padding.Padding.All = 2;
-                MuteButton.SetImage(Resources.ledGreenImage, false);
+                MuteButton.SetImage(Properties.Resources.ledGreenImage, false);
                 MuteButton.PropTopLeftColor = Color.DimGray;
                 MuteButton.PropBottomRightColor = Color.DimGray;
                 // Mute button spans x 2..22; the sound button starts at x 24, leaving a 2 px gap.

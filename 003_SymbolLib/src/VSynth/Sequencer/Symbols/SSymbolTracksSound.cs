@@ -50,7 +50,7 @@ namespace VSynth.Sequencer.Symbols
 
             switch (msg)
             {
-                case Constants.MSG_RESIZE:
+                case SMsg.RESIZE:
                     // The base resizes first so the layout starts from the updated location.
                     base.Msg(msg, param);
                     AlignSounds();

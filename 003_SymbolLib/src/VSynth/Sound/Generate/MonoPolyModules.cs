@@ -24,17 +24,17 @@ namespace VSynth.Sound.Generate
 
         public static SMsgTypeList<StructInOutSymbol> GetActiveModulesAndSetState( SoundModule soundModule )
         {
-            StructSymbol genList = soundModule.StructSymbols;
+            StructSymbolGroup genList = soundModule.StructSymbols;
 
-            genList.Msg(       SMessages.SM_STATE_CALC, null );
+            genList.Msg(       SMsgVSynth.MODULES_SET_INACTIVE, null );
             var activeModules = new SMsgTypeList<StructInOutSymbol>();
-            genList.Msg( SMessages.SM_ACTIVE_MODULES, activeModules );
+            genList.Msg( SMsgVSynth.MODULES_GET_ACTIVE_LIST, activeModules );
             return activeModules;
         }
 
         public bool SetScriptClassesModulesAndSetState(SoundModule soundModule)
         {
-            // Sending SM_STATE_CALC before SM_ACTIVE_MODULES lets modules settle their state
+            // Sending MODULES_SET_INACTIVE before MODULES_GET_ACTIVE_LIST lets modules settle their state
             // before they report whether they are active.
             ActiveModules = GetActiveModulesAndSetState( soundModule);
             // A null list means no active modules were gathered. Mono, Poly and ids are then left
@@ -46,7 +46,7 @@ namespace VSynth.Sound.Generate
                 Poly = new List<ClassScript>();
                 // Ids are numbered in list order starting at 1, such as "_1_" and "_2_". The
                 // underscores keep them usable inside generated identifiers. They are assigned to
-                // every module before any SM_SCRIPT, so a module can already see the ids of the
+                // every module before any MODULE_GET_SCRIPTCLASS, so a module can already see the ids of the
                 // others.
                 int i = 0;
                 foreach (var module in ActiveModules.List)
@@ -58,7 +58,7 @@ namespace VSynth.Sound.Generate
                     script.Voices = soundModule.Voices;
                     script.Mono = module.Mono;                      // is module mono ?
                     script.Id   = module.SoundId;
-                    module.Msg(     VSynth.Sound.SMessages.SM_SCRIPT, script);
+                    module.Msg(     SMsgVSynth.MODULE_GET_SCRIPTCLASS, script);
 
                     // Each script goes to exactly one list, based on the Mono flag the module
                     // holds when its script is built.
@@ -105,7 +105,7 @@ namespace VSynth.Sound.Generate
             {
                 // Only modules that have a parent are linked to the new generator.
                 if (module.Parent != null)
-                    module.Msg(VSynth.Sound.SMessages.SM_GENERATOR_LINK, soundGenerator);
+                    module.Msg(SMsgVSynth.SOUNDGENERATOR_CREATED, soundGenerator);
             }
         }
 

@@ -130,7 +130,7 @@ namespace VSynth.Symbols.Designer
 
 						// The new tracker gets the mouse-down now, so the same press can drag it
 						// without a second click.
-						TrackerSymbols.Msg((int)SysMsgEnum.evIM_Mouse_MouseDown, msg);
+						TrackerSymbols.Msg((int)SMsg.MOUSE_DOWN, msg);
 
 						// Remembering the tracker makes MouseMove and MouseUp keep forwarding
 						// until release.
