@@ -908,6 +908,10 @@ namespace SymbolLib
 				case SMsgVSynth.HIDDEN:
 					success = 1;
 					break;
+				// Any two modules may be joined; the macro in/out symbols refuse each other.
+				case SMsgVSynth.MODULE_ACCEPT_CONNECTION:
+					success = 1;
+					break;
 				#endregion
 
 				#region PropertyBag
