@@ -139,9 +139,11 @@ namespace SymbolLib {
 
 						BaseLib.ActionManager am = SymbolManager.ActionManager;
 						if (am != null) {
-							// The action is only recorded when an action manager exists; the drag
-							// ends either way.
+							// The action is only recorded when an action manager exists; the end
+							// of the drag is reported either way.
 							_ValueMinMaxRange.AddValueAction(am);
+						} else {
+							_ValueMinMaxRange.SendChangeType(ValueMinMaxRange.ChangeTypes.END);
 						}
 						_CanMove = false;
 					}

@@ -116,10 +116,12 @@ namespace VSynth.Tests.Sound
         }
 
         /// <summary>
-        /// The samples (left channel, 16 bit) that the stand-in plays during the next milliseconds.
+        /// The samples (left channel, 16 bit) that the stand-in plays during the given milliseconds,
+        /// after what was already in the device buffer has played out.
         /// </summary>
         public short[] Listen(int milliseconds)
         {
+            Thread.Sleep(250);
             long start = Length();
             Thread.Sleep(milliseconds);
             long end = Length();
