@@ -19,7 +19,8 @@ namespace VSynth.Tests.Sound
     /// The program as Program.Main and MainForm.AfterLoad build it, behind the licence check: the
     /// settings, the main window (never shown, so AfterLoad never runs), the splash's serializers,
     /// the audio out device of the stand-in and the sounds worker, all on one UI thread with its
-    /// own message loop. Modal boxes are closed as they open and their texts kept in Boxes.
+    /// own message loop. Modal boxes are closed as they open (a "No" is clicked where there is
+    /// one) and their texts kept in Boxes.
     /// </summary>
     public sealed class Engine : IDisposable
     {
@@ -84,7 +85,11 @@ namespace VSynth.Tests.Sound
                 FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
                 lock (Boxes)
                     Boxes.Add(text != null ? (string)text.GetValue(form) : form.GetType().Name);
-                form.Close();
+                Button no = form.Controls.OfType<Button>().FirstOrDefault(b => b.Text == "No");
+                if (no != null)
+                    no.PerformClick();
+                else
+                    form.Close();
             }
         }
 
