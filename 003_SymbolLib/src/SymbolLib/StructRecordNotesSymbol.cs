@@ -153,7 +153,9 @@ namespace SymbolLib {
                         bool stereo = Stereo;
                         string midi_function = Script_Output( "M" );
 
-                        ClassScript.CreateMIDIFunctions( midi_function );
+                        // One call for each MIDI input connected to "M" ("_2_IM,_3_IM" calls both),
+                        // taking the note from status, data1, data2 and voice.
+                        string midi_calls = ClassScript.CreateMIDIFunctions( midi_function );
 
                         class_script.AddVar( "System.Action<int, double[], double[]>", GetCallbackFunctionString( false ) );
 
@@ -202,14 +204,14 @@ namespace SymbolLib {
                         // the recorder returns to idle.
                         class_script.WorkFunction = "if(this.IndexNotes != -1) {" + Environment.NewLine;
                         class_script.WorkFunction = class_script.WorkFunction + "  if(this.IndexData == 0) {" + Environment.NewLine;
-                        class_script.WorkFunction = class_script.WorkFunction + "    " + midi_function + "(0x90 | (this.Channel == -1 ? MidiChannel : this.Channel),(byte)this.Notes[this.IndexNotes],this.Velocity,0);" + Environment.NewLine;
+                        class_script.WorkFunction = class_script.WorkFunction + "    { int status = 0x90 | (this.Channel == -1 ? MidiChannel : this.Channel); byte data1 = (byte)this.Notes[this.IndexNotes]; byte data2 = this.Velocity; int voice = 0;" + Environment.NewLine + midi_calls + " }" + Environment.NewLine;
                         class_script.WorkFunction = class_script.WorkFunction + "  }" + Environment.NewLine;
 
                         // This is an equality test, so if NoteOnLength equals the buffer length
                         // the note-off never fires for that note. That happens when NoteOnLength
                         // == Length.
                         class_script.WorkFunction = class_script.WorkFunction + "  if(this.NoteOnLength == this.IndexData) {" + Environment.NewLine;
-                        class_script.WorkFunction = class_script.WorkFunction + "    " + midi_function + "(0x80 | (this.Channel == -1 ? MidiChannel : this.Channel),(byte)this.Notes[this.IndexNotes],0,0);" + Environment.NewLine;
+                        class_script.WorkFunction = class_script.WorkFunction + "    { int status = 0x80 | (this.Channel == -1 ? MidiChannel : this.Channel); byte data1 = (byte)this.Notes[this.IndexNotes]; byte data2 = 0; int voice = 0;" + Environment.NewLine + midi_calls + " }" + Environment.NewLine;
                         class_script.WorkFunction = class_script.WorkFunction + "  }" + Environment.NewLine;
 
                         class_script.WorkFunction = class_script.WorkFunction + "  if(this.IndexData < this.DataLeft.Length) {" + Environment.NewLine;

@@ -117,7 +117,7 @@ namespace VSynth.Tests.Sound
 
         public List<string> Errors
         {
-            get { return ((System.Collections.IList)Program.GetField("ListErrorMessages").GetValue(null)).Cast<object>().Select(o => o.ToString()).ToList(); }
+            get { return ((System.Collections.IList)Program.GetField("ListErrorMessages").GetValue(null)).Cast<object>().Select(o => o + ": " + o.GetType().GetField("Exception").GetValue(o)).ToList(); }
         }
 
         /// <summary>
@@ -157,13 +157,13 @@ namespace VSynth.Tests.Sound
         }
 
         /// <summary>Frequency from the zero crossings of the sounding part (the device plays with latency).</summary>
-        public double Frequency(short[] samples)
+        public double Frequency(short[] samples, int rate = 0)
         {
             int first = Array.FindIndex(samples, s => s != 0), last = Array.FindLastIndex(samples, s => s != 0), crossings = 0;
             for (int i = first + 1; i <= last; i++)
                 if ((samples[i - 1] < 0) != (samples[i] < 0))
                     crossings++;
-            return first < 0 ? 0 : crossings / 2.0 * SampleRate / (last - first + 1);
+            return first < 0 ? 0 : crossings / 2.0 * (rate == 0 ? SampleRate : rate) / (last - first + 1);
         }
 
         public static int Peak(short[] samples)
