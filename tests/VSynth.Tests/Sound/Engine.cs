@@ -1,26 +1,22 @@
 using System;
 using System.Collections.Generic;
-using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
-using SymbolLib;
 using VSynth.Forms;
 using VSynth.Settings;
-using VSynth.Sound;
-using VSynth.ToolBox;
 
 namespace VSynth.Tests.Sound
 {
     /// <summary>
     /// The program as Program.Main and MainForm.AfterLoad build it, behind the licence check: the
     /// settings, the main window (never shown, so AfterLoad never runs), the splash's serializers,
-    /// the audio out device of the stand-in and the sounds worker, all on one UI thread with its
-    /// own message loop. Modal boxes are closed as they open (a "No" is clicked where there is
-    /// one) and their texts kept in Boxes.
+    /// the volume, the audio out device of the stand-in and the sounds worker, on one UI thread with
+    /// its own message loop. Modal boxes are closed as they open ("No" where there is one) and their
+    /// texts kept in Boxes.
     /// </summary>
     public sealed class Engine : IDisposable
     {
@@ -76,6 +72,7 @@ namespace VSynth.Tests.Sound
             ready.WaitOne();
             if (failed != null)
                 throw failed;
+            WaitFor(() => File.Exists(OutWav));
         }
 
         void CloseBoxes(object sender, EventArgs e)
@@ -93,10 +90,10 @@ namespace VSynth.Tests.Sound
             }
         }
 
+        /// <summary>A method of target (of Program when null), public or not.</summary>
         public static object Call(object target, string name, params object[] args)
         {
-            Type type = target == null ? Program : target.GetType();
-            return type.GetMethod(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, args);
+            return (target == null ? Program : target.GetType()).GetMethod(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, args);
         }
 
         public static T Get<T>(object target, string name)
@@ -104,7 +101,6 @@ namespace VSynth.Tests.Sound
             return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
         }
 
-        /// <summary>Runs on the UI thread.</summary>
         public T Ui<T>(Func<T> func)
         {
             return (T)MainForm.Invoke(func);
@@ -115,48 +111,33 @@ namespace VSynth.Tests.Sound
             MainForm.Invoke(action);
         }
 
+        /// <summary>Program.ListErrorMessages, with the exceptions.</summary>
         public List<string> Errors
         {
             get { return ((System.Collections.IList)Program.GetField("ListErrorMessages").GetValue(null)).Cast<object>().Select(o => o + ": " + o.GetType().GetField("Exception").GetValue(o)).ToList(); }
         }
 
         /// <summary>
-        /// The samples (left channel, 16 bit) that the stand-in plays during the given milliseconds,
-        /// after what was already in the device buffer has played out.
+        /// The left channel (16 bit stereo) that the stand-in plays during the given milliseconds,
+        /// once what was in the device buffer has played out.
         /// </summary>
         public short[] Listen(int milliseconds)
         {
             Thread.Sleep(250);
-            long start = Length();
+            long start = new FileInfo(OutWav).Length;
             Thread.Sleep(milliseconds);
-            long end = Length();
             using (FileStream stream = new FileStream(OutWav, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
-                byte[] data = new byte[(end - start) / 4 * 4];
+                byte[] data = new byte[(stream.Length - start) / 4 * 4], header = new byte[44];
+                stream.Read(header, 0, 44);
+                SampleRate = BitConverter.ToInt32(header, 24);
                 stream.Seek(start, SeekOrigin.Begin);
                 stream.Read(data, 0, data.Length);
-                SampleRate = BitConverter.ToInt32(ReadHeader(stream), 24);
-                short[] left = new short[data.Length / 4];
-                for (int i = 0; i < left.Length; i++)
-                    left[i] = BitConverter.ToInt16(data, i * 4);
-                return left;
+                return Enumerable.Range(0, data.Length / 4).Select(i => BitConverter.ToInt16(data, i * 4)).ToArray();
             }
         }
 
-        static byte[] ReadHeader(FileStream stream)
-        {
-            byte[] header = new byte[44];
-            stream.Seek(0, SeekOrigin.Begin);
-            stream.Read(header, 0, 44);
-            return header;
-        }
-
-        long Length()
-        {
-            return File.Exists(OutWav) ? Math.Max(44, new FileInfo(OutWav).Length) : 44;
-        }
-
-        /// <summary>Frequency from the zero crossings of the sounding part (the device plays with latency).</summary>
+        /// <summary>The frequency from the zero crossings of the sounding part.</summary>
         public double Frequency(short[] samples, int rate = 0)
         {
             int first = Array.FindIndex(samples, s => s != 0), last = Array.FindLastIndex(samples, s => s != 0), crossings = 0;
@@ -171,15 +152,10 @@ namespace VSynth.Tests.Sound
             return samples.Length == 0 ? 0 : samples.Max(s => Math.Abs((int)s));
         }
 
-        /// <summary>Waits until the condition holds, pumping nothing: the UI thread runs on.</summary>
-        public static bool WaitFor(Func<bool> condition, int milliseconds = 10000)
+        public static bool WaitFor(Func<bool> condition)
         {
-            for (int waited = 0; waited < milliseconds; waited += 20)
-            {
-                if (condition())
-                    return true;
+            for (int waited = 0; waited < 10000 && !condition(); waited += 20)
                 Thread.Sleep(20);
-            }
             return condition();
         }
 
