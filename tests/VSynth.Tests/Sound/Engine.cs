@@ -34,8 +34,6 @@ namespace VSynth.Tests.Sound
         {
             mono_runtime_set_main_args(1, new[] { Path.Combine(Path.GetDirectoryName(typeof(MainForm).Assembly.Location), "VSynth.exe") });
             File.Delete(OutWav);
-            Environment.SetEnvironmentVariable("VSYNTH_AUDIO_OUT_WAV", OutWav);
-            Environment.SetEnvironmentVariable("VSYNTH_MIDI_OUT", MidiOut);
             ManualResetEvent ready = new ManualResetEvent(false);
             Exception failed = null;
             _Ui = new Thread(() =>
@@ -53,6 +51,8 @@ namespace VSynth.Tests.Sound
                     SplashInitializeForm.SplashInitialize(MainForm);
                     Call(MainForm, "AudioOutVolume_Handler", MainForm.AppSettings.Audio.AudioOut.Volume);
                     MainForm.SoundsWorkerThread.ExceptionEvent = (text, ex, fromWorker) => Call(null, "AddMessage", text, ex, false);
+                    // set where it is read (other test classes set it too)
+                    Environment.SetEnvironmentVariable("VSYNTH_AUDIO_OUT_WAV", OutWav);
                     MainForm.CreateWaveOutDevice(MainForm.AppSettings.Audio.AudioOut.CurrentWaveDeviceInfo);
                     MainForm.SoundsWorkerThread.Start();
                     System.Windows.Forms.Timer boxes = new System.Windows.Forms.Timer { Interval = 50 };
