@@ -9,7 +9,7 @@ using System.Windows.Forms;
 using VSynth.Forms;
 using VSynth.Settings;
 
-namespace VSynth.Tests.Sound
+namespace VSynth.Tests.SoundEngine
 {
     /// <summary>
     /// The program as Program.Main and MainForm.AfterLoad build it, behind the licence check: the
