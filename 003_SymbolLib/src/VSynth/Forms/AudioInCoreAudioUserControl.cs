@@ -308,8 +308,8 @@ namespace VSynth.Forms
     }
 
     /// <summary>
-    /// On close with a selection, commits the edited device list and recreates the wave-in device
-    /// only if the device id changed. Capture stops in every case.
+    /// On close with a selection, commits the edited device list and the chosen device, and
+    /// recreates the wave-in device only if the device id changed. Capture stops in every case.
     /// </summary>
     public override bool Check(bool showMessage, bool close)
     {
@@ -320,6 +320,7 @@ namespace VSynth.Forms
         {
           Devices.WaveSettingsInCoreAudioApi oldWaveDeviceInfo = _AudioSettings.AudioIn.CurrentWaveDeviceInfo;
           _AudioSettings.AudioIn.WaveDeviceInfos = _WaveDeviceInfos;
+          _AudioSettings.AudioIn.SelectedDeviceIndex = comboBoxDevices.SelectedIndex;
           // No previous device counts as a change.
           bool equalDevice = oldWaveDeviceInfo == null ? false : currentWaveDeviceInfo.DeviceId == oldWaveDeviceInfo.DeviceId;
 
