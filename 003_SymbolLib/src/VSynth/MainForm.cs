@@ -1288,6 +1288,7 @@ private void ShowOptionsDialog(Type defaultType)
 	{
 	  new VSynth.DefaultUserControl(this.AppSettings, Program.InfoSettings)
 	, new VSynth.Forms.MIDIInUserControl(this.AppSettings.Midi)
+	, new VSynth.Forms.MIDIOutUserControl(this.AppSettings.Midi.MidiOut)
 	, new VSynth.Forms.AudioInCoreAudioUserControl(this.AppSettings.Audio)
 	, new VSynth.Forms.AudioOutCoreAudioUserControl(this.AppSettings.Audio)
 	};

@@ -276,11 +276,12 @@ namespace VSynth.Forms
 
         /// <summary>
         /// Performs no validation and always returns true. Route edits and the auto-detect flag are
-        /// written back only on close.
+        /// written back only on close, and only from a page that was shown: the rows are filled on
+        /// Load, so a page never shown in the settings dialog leaves the routes as they are.
         /// </summary>
         public override bool Check(bool showMessage, bool close)
         {
-            if (close)
+            if (close && Created)
             {
                 _MidiOutSettings.DeviceAutoDetect = checkBoxAutoDetect.Checked;
                 _MidiOutSettings.Merge(CreateList());
