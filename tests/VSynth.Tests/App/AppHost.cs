@@ -128,7 +128,8 @@ namespace VSynth.Tests.App
         /// Runs open, which shows a modal dialog, and answers like a user: at each tick the newest
         /// shown window that was not there before goes to the next step. Steps post their clicks
         /// (Click), so a box that a click opens runs outside the tick. A window that no step
-        /// expects is closed after 5 s, so a test fails instead of hanging.
+        /// expects is closed after 5 s, so a test fails instead of hanging. Mono shows a MessageBox
+        /// as such a window too (its text in the field msgbox_text).
         /// </summary>
         public static void Modal(Action open, params Action<Form>[] steps)
         {
