@@ -212,6 +212,7 @@ namespace VSynth.Tests.App
             }
             finally
             {
+                Field<System.Collections.IList>(Program, "ListErrorMessages").Clear();
                 Close(form);
             }
         }
