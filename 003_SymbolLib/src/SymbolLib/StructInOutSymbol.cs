@@ -843,6 +843,11 @@ namespace SymbolLib
 					Invalidate();
 					break;
 
+				// A socket of another module may be wired to this one's (macro in/outs narrow this).
+				case SMsgVSynth.MODULE_ACCEPT_CONNECTION:
+					success = (param != this) ? 1 : 0;
+					break;
+
 				case SMsgVSynth.MODULE_CHECK_ACTIVE:
 					success = CheckActiveForAllValidInputs((SMsgVSynth.SMsgCheckActive)param, true);
 					break;
