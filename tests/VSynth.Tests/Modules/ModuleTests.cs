@@ -1,3 +1,4 @@
+using System;
 using SymbolLib;
 using VSynth.Sound;
 using Xunit;
@@ -36,6 +37,136 @@ namespace VSynth.Tests.Modules
             Assert.Empty(sound.SoundModule.StructSymbols.Connections.List);
             sound.SoundModule.ActionManager.Do();
             Assert.NotNull(speaker.DefaultInput.GetConnection());
+        }
+
+        [Fact]
+        public void PropertyEditedInTheGridIsUndoable()
+        {
+            SoundUserControl sound = Sound.New();
+            StructGeneratorSymbol gen = sound.Drop<StructGeneratorSymbol>();
+            Assert.Equal(StructGeneratorSymbol.GeneratorTypes.Sinus, gen.GetProperty("Wave"));
+            Sound.Edit(gen, "Wave", StructGeneratorSymbol.GeneratorTypes.Saw);
+            Assert.Equal(StructGeneratorSymbol.GeneratorTypes.Saw, gen.GeneratorType);
+            Sound.Edit(gen, "Amplitude Input", false);
+            Assert.Null(gen.Inputs.GetInput("A"));
+
+            sound.SoundModule.ActionManager.Undo();
+            Assert.NotNull(gen.Inputs.GetInput("A"));
+            sound.SoundModule.ActionManager.Undo();
+            Assert.Equal(StructGeneratorSymbol.GeneratorTypes.Sinus, gen.GeneratorType);
+        }
+
+        [Fact]
+        public void ChainCompilesAndSoundsANote()
+        {
+            SoundUserControl sound = Sound.New();
+            StructMIDIInSymbol midi = sound.Drop<StructMIDIInSymbol>(10, 10);
+            StructNoteToFrequency note = sound.Drop<StructNoteToFrequency>(10, 120);
+            StructADSRSymbol adsr = sound.Drop<StructADSRSymbol>(150, 10);
+            StructGeneratorSymbol gen = sound.Drop<StructGeneratorSymbol>(300, 60);
+            StructCombinerSymbol sum = sound.Drop<StructCombinerSymbol>(450, 60);
+            StructSpeakerSymbol speaker = sound.Drop<StructSpeakerSymbol>(600, 60);
+            sound.Wire(midi.DefaultOutput, note.DefaultInput);
+            sound.Wire(midi.DefaultOutput, adsr.DefaultInput);
+            sound.Wire(note.DefaultOutput, gen.Inputs.GetInput("F"));
+            sound.Wire(adsr.DefaultOutput, gen.Inputs.GetInput("A"));
+            sound.Wire(gen.DefaultOutput, sum.DefaultInput);
+            sound.Wire(sum.DefaultOutput, speaker.DefaultInput);
+
+            ISoundGenerator generator = sound.Compile();
+            Assert.Equal(0, Sound.Rms(generator.Run(4410)));
+            generator.MidiInMessage(0x90, 69, 100);
+            double[] tone = generator.Run(4410);
+            Assert.True(Sound.Rms(tone) > 0.05, "rms " + Sound.Rms(tone));
+            // A4: 440 rises through zero in 0.1 s.
+            int rises = 0;
+            for (int i = 1; i < tone.Length; i++)
+                if (tone[i - 1] < 0 && tone[i] >= 0)
+                    rises++;
+            Assert.InRange(rises, 43, 45);
+        }
+
+        [Theory]
+        [InlineData(typeof(StructBiQuadFilterSymbol), FilterTypes.Lowpass)]
+        [InlineData(typeof(StructBiQuadFilterSymbol), FilterTypes.Highpass)]
+        [InlineData(typeof(StructIIRFilterSymbol), FilterTypes.Lowpass)]
+        [InlineData(typeof(StructIIRFilterSymbol), FilterTypes.Highpass)]
+        public void FilterAttenuatesTheBandItStops(Type module, FilterTypes type)
+        {
+            SoundUserControl sound = Sound.New();
+            StructMicroSymbol micro = sound.Drop<StructMicroSymbol>(10, 10);
+            StructFaderFrequencySymbol cutoff = sound.Drop<StructFaderFrequencySymbol>(10, 100);
+            StructInOutSymbol filter = sound.Drop(module, 200, 10);
+            StructCombinerSymbol sum = sound.Drop<StructCombinerSymbol>(400, 10);
+            StructSpeakerSymbol speaker = sound.Drop<StructSpeakerSymbol>(550, 10);
+            cutoff.ValueMinMaxRange.Value = 1000;
+            sound.Wire(micro.DefaultOutput, filter.Inputs.GetInput("A"));
+            sound.Wire(cutoff.DefaultOutput, filter.Inputs.GetInput("CF"));
+            if (filter.Inputs.GetInput("Q") != null)
+            {
+                StructFaderAmplitudeSymbol q = sound.Drop<StructFaderAmplitudeSymbol>(10, 200);
+                q.ValueMinMaxRange.Value = 0.7;
+                sound.Wire(q.DefaultOutput, filter.Inputs.GetInput("Q"));
+            }
+            sound.Wire(filter.DefaultOutput, sum.DefaultInput);
+            sound.Wire(sum.DefaultOutput, speaker.DefaultInput);
+            Sound.Edit(filter, "Filter Type", type.ToString());
+
+            double low = Sound.Rms(sound.Compile().Run(8820, Sound.Sine(100, 8820)), 4410);
+            double high = Sound.Rms(sound.Compile().Run(8820, Sound.Sine(10000, 8820)), 4410);
+            // The stopped band comes out at least 10 dB below the passed one.
+            if (type == FilterTypes.Lowpass)
+                Assert.True(low > 3 * high, low + " " + high);
+            else
+                Assert.True(high > 3 * low, low + " " + high);
+        }
+
+        [Theory]
+        [InlineData(TypeTimeSamples.Milliseconds, 10.0, 441)]
+        [InlineData(TypeTimeSamples.Samples, 300.0, 300)]
+        public void DelayTimeUnitGivesItsLength(TypeTimeSamples unit, double time, int samples)
+        {
+            SoundUserControl sound = Sound.New();
+            StructMicroSymbol micro = sound.Drop<StructMicroSymbol>(10, 10);
+            StructDelaySymbol delay = sound.Drop<StructDelaySymbol>(150, 10);
+            StructSpeakerSymbol speaker = sound.Drop<StructSpeakerSymbol>(300, 10);
+            // Monophonic, so the speaker takes each sample in the same pass.
+            Sound.Edit(delay, "Voice", "Monophony");
+            sound.Wire(micro.DefaultOutput, delay.DefaultInput);
+            sound.Wire(delay.DefaultOutput, speaker.DefaultInput);
+            Sound.Edit(delay, "Time Type", unit);
+            Sound.Edit(delay, "Time", time);
+
+            double[] impulse = new double[1000];
+            impulse[0] = 1;
+            double[] output = sound.Compile().Run(impulse.Length, impulse);
+            Assert.Equal(samples, Array.FindIndex(output, v => v != 0));
+        }
+
+        [Fact]
+        public void SwitchPassesTheSelectedInput()
+        {
+            SoundUserControl sound = Sound.New();
+            StructFaderAmplitudeSymbol a = sound.Drop<StructFaderAmplitudeSymbol>(10, 10);
+            StructFaderAmplitudeSymbol b = sound.Drop<StructFaderAmplitudeSymbol>(10, 100);
+            StructSwitchSymbol sw = sound.Drop<StructSwitchSymbol>(150, 10);
+            StructCombinerSymbol sum = sound.Drop<StructCombinerSymbol>(300, 10);
+            StructSpeakerSymbol speaker = sound.Drop<StructSpeakerSymbol>(450, 10);
+            a.ValueMinMaxRange.Value = 0.25;
+            b.ValueMinMaxRange.Value = 0.75;
+            sound.Wire(a.DefaultOutput, sw.Inputs.List[0] as StructInput);
+            sound.Wire(b.DefaultOutput, sw.Inputs.List[1] as StructInput);
+            sound.Wire(sw.DefaultOutput, sum.DefaultInput);
+            sound.Wire(sum.DefaultOutput, speaker.DefaultInput);
+
+            // The pick in the panel's list.
+            sw.PanelSwitchSymbol.Control.CheckSetSelectedIndex(1, true);
+            double second = sound.Compile().Run(10)[9];
+            sound.SoundModule.ActionManager.Undo();
+            Assert.Equal(-1, sw.PanelSwitchSymbol.GetSelectedIndex());
+            sw.PanelSwitchSymbol.Control.CheckSetSelectedIndex(0, true);
+            double first = sound.Compile().Run(10)[9];
+            Assert.Equal(3, second / first, 6);
         }
     }
 }
