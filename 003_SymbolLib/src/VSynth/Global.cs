@@ -54,7 +54,9 @@ namespace VSynth
 		{
 			// A null or empty page opens the index topic.
 			if( string.IsNullOrEmpty( page ) ) page = "index.htm";
-			System.Windows.Forms.Help.ShowHelp( parent, HelpNamespace, System.Windows.Forms.HelpNavigator.Topic, page );
+			// The keyword form opens the page as a topic (HelpNavigator.Topic); Mono runs its help
+			// viewer (MONO_HELP_VIEWER) for this form only.
+			System.Windows.Forms.Help.ShowHelp( parent, HelpNamespace, page );
 		}
 		public static string TextCopyright
 		{
