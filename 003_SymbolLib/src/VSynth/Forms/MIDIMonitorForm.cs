@@ -68,6 +68,7 @@ namespace VSynth.Forms
             // 
             // dataGridView
             // 
+            this.dataGridView.AllowUserToAddRows = false;
             this.dataGridView.Anchor =
                 ((AnchorStyles) ((((AnchorStyles.Top | AnchorStyles.Bottom) | AnchorStyles.Left)
                                   | AnchorStyles.Right)));
