@@ -172,9 +172,14 @@ namespace VSynth.Tests.App
                 PumpUntil(() => File.ReadAllLines(opened).Length == 2);
                 Assert.All(File.ReadAllLines(opened), line => Assert.Equal(Path.Combine(Application.StartupPath, "Help", "en", "VSynth.chm::/index.htm"), line));
 
-                string message = null;
-                Modal(() => Call(form, "toolStripMenuItemWebsite_Click", form, EventArgs.Empty), box => { message = Field<string>(box, "msgbox_text"); box.Close(); });
+                // Mono's Process.Start of a URL fails here: the program shows its "Start Process" box.
+                string message = null, title = null;
+                Action<Form> answer = box => { message = Field<string>(box, "msgbox_text"); title = box.Text; box.Close(); };
+                Modal(() => Call(form, "toolStripMenuItemWebsite_Click", form, EventArgs.Empty), answer);
                 Assert.Contains("http://www.synth-vendor.example?program=", message);
+                Assert.Equal(Resource("StartProcess"), title);
+                Modal(() => Call(form, "toolStripMenuItemEMailSupport_Click", form, EventArgs.Empty), answer);
+                Assert.Contains("mailto:support@synth-vendor.example?subject=", message);
             }
             finally
             {
