@@ -170,7 +170,7 @@ namespace VSynth.Tests.App
             return Descendants(dialog).OfType<T>().Single(c => c.Visible);
         }
 
-        static System.Collections.Generic.IEnumerable<Control> Descendants(Control parent)
+        public static System.Collections.Generic.IEnumerable<Control> Descendants(Control parent)
         {
             foreach (Control c in parent.Controls)
             {
