@@ -16,8 +16,9 @@ namespace Utilities
         {
             string data = null;
 
-            // Clipboard.GetData needs an STA thread, so the read runs on a new STA thread and Join
-            // blocks until it finishes.
+            // Clipboard.GetData needs an STA thread, so the read runs on a new STA thread. The
+            // caller's messages are pumped until it finishes: under Mono the clipboard owner's
+            // window answers the read, and a plain Join would block it.
             Thread t = new Thread(
                 new ThreadStart(
                     delegate
@@ -31,7 +32,8 @@ namespace Utilities
             ));
             t.SetApartmentState(ApartmentState.STA);
             t.Start();
-            t.Join();
+            while (!t.Join(10))
+                System.Windows.Forms.Application.DoEvents();
             return data;
         }
 
