@@ -113,5 +113,135 @@ namespace VSynth.Tests.App
                 Close(form);
             }
         }
+        [Fact]
+        public void WorkspaceTreeMenusEditFoldersFilesAndRecentFilesAndKeepThem()
+        {
+            MainForm form = StartWithSerializers();
+            string file = null;
+            try
+            {
+                FileUserControl tree = form.WorkspaceControl.FileUserControl;
+                FileUserControl.FileActionFromItems menu = tree.FileActions;
+                ItemDataFiles root = tree.FileSettings.Files;
+                int first = root.Folder.Count;
+                for (int i = 0; i < 2; i++)
+                {
+                    tree.treeView.SelectedNode = root.Node;
+                    menu.NewFolderRootToolStripMenuItem_Click(null, EventArgs.Empty);
+                }
+                ItemDataFileFolder a = root.Folder[first], b = root.Folder[first + 1];
+                Assert.Equal(new[] { "New Folder", "New Folder 1" }, new[] { a.Node.Text, b.Node.Text });
+                Assert.Same(b.Node, tree.treeView.SelectedNode);
+                // The label edit ends with a new name.
+                Call(tree, "treeView_AfterLabelEdit", tree.treeView, new NodeLabelEditEventArgs(b.Node, "Bass"));
+                Assert.Equal("Bass", b.Name);
+                menu.UpToolStripMenuItem_Click(null, EventArgs.Empty);
+                Assert.Same(b, root.Folder[first]);
+                Assert.Same(b.Node, root.Node.Nodes[first]);
+                menu.DownToolStripMenuItem_Click(null, EventArgs.Empty);
+                Assert.Same(b, root.Folder[first + 1]);
+
+                SoundUserControl sound = NewSound(form);
+                file = Write(sound, "VSynthTestTree");
+                CloseTab(form, sound, "No");
+                tree.treeView.SelectedNode = b.Node;
+                Modal(() => menu.AddFilesToolStripMenuItem_Click(null, EventArgs.Empty), dialog =>
+                {
+                    // Mono's dialog: the file name box, then Open.
+                    Descendants(dialog).OfType<ComboBox>().Single(c => c.GetType() == typeof(ComboBox) && c.Text == "").Text = file;
+                    Click(dialog, Descendants(dialog).OfType<Button>().Single(c => c.Text == "Open"));
+                });
+                ItemDataFile item = Assert.Single(b.Files);
+                Assert.Equal(file, item.File);
+                tree.treeView.SelectedNode = item.Node;
+                menu.OpenToolStripMenuItem_Click(null, EventArgs.Empty);
+                Assert.Equal(file, ((SoundUserControl)Tabs(form).SelectedControl).SoundModule.FileName);
+
+                // The tree takes the focus and with it the Edit menu: Delete removes the folder.
+                Call(tree, "FileTreeView_Enter", tree.treeView, EventArgs.Empty);
+                tree.treeView.SelectedNode = a.Node;
+                form.ActionGUIWrapper.SetDeleteHandler(null, EventArgs.Empty);
+                Assert.DoesNotContain(a, root.Folder);
+                Assert.DoesNotContain(a.Node, root.Node.Nodes.Cast<TreeNode>());
+
+                ItemDataRecentFiles recent = tree.FileSettings.RecentFiles;
+                for (int i = 0; i < 17; i++)
+                    recent.AddFile(Path.Combine(Path.GetTempPath(), "r" + i + ".vssound"));
+                recent.AddFile(Path.Combine(Path.GetTempPath(), "r5.vssound"));
+                Assert.Equal(16, recent.Files.Count);
+                Assert.Equal(new[] { "r5", "r16", "r15" }, recent.Files.Take(3).Select(f => f.Node.Text));
+                Call(form, "SaveSettings");
+            }
+            finally
+            {
+                Close(form);
+            }
+
+            MainForm second = Start(fresh: false);
+            try
+            {
+                FileSettings settings = second.WorkspaceControl.FileUserControl.FileSettings;
+                ItemDataFileFolder bass = settings.Files.Folder.Single(f => f.Name == "Bass");
+                Assert.Equal(file, bass.Files.Single().File);
+                Assert.DoesNotContain(settings.Files.Folder, f => f.Name == "New Folder");
+                Assert.Equal(16, settings.RecentFiles.Files.Count);
+                Assert.Equal("r5", settings.RecentFiles.Node.Nodes[0].Text);
+            }
+            finally
+            {
+                Close(second);
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void EditCommandsCopyPasteCutAndDeleteModulesOfTheStructView()
+        {
+            MainForm form = StartWithSerializers();
+            try
+            {
+                Call(form, "newSoundToolStripMenuItem_Click", form, EventArgs.Empty);
+                SoundUserControl sound = (SoundUserControl)Tabs(form).SelectedControl;
+                StructInOutSymbol adsr = Modules.Sound.Drop<StructADSRSymbol>(sound, 20, 20);
+                StructInOutSymbol generator = Modules.Sound.Drop<StructGeneratorSymbol>(sound, 200, 20);
+                Modules.Sound.Wire(sound, adsr.Outputs.GetOutput("A"), generator.Inputs.GetInput("A"));
+                Modules.Sound.Drop<StructOnOffSymbol>(sound, 20, 150);                 // with a panel twin
+                SoundModule module = sound.SoundModule;
+                Func<int[]> count = () => new[] { module.StructSymbols.Symbols.List.OfType<StructInOutSymbol>().Count(),
+                    module.StructSymbols.Connections.List.Count, module.PanelSymbols.Symbols.List.Count };
+                int[] before = count();
+                Assert.Equal(new[] { 3, 1, 1 }, before);
+                // The struct view takes the focus and with it the Edit menu.
+                typeof(Control).GetMethod("OnEnter", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(sound.PanelStruct.StructPanel, new object[] { EventArgs.Empty });
+                ActionGUIWrapper edit = form.ActionGUIWrapper;
+                edit.SetState(268);                                             // Select all
+                Assert.All(module.StructSymbols.Symbols.List.OfType<StructInOutSymbol>(), s => Assert.True(s.Selected));
+                edit.SetState(295);                                             // Copy
+                Assert.Contains("StructADSRSymbol", Utilities.Clipboard.GetDataSymbols());
+                edit.SetState(296);                                             // Paste
+                Assert.Equal(before.Select(n => 2 * n), count());
+                // The pasted wire joins the pasted modules.
+                StructConnection wire = module.StructSymbols.Connections.List.Cast<StructConnection>().Last();
+                Assert.DoesNotContain(wire.StructInputSymbol, new[] { adsr, generator });
+                Assert.DoesNotContain(wire.StructOutputSymbol, new[] { adsr, generator });
+                edit.SetState(292);                                             // Undo
+                Assert.Equal(before, count());
+                edit.SetState(268);
+                edit.SetState(294);                                             // Cut
+                Assert.Equal(new[] { 0, 0, 0 }, count());
+                edit.SetState(292);
+                Assert.Equal(before, count());
+                edit.SetState(268);
+                edit.SetState(297);                                             // Delete
+                Assert.Equal(new[] { 0, 0, 0 }, count());
+                Assert.Empty(Field<System.Collections.IList>(Program, "ListErrorMessages"));
+            }
+            finally
+            {
+                Field<System.Collections.IList>(Program, "ListErrorMessages").Clear();
+                Close(form);
+            }
+        }
     }
 }
