@@ -113,6 +113,7 @@ namespace VSynth.Tests.App
                 Close(form);
             }
         }
+
         [Fact]
         public void WorkspaceTreeMenusEditFoldersFilesAndRecentFilesAndKeepThem()
         {
