@@ -143,13 +143,13 @@ namespace VSynth.Tests.App
                 Assert.Same(b, root.Folder[first + 1]);
 
                 SoundUserControl sound = NewSound(form);
-                file = Write(sound, "VSynthTestTree");
+                file = Write(sound, "VSynthTestTree" + Guid.NewGuid().ToString("N"));
                 CloseTab(form, sound, "No");
                 tree.treeView.SelectedNode = b.Node;
                 Modal(() => menu.AddFilesToolStripMenuItem_Click(null, EventArgs.Empty), dialog =>
                 {
                     // Mono's dialog: the file name box, then Open.
-                    Descendants(dialog).OfType<ComboBox>().Single(c => c.GetType() == typeof(ComboBox) && c.Text == "").Text = file;
+                    Descendants(dialog).OfType<ComboBox>().Single(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
                     Click(dialog, Descendants(dialog).OfType<Button>().Single(c => c.Text == "Open"));
                 });
                 ItemDataFile item = Assert.Single(b.Files);
