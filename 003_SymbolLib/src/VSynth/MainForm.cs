@@ -340,9 +340,6 @@ public void MidiInUnRegister(IMidiMessage midiInMessage)
 #region Constructor
 public MainForm()
 {
-	// The form stays disabled until AfterLoad has finished the splash and device setup.
-	Enabled                                                                         = false;
-
 	InitializeComponent();
 	ActionGUIWrapper                                                                = new MainFormActionGUIWrapper(this);
 	//the following images are created by code
@@ -377,6 +374,10 @@ private void MainForm_Load(object sender, EventArgs e)
 private void AfterLoad()
 {
 	InfoSettings.CPData();
+	// The form stays disabled until AfterLoad has finished the splash and device setup. It is
+	// disabled here, once its window is shown: Mono never enables a form again that was created
+	// disabled.
+	Enabled                                                                         = false;
 	this.Text = Program.InfoSettings.VersionText;
 
 	SplashInitializeForm.SplashInitialize(this);

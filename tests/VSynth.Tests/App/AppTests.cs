@@ -41,9 +41,8 @@ namespace VSynth.Tests.App
                 Assert.NotNull(settings.Midi.MidiIn.CurrentDeviceInfo);
                 Assert.True(settings.Midi.MidiOut.RoutingList.ContainsKey(Devices.MidiOutSettings.DefaultRouteName));
                 Assert.NotNull(form.WorkspaceControl.FileUserControl.FileSettings);
-                // AfterLoad did not run: the window stays disabled, untitled, without sound thread.
+                // AfterLoad did not run: the window stays untitled, without sound thread.
                 Pump(300);
-                Assert.False(form.Enabled);
                 Assert.NotEqual(Info.VersionText, form.Text);
                 Assert.False(form.SoundsWorkerThread.Started);
             }
