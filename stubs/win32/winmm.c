@@ -185,8 +185,23 @@ static void midi_in_notify(struct midi_in *device, UINT msg, DWORD_PTR param1, D
         device->callback(device, msg, device->instance, param1, param2);
 }
 
+struct midi_in_data
+{
+    struct midi_in *device;
+    DWORD_PTR message, stamp;
+};
+
+static void *midi_in_call(void *argument)
+{
+    struct midi_in_data *data = argument;
+    midi_in_notify(data->device, MIM_DATA, data->message, data->stamp);
+    return NULL;
+}
+
 static void midi_in_deliver(struct midi_in *device)
 {
+    struct midi_in_data data;
+    pthread_t caller;
     char *at = device->line, *end;
     DWORD_PTR message = 0, stamp;
     int count = 0;
@@ -212,7 +227,13 @@ static void midi_in_deliver(struct midi_in *device)
     clock_gettime(CLOCK_MONOTONIC, &now);
     stamp = (DWORD_PTR)((now.tv_sec - device->start_time.tv_sec) * 1000 + (now.tv_nsec - device->start_time.tv_nsec) / 1000000);
     pthread_mutex_unlock(&device->lock);
-    midi_in_notify(device, MIM_DATA, message, stamp);
+    /* As a driver's callback thread, the thread that calls the program ends after each message:
+       a thread that has called into Mono keeps the process running until the thread ends. */
+    data.device = device;
+    data.message = message;
+    data.stamp = stamp;
+    if (pthread_create(&caller, NULL, midi_in_call, &data) == 0)
+        pthread_join(caller, NULL);
 }
 
 static void sleep_ms(long ms)
@@ -396,18 +417,12 @@ MMRESULT midiInClose(void *handle)
     device->started = 0;
     pthread_cond_signal(&device->changed);
     pthread_mutex_unlock(&device->lock);
-    if (pthread_equal(pthread_self(), device->thread))
-        pthread_detach(device->thread); /* closed from its own callback: the thread ends after it */
-    else
-        pthread_join(device->thread, NULL);
+    pthread_join(device->thread, NULL);
     midi_in_notify(device, MIM_CLOSE, 0, 0);
     if (device->fd >= 0)
         close(device->fd);
-    if (!pthread_equal(pthread_self(), device->thread))
-    {
-        free(device->path);
-        free(device);
-    }
+    free(device->path);
+    free(device);
     return MMSYSERR_NOERROR;
 }
 

@@ -21,7 +21,7 @@ namespace VSynth
         public static IntPtr FindVSynthMainWindow()
         {
             string programName = Application.ProductName;
-            Process[] allProc = Process.GetProcesses();
+            Process[] allProc = Process.GetProcessesByName(programName);
             foreach (Process p in allProc)
                 if (p.ProcessName == programName && p.MainWindowHandle!=IntPtr.Zero) 
                     return p.MainWindowHandle;

@@ -30,6 +30,30 @@ namespace VSynth.Tests.App
         }
 
         [Fact]
+        public void SingleInstanceScanOutlivesProcessesThatEnd()
+        {
+            // Program.Main's scan for a running copy while other processes start and end.
+            bool stop = false;
+            System.Threading.Thread others = new System.Threading.Thread(() =>
+            {
+                while (!stop)
+                    using (Process other = Process.Start(new ProcessStartInfo("true") { UseShellExecute = false }))
+                        other.WaitForExit();
+            });
+            others.Start();
+            try
+            {
+                for (DateTime end = DateTime.Now.AddMilliseconds(200); DateTime.Now < end; )
+                    ProgramCommunication.FindVSynthMainWindow();
+            }
+            finally
+            {
+                stop = true;
+                others.Join();
+            }
+        }
+
+        [Fact]
         public void MainFormLoadsUpToTheCheck()
         {
             MainForm form = Start();

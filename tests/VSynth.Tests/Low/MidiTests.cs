@@ -1,5 +1,7 @@
 using System;
+using System.CodeDom.Compiler;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using Devices;
@@ -34,6 +36,35 @@ namespace VSynth.Tests.Low
             Assert.Equal(new[] { 0x903C64, 0x803C00 }, received);
             Assert.Equal(new[] { true, false }, openClose);
             File.Delete(file);
+        }
+
+        [Fact]
+        public void ProgramEndsWithItsMidiInDeviceOpenOnceAMessageCame()
+        {
+            string input = Path.GetTempFileName();
+            File.WriteAllText(input, "90 3C 64\n");
+            string exe = Path.Combine(Path.GetDirectoryName(typeof(MidiInDevice).Assembly.Location), "MidiInChild.exe");
+            CompilerResults built = new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(
+                new CompilerParameters(new[] { typeof(MidiInDevice).Assembly.Location }, exe) { GenerateExecutable = true },
+                @"class Child { static void Main() {
+                    var came = new System.Threading.ManualResetEvent(false);
+                    var device = new MidiBase.MidiInDevice(new Devices.MidiInDeviceInfo(0, MidiBase.MidiInDevice.GetDeviceCapabilities()[0]), null);
+                    device.OnData += (status, data1, data2) => came.Set();
+                    device.Start();
+                    System.Console.WriteLine(came.WaitOne(5000)); } }");
+            Assert.Empty(built.Errors);
+            ProcessStartInfo start = new ProcessStartInfo("mono", exe) { UseShellExecute = false, RedirectStandardOutput = true };
+            start.EnvironmentVariables["VSYNTH_MIDI_IN"] = input;
+            using (Process child = Process.Start(start))
+            {
+                Assert.Equal("True", child.StandardOutput.ReadLine());
+                bool ended = child.WaitForExit(5000);
+                if (!ended)
+                    child.Kill();
+                Assert.True(ended);
+            }
+            File.Delete(exe);
+            File.Delete(input);
         }
 
         [Fact]
