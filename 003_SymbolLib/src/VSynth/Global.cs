@@ -134,7 +134,12 @@ namespace VSynth
 			// not rethrown.
 			try
 			{
-				System.Diagnostics.Process.Start(name);
+				// Mono on Unix finds xdg-open for a URL or mailto: but never runs it, so the name
+				// goes to xdg-open itself.
+				if (Environment.OSVersion.Platform == PlatformID.Unix)
+					System.Diagnostics.Process.Start("xdg-open", "\"" + name + "\"");
+				else
+					System.Diagnostics.Process.Start(name);
 			}
 			catch (Exception oE)
 			{

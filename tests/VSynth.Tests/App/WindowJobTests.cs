@@ -155,7 +155,7 @@ namespace VSynth.Tests.App
         }
 
         [Fact]
-        public void HelpAndF1OpenTheHelpFileAndALinkReportsWhatFailed()
+        public void HelpAndF1OpenTheHelpFileAndLinksReachTheBrowser()
         {
             string opened = Path.GetTempFileName();
             Environment.SetEnvironmentVariable("MONO_HELP_VIEWER", Path.Combine(Root, "stubs", "bin", "xdg-open"));
@@ -163,6 +163,7 @@ namespace VSynth.Tests.App
             RunAsVSynth();
             MainForm form = Start();
             System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            string path = Environment.GetEnvironmentVariable("PATH");
             try
             {
                 // Program.Main's culture, from InfoSettings
@@ -172,17 +173,20 @@ namespace VSynth.Tests.App
                 PumpUntil(() => File.ReadAllLines(opened).Length == 2);
                 Assert.All(File.ReadAllLines(opened), line => Assert.Equal(Path.Combine(Application.StartupPath, "Help", "en", "VSynth.chm::/index.htm"), line));
 
-                // Mono's Process.Start of a URL fails here: the program shows its "Start Process" box.
-                string message = null, title = null;
-                Action<Form> answer = box => { message = Field<string>(box, "msgbox_text"); title = box.Text; box.Close(); };
-                Modal(() => Call(form, "toolStripMenuItemWebsite_Click", form, EventArgs.Empty), answer);
-                Assert.Contains("http://www.synth-vendor.example?program=", message);
-                Assert.Equal(Resource("StartProcess"), title);
-                Modal(() => Call(form, "toolStripMenuItemEMailSupport_Click", form, EventArgs.Empty), answer);
-                Assert.Contains("mailto:support@synth-vendor.example?subject=", message);
+                // The link (through Global.ShowLink) and the e-mail reach the desktop's opener.
+                Environment.SetEnvironmentVariable("PATH", Path.Combine(Root, "stubs", "bin") + Path.PathSeparator + path);
+                Modal(() =>
+                {
+                    Call(form, "toolStripMenuItemWebsite_Click", form, EventArgs.Empty);
+                    Call(form, "toolStripMenuItemEMailSupport_Click", form, EventArgs.Empty);
+                });
+                PumpUntil(() => File.ReadAllLines(opened).Length == 4);
+                Assert.Contains(File.ReadAllLines(opened), line => line.StartsWith("http://www.synth-vendor.example?program="));
+                Assert.Contains(File.ReadAllLines(opened), line => line.StartsWith("mailto:support@synth-vendor.example?subject="));
             }
             finally
             {
+                Environment.SetEnvironmentVariable("PATH", path);
                 System.Threading.Thread.CurrentThread.CurrentCulture = culture;
                 Close(form);
                 Environment.SetEnvironmentVariable("VSYNTH_OPENED", null);
