@@ -202,7 +202,22 @@ namespace VSynth {
                 Panel panelContainer = panel.Parent as Panel;
                 if (panelContainer != null) {
                     panelContainer.BackColor = set ? SystemColors.ActiveCaption : Color.Empty;
-                    panelContainer.BorderStyle = set ? BorderStyle.FixedSingle : BorderStyle.None;
+                    // Under Mono a new border style recreates the windows of the container and its
+                    // view, and a press under way would lose its release: while a button is down
+                    // the border waits for ShowFocusIdle.
+                    if (Control.MouseButtons == MouseButtons.None) {
+                        panelContainer.BorderStyle = set ? BorderStyle.FixedSingle : BorderStyle.None;
+                    } else {
+                        Application.Idle -= ShowFocusIdle;
+                        Application.Idle += ShowFocusIdle;
+                    }
+                }
+            }
+            void ShowFocusIdle(object sender, EventArgs e) {
+                if (Control.MouseButtons == MouseButtons.None) {
+                    Application.Idle -= ShowFocusIdle;
+                    ShowFocus(PanelStructUserControl.PanelPanel, SymbolPanelFocus == PanelStructUserControl.PanelPanel);
+                    ShowFocus(PanelStructUserControl.StructPanel, SymbolPanelFocus == PanelStructUserControl.StructPanel);
                 }
             }
             void SetReceiver() {
