@@ -82,6 +82,10 @@ namespace SymbolLib
 					this.Control.Msg(msg, param);
 					PanelWrapper.Msg(this, msg, param);
 					break;
+				// In edit mode the hover hits this group: the control gets it, and its callback
+				// (ControlMessage) shows the options marker.
+				case SMsg.MOUSE_OVER_ENTER:
+				case SMsg.MOUSE_OVER_RELEASE:
 				case SMsg.MINIMUM_SIZE:
 					res = this.Control.Msg(msg, param);
 					break;

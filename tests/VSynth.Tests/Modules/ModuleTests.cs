@@ -1,4 +1,7 @@
 using System;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
 using SymbolLib;
 using VSynth.Sound;
 using Xunit;
@@ -54,6 +57,28 @@ namespace VSynth.Tests.Modules
             Assert.NotNull(gen.Inputs.GetInput("A"));
             sound.SoundModule.ActionManager.Undo();
             Assert.Equal(StructGeneratorSymbol.GeneratorTypes.Sinus, gen.GeneratorType);
+        }
+
+        [Fact]
+        public void HoverOverAPanelFaderInEditModeShowsTheMarkerThatOpensItsOptions()
+        {
+            SoundUserControl sound = Sound.New();
+            SSymbol panel = sound.Drop<StructFaderAmplitudeSymbol>().OtherPanelSymbol;
+            // Edit mode, the fader not selected (its tracker would take the hover).
+            sound.SoundModule.Locked = false;
+            panel.Selected = false;
+            SymbolControlManager view = sound.PanelStruct.PanelPanel;
+            Func<SSymbol, MouseButtons, MouseEventArgs> at = (s, button) =>
+            {
+                Point p = new Point(s.GetRect.Left + s.GetRect.Width / 2, s.GetRect.Top + s.GetRect.Height / 2);
+                view.PaintDevice.DocToView(ref p);
+                return new MouseEventArgs(button, 1, p.X, p.Y, 0);
+            };
+            view.SymbolManager.MouseMove(view.PaintDevice, at(panel, MouseButtons.None));
+            SSymbol marker = sound.SoundModule.PanelSymbols.List.Last();
+            Assert.Equal("PropertySymbol", marker.GetType().Name);
+            App.AppHost.Modal(() => view.SymbolManager.MouseDown(view.PaintDevice, at(marker, MouseButtons.Left)),
+                options => { Assert.IsType<VSynth.Forms.SymbolPropertyOptionsForm>(options); options.Close(); });
         }
 
         [Fact]
