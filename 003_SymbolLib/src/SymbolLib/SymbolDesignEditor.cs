@@ -61,6 +61,20 @@ namespace SymbolLib {
             }
             return "";
         }
+
+        /// <summary>
+        /// Values that select the same symbol are equal. Mono's grid reads a property back after
+        /// setting it and reports the change (PropertyValueChanged, which records the undo step)
+        /// only when the value read equals the value set.
+        /// </summary>
+        public override bool Equals( object obj ) {
+            SymbolDesignValues other = obj as SymbolDesignValues;
+            return other != null && other.SelectedSymbol == SelectedSymbol;
+        }
+
+        public override int GetHashCode() {
+            return SelectedSymbol == null ? 0 : SelectedSymbol.GetHashCode();
+        }
     }
     public class SymbolDesignEditor : UITypeEditor {
         public override UITypeEditorEditStyle GetEditStyle( System.ComponentModel.ITypeDescriptorContext context ) {

@@ -47,12 +47,19 @@ namespace VSynth.Tests.Modules
         {
             SoundUserControl sound = Sound.New();
             StructGeneratorSymbol gen = sound.Drop<StructGeneratorSymbol>();
+            StructFaderAmplitudeSymbol fader = sound.Drop<StructFaderAmplitudeSymbol>(200, 20);
             Assert.Equal(StructGeneratorSymbol.GeneratorTypes.Sinus, gen.GetProperty("Wave"));
             Sound.Edit(gen, "Wave", StructGeneratorSymbol.GeneratorTypes.Saw);
             Assert.Equal(StructGeneratorSymbol.GeneratorTypes.Saw, gen.GeneratorType);
             Sound.Edit(gen, "Amplitude Input", false);
             Assert.Null(gen.Inputs.GetInput("A"));
+            // The "Control" drop-down turns the fader's panel track bar into a knob.
+            SSymbolGroup panel = (SSymbolGroup)fader.OtherPanelSymbol;
+            Sound.Edit(fader, "Control", new SymbolDesignValues(new SymbolDesignItemType<SSymbolKnobController>("Knob").Symbol));
+            Assert.IsType<SSymbolKnobController>(panel.GetNameSymbol("Control"));
 
+            sound.SoundModule.ActionManager.Undo();
+            Assert.IsType<SSymbolTrackBarController>(panel.GetNameSymbol("Control"));
             sound.SoundModule.ActionManager.Undo();
             Assert.NotNull(gen.Inputs.GetInput("A"));
             sound.SoundModule.ActionManager.Undo();
