@@ -251,15 +251,14 @@ namespace VSynth {
             set {
                 if (value) {
                     this.labelTitle.BackColor = SystemColors.ActiveCaption;
-                    this.labelTitle.BorderStyle = BorderStyle.Fixed3D;
                     // Built from the current font, so family and size are kept and only the style
                     // changes.
                     this.labelTitle.Font = new Font(this.labelTitle.Font, FontStyle.Bold);
                 } else {
                     this.labelTitle.BackColor = SystemColors.GradientInactiveCaption;
-                    this.labelTitle.BorderStyle = BorderStyle.None;
                     this.labelTitle.Font = new Font(this.labelTitle.Font, FontStyle.Regular);
                 }
+                this.ShowBorderIdle(this, EventArgs.Empty);
                 if (this.labelTitle.BackColor == SystemColors.ActiveCaption) {
                     this.Focus();
                 }
@@ -267,6 +266,20 @@ namespace VSynth {
                     // Raised on every set, even when the value did not change.
                     this.EventSelected(this, Selected);
                 }
+            }
+        }
+
+        /// <summary>
+        /// Gives the title the border of the selection. Under Mono a new border style recreates the
+        /// title's window, and a press on the title would lose its release: while a button is down
+        /// the border waits for the next idle time.
+        /// </summary>
+        private void ShowBorderIdle(object sender, EventArgs e) {
+            Application.Idle -= this.ShowBorderIdle;
+            if (Control.MouseButtons == MouseButtons.None) {
+                this.labelTitle.BorderStyle = this.Selected ? BorderStyle.Fixed3D : BorderStyle.None;
+            } else {
+                Application.Idle += this.ShowBorderIdle;
             }
         }
 
@@ -284,7 +297,7 @@ namespace VSynth {
         /// row.
         /// </summary>
         private void all_MouseDown(object sender, MouseEventArgs e) {
-            this.Focus();
+            this.Select();
         }
     }
 }

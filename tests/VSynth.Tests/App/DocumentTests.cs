@@ -196,6 +196,29 @@ namespace VSynth.Tests.App
         }
 
         [Fact]
+        public void ClickOnTheTitleOfAMultisoundMemberSelectsIt()
+        {
+            MainForm form = StartWithSerializers();
+            try
+            {
+                string file = Write(NewSound(form), "VSynthTestMember");
+                Call(form, "newMultisoundToolStripMenuItem_Click", form, EventArgs.Empty);
+                MultiSoundsUserControl multi = (MultiSoundsUserControl)Tabs(form).SelectedControl;
+                Call(multi, "MultiSoundsUserControl_DragDrop", multi, Drag(new DataObject(DataFormats.FileDrop, new[] { file, file })));
+                MultiSoundUserControl[] members = Field<Panel>(multi, "panelSounds").Controls.Cast<MultiSoundUserControl>().ToArray();
+                Assert.True(members[1].Selected);
+                Call(Field<Label>(members[0], "labelTitle"), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+                Assert.True(members[0].Selected);
+                Assert.False(members[1].Selected);
+                File.Delete(file);
+            }
+            finally
+            {
+                Close(form);
+            }
+        }
+
+        [Fact]
         public void EditCommandsCopyPasteCutAndDeleteModulesOfTheStructView()
         {
             MainForm form = StartWithSerializers();
