@@ -542,7 +542,7 @@ namespace VSynth
 
         int midiChannelButton_Click(SSymbol sender, int msg, object param)
         {
-            if (msg == SMsg.MOUSE_DOWN)
+            if (msg == SMsg.BUTTON)
             {
                 SSymbolButtonImage button = sender as SSymbolButtonImage;
                 // Tag acts as an open flag: a second click while the menu is marked open only
@@ -661,7 +661,7 @@ namespace VSynth
 
         int labelTune_Click(SSymbol sender, int msg, object param)
         {
-            if (msg == SMsg.MOUSE_DOWN)
+            if (msg == SMsg.BUTTON)
             {
                 if (TuneButton.Tag != null)
                 {
