@@ -171,7 +171,7 @@ namespace SymbolLib
 				{
 					base.Msg(msg, param);
 					SMsgType<ExpandablePropertyBag> p = (SMsgType<ExpandablePropertyBag>)param;
-					p.Value.Properties.Add(new PropBag.PropertySpec("Filter", typeof(MIDI.MessageFilter), "", "Filter MIDI Messages", null, typeof(MIDIMonitorFilterEditor), ""));
+					p.Value.Properties.Add(new PropBag.PropertySpec("Filter", typeof(PropToStringHelper<MIDI.MessageFilter>), "", "Filter MIDI Messages", null, typeof(MIDIMonitorFilterEditor), ""));
 				}
 				break;
 

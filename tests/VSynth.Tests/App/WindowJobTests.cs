@@ -48,6 +48,16 @@ namespace VSynth.Tests.App
             mono_runtime_set_main_args(1, new[] { Path.Combine(Path.GetDirectoryName(typeof(MainForm).Assembly.Location), "VSynth.exe") });
         }
 
+        /// <summary>
+        /// The "..." button of the module's row in the form's grid: the row's editor, then the value
+        /// it gives set in the grid.
+        /// </summary>
+        static void EditInGrid(MainForm form, SSymbol module, string label)
+        {
+            GridItem row = Modules.Sound.Item(form, module, label);
+            Call(row, "EditValue", Descendants(form.PropertyControl.propertyGrid).OfType<System.Windows.Forms.Design.IWindowsFormsEditorService>().Single());
+        }
+
         static void PumpUntil(Func<bool> condition)
         {
             for (int i = 0; i < 500 && !condition(); i++)
@@ -97,14 +107,12 @@ namespace VSynth.Tests.App
                 Assert.Equal("0", grid.Rows[0].Cells[0].Value);
                 Assert.Equal("Note On | Channel = 1 | Note = 60 | Velocity = 100", grid.Rows[0].Cells[4].Value);
 
-                // Property "Filter": Note On unticked in the filter dialog.
-                object filter = null;
-                Modal(() => filter = new MIDIMonitorFilterEditor().EditValue(null, null, monitor.GetProperty("Filter")), dialog =>
+                // Property "Filter" in the grid: Note On unticked in the filter dialog.
+                Modal(() => EditInGrid(form, monitor, "Filter"), dialog =>
                 {
                     Field<CheckBox>(dialog, "checkBoxNoteOn").Checked = false;
                     Click(dialog, Field<Button>(dialog, "buttonOk"));
                 });
-                monitor.SetProperty("Filter", filter, true);
                 sound.MidiMessage(0x90, 62, 100);
                 sound.MidiMessage(0x80, 62, 0);
                 PumpUntil(() => grid.Rows.Count == 2);

@@ -95,15 +95,20 @@ namespace VSynth.Tests.Modules
         /// <summary>Selects the module's bag in the main form's grid and enters a value, as a user does.</summary>
         public static void Edit(SSymbol module, string label, object value)
         {
-            PropertyGrid grid = Main.PropertyControl.propertyGrid;
-            Main.SetProperty(module.GetPropertyBag());
-            GridItem item = grid.SelectedGridItem;
-            while (item.Parent != null)
-                item = item.Parent;
-            item = Find(item, label);
+            GridItem item = Item(Main, module, label);
             object[] args = { value, null };
             item.GetType().GetMethod("SetValue", Any).Invoke(item, args);
             Assert.Null(args[1]);
+        }
+
+        /// <summary>The module's row in the form's grid, once its bag is selected there.</summary>
+        public static GridItem Item(MainForm main, SSymbol module, string label)
+        {
+            main.SetProperty(module.GetPropertyBag());
+            GridItem item = main.PropertyControl.propertyGrid.SelectedGridItem;
+            while (item.Parent != null)
+                item = item.Parent;
+            return Find(item, label);
         }
 
         static GridItem Find(GridItem item, string label)
