@@ -309,7 +309,7 @@ namespace SymbolLib
             m.Value.Properties.Add(prop);
 
             // add property for wave
-            m.Value.Properties.Add(new PropertySpec("Wave", typeof(SampleData), "", "Edit the wave", null, typeof(VSynth.UIGeneratorPaintEditor), string.Empty));
+            m.Value.Properties.Add(new PropertySpec("Wave", typeof(PropToStringHelper<double[]>), "", "Edit the wave", null, typeof(VSynth.UIGeneratorPaintEditor), string.Empty));
             if (this.DialogSettings == null)
               this.DialogSettings = new BaseLib.Settings.FormSettings();
             m.Value.Properties[m.Value.Properties.Count - 1].Attributes = new Attribute[] { new GenericAttribute(this.DialogSettings) };

@@ -39,14 +39,15 @@ namespace VSynth
                 GeneratorPaintForm.Size = settings.Size;
 
             // On OK the dialog size is written back to the shared settings so the next opening
-            // reuses it. The helper built here is never returned; the incoming p is returned in
-            // every case.
+            // reuses it, and the edited table is returned in a new helper; otherwise the
+            // incoming p is returned.
             if (GeneratorPaintForm.ShowDialog() == DialogResult.OK)
             {
                 PropToStringHelper<double[]> newValue = new PropToStringHelper<double[]>();
                 newValue.Object = GeneratorPaint.SampleData;
                 newValue.ExtraObject = structWaveGeneratorSymbol;
                 settings.Size = GeneratorPaintForm.Size;
+                return newValue;
             }
             return p;
         }

@@ -163,6 +163,30 @@ namespace VSynth.Tests.App
         }
 
         [Fact]
+        public void WaveDrawnInTheGridsEditorReachesTheModule()
+        {
+            MainForm form = Start();
+            try
+            {
+                SoundUserControl sound = NewSound(form);
+                StructWaveGeneratorSymbol wave = sound.Drop<StructWaveGeneratorSymbol>(10, 10);
+                Modal(() => EditInGrid(form, wave, "Wave"), dialog =>
+                {
+                    // a stroke along the top of the table
+                    PictureBox table = Field<PictureBox>(Page<GeneratorPaintUserControl>(dialog), "pictureBoxWave");
+                    Call(table, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+                    Call(table, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, table.Width, 0, 0));
+                    Click(dialog, dialog.AcceptButton);
+                });
+                Assert.All(wave.Samples, sample => Assert.Equal(1, sample));
+            }
+            finally
+            {
+                Close(form);
+            }
+        }
+
+        [Fact]
         public void HelpAndF1OpenTheHelpFileAndALinkReportsWhatFailed()
         {
             string opened = Path.GetTempFileName();
