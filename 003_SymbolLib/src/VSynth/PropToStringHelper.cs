@@ -18,6 +18,20 @@ namespace VSynth
 			if (!string.IsNullOrEmpty(Name)) return Name;
 			return "";
 		}
+		/// <summary>
+		/// Helpers of the same object are equal. Mono's property grid reads a property back after
+		/// setting it and reports the change (PropertyValueChanged, which records the undo step)
+		/// only when the value read equals the value set.
+		/// </summary>
+		public override bool Equals(object obj)
+		{
+			PropToStringHelper<T> other = obj as PropToStringHelper<T>;
+			return other != null && EqualityComparer<T>.Default.Equals(other.Object, Object);
+		}
+		public override int GetHashCode()
+		{
+			return EqualityComparer<T>.Default.GetHashCode(Object);
+		}
 	}
 
 	public class PropCollectionHelper<T>

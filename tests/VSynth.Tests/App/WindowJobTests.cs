@@ -163,13 +163,14 @@ namespace VSynth.Tests.App
         }
 
         [Fact]
-        public void WaveDrawnInTheGridsEditorReachesTheModule()
+        public void WaveDrawnInTheGridsEditorReachesTheModuleAndIsUndone()
         {
             MainForm form = Start();
             try
             {
                 SoundUserControl sound = NewSound(form);
                 StructWaveGeneratorSymbol wave = sound.Drop<StructWaveGeneratorSymbol>(10, 10);
+                double[] sine = wave.Samples;
                 Modal(() => EditInGrid(form, wave, "Wave"), dialog =>
                 {
                     // a stroke along the top of the table
@@ -179,6 +180,8 @@ namespace VSynth.Tests.App
                     Click(dialog, dialog.AcceptButton);
                 });
                 Assert.All(wave.Samples, sample => Assert.Equal(1, sample));
+                sound.SoundModule.ActionManager.Undo();
+                Assert.Equal(sine, wave.Samples);
             }
             finally
             {
