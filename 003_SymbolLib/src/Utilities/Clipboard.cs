@@ -16,11 +16,10 @@ namespace Utilities
         {
             string data = null;
 
-            // Clipboard.GetData needs an STA thread, so the read runs on a new STA thread. The
-            // caller's messages are pumped until it finishes: under Mono the clipboard owner's
-            // window answers the read, and a plain Join would block it.
-            Thread t = new Thread(
-                new ThreadStart(
+            // Clipboard.GetData needs an STA thread, so the read runs on a new STA thread and Join
+            // blocks until it finishes. Mono needs none, and there the clipboard's owner answers
+            // only through the caller's messages: the caller reads.
+            ThreadStart read = new ThreadStart(
                     delegate
                     {
                         try
@@ -29,11 +28,16 @@ namespace Utilities
                         }
                         catch (Exception) { }
                     }
-            ));
+            );
+            if (Type.GetType("Mono.Runtime") != null)
+            {
+                read();
+                return data;
+            }
+            Thread t = new Thread(read);
             t.SetApartmentState(ApartmentState.STA);
             t.Start();
-            while (!t.Join(10))
-                System.Windows.Forms.Application.DoEvents();
+            t.Join();
             return data;
         }
 
