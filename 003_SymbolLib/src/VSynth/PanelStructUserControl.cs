@@ -299,15 +299,15 @@ namespace VSynth {
         }
         void PanelPanel_MouseDown(object sender, MouseEventArgs e) {
             // Focus is set first so the pane's Enter handler switches the focused view and action
-            // receiver. BeginInvoke then defers the context menu until after the current message
-            // is handled.
+            // receiver (by Select, since under Mono Focus of a container raises no Enter).
+            // BeginInvoke then defers the context menu until after the current message is handled.
             this.Focus();
-            PanelPanel.Focus();
+            PanelPanel.Select();
             BeginInvoke(new Events.Action<SymbolControlManager, MouseEventArgs>(PanelStruct_MouseDown), PanelPanel, e);
         }
         void PanelStruct_MouseDown(object sender, MouseEventArgs e) {
             this.Focus();
-            StructPanel.Focus();
+            StructPanel.Select();
             BeginInvoke(new Events.Action<SymbolControlManager, MouseEventArgs>(PanelStruct_MouseDown), StructPanel, e);
         }
         void OnSaveImageSymbol(object sender, EventArgs e) {
