@@ -382,7 +382,7 @@ private void AfterLoad()
 
 	SplashInitializeForm.SplashInitialize(this);
 
-	// Re-enables the form that the constructor disabled.
+	// Re-enables the form that was disabled above, once the splash and device setup are done.
 	Enabled                                                                         = true;
 
 	// Sends the saved volume to the worker thread and the status label before any device is

@@ -27,6 +27,21 @@ namespace VSynth
                     return Folder.ToString();
                 else return "";
             }
+
+            /// <summary>
+            /// Properties of the same folder are equal. Mono's property grid reads a property back
+            /// after setting it and reports the change (PropertyValueChanged, which records the undo
+            /// step) only when the value read equals the value set.
+            /// </summary>
+            public override bool Equals(object obj)
+            {
+                Property other = obj as Property;
+                return other != null && other.Folder == Folder;
+            }
+            public override int GetHashCode()
+            {
+                return Folder != null ? Folder.GetHashCode() : 0;
+            }
         }
         #endregion
 

@@ -190,6 +190,32 @@ namespace VSynth.Tests.App
         }
 
         [Fact]
+        public void RecordFolderChosenInTheGridsFolderDialogIsUndone()
+        {
+            MainForm form = Start();
+            try
+            {
+                SoundUserControl sound = NewSound(form);
+                StructRecordNotesSymbol record = sound.Drop<StructRecordNotesSymbol>(10, 10);
+                string before = record.Folder, chosen = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+                Modal(() => EditInGrid(form, record, "Folder"), dialog =>
+                {
+                    // the folder's node selected in the dialog's tree, then OK
+                    TreeView tree = Descendants(dialog).OfType<TreeView>().Single();
+                    tree.GetType().GetProperty("SelectedPath").SetValue(tree, chosen);
+                    Click(dialog, dialog.AcceptButton);
+                });
+                Assert.Equal(chosen, record.Folder);
+                sound.SoundModule.ActionManager.Undo();
+                Assert.Equal(before, record.Folder);
+            }
+            finally
+            {
+                Close(form);
+            }
+        }
+
+        [Fact]
         public void HelpAndF1OpenTheHelpFileAndLinksReachTheBrowser()
         {
             string opened = Path.GetTempFileName();
