@@ -204,7 +204,8 @@ namespace VSynth {
                     panelContainer.BackColor = set ? SystemColors.ActiveCaption : Color.Empty;
                     // Under Mono a new border style recreates the windows of the container and its
                     // view, and a press under way would lose its release: while a button is down
-                    // the border waits for ShowFocusIdle.
+                    // the border waits for ShowFocusIdle, which then gives the focused view's new
+                    // window the keyboard focus again.
                     if (Control.MouseButtons == MouseButtons.None) {
                         panelContainer.BorderStyle = set ? BorderStyle.FixedSingle : BorderStyle.None;
                     } else {
@@ -218,6 +219,7 @@ namespace VSynth {
                     Application.Idle -= ShowFocusIdle;
                     ShowFocus(PanelStructUserControl.PanelPanel, SymbolPanelFocus == PanelStructUserControl.PanelPanel);
                     ShowFocus(PanelStructUserControl.StructPanel, SymbolPanelFocus == PanelStructUserControl.StructPanel);
+                    SymbolPanelFocus.Focus();
                 }
             }
             void SetReceiver() {

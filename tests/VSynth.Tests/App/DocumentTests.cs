@@ -1,6 +1,8 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using SymbolLib;
 using Utilities;
@@ -211,6 +213,42 @@ namespace VSynth.Tests.App
                 Assert.True(members[0].Selected);
                 Assert.False(members[1].Selected);
                 File.Delete(file);
+            }
+            finally
+            {
+                Close(form);
+            }
+        }
+
+        [DllImport("libX11.so.6")] static extern IntPtr XOpenDisplay(string name);
+        [DllImport("libX11.so.6")] static extern int XCloseDisplay(IntPtr display);
+        [DllImport("libXtst.so.6")] static extern int XTestFakeMotionEvent(IntPtr display, int screen, int x, int y, ulong delay);
+        [DllImport("libXtst.so.6")] static extern int XTestFakeButtonEvent(IntPtr display, uint button, bool press, ulong delay);
+
+        [Fact]
+        public void ViewThatAClickMovesTheFocusToKeepsItOnceItsBorderIsDrawn()
+        {
+            MainForm form = StartWithSerializers();
+            IntPtr display = XOpenDisplay(null);
+            try
+            {
+                form.Show();
+                Call(form, "newSoundToolStripMenuItem_Click", form, EventArgs.Empty);
+                PanelStructUserControl views = ((SoundUserControl)Tabs(form).SelectedControl).PanelStruct;
+                views.StructPanel.Select();
+                Pump(300);
+                // a real X click on the panel view, as a user's
+                Point at = views.PanelPanel.PointToScreen(new Point(views.PanelPanel.Width / 2, views.PanelPanel.Height / 2));
+                XTestFakeMotionEvent(display, -1, at.X, at.Y, 0);
+                XTestFakeButtonEvent(display, 1, true, 0);
+                XTestFakeButtonEvent(display, 1, false, 100);
+                XCloseDisplay(display);
+                Pump(500);
+                // the idle work, once the button is up, as the message loop raises it
+                Application.RaiseIdle(EventArgs.Empty);
+                Pump(300);
+                Assert.Equal(BorderStyle.FixedSingle, ((Panel)views.PanelPanel.Parent).BorderStyle);
+                Assert.True(views.PanelPanel.Focused);
             }
             finally
             {
