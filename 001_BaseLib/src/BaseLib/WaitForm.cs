@@ -26,9 +26,11 @@ namespace BaseLib
         private void WaitForm_FormClosing(object sender, FormClosingEventArgs e)
         {
             // For closes not started by the user, this records Cancel if the close is being
-            // cancelled, otherwise OK.
+            // cancelled, otherwise OK. A user close while the work runs records Cancel.
             if (e.CloseReason != CloseReason.UserClosing)
                 _DialogResult = e.Cancel ? DialogResult.Cancel : DialogResult.OK;
+            else if (!e.Cancel && _DialogResult == DialogResult.No)
+                _DialogResult = DialogResult.Cancel;
         }
 
         private delegate void EventMessage(string text, int progress);
