@@ -41,14 +41,14 @@ namespace Utilities
 			}
 			// The result is kept within the width and height of the screen under the cursor.
 			Screen screen = Screen.FromPoint(Cursor.Position);
-			if (defaultPos.Y + form.Size.Height > screen.Bounds.Height)
-				defaultPos.Y = screen.Bounds.Height - form.Size.Height;
-			if (defaultPos.Y < 0)
-				defaultPos.Y = 0;
-			if (defaultPos.X + form.Size.Width > screen.Bounds.Width)
-				defaultPos.X = screen.Bounds.Width - form.Size.Width;
-			if (defaultPos.X < 0)
-				defaultPos.X = 0;
+			if (defaultPos.Y + form.Size.Height > screen.Bounds.Bottom)
+				defaultPos.Y = screen.Bounds.Bottom - form.Size.Height;
+			if (defaultPos.Y < screen.Bounds.Top)
+				defaultPos.Y = screen.Bounds.Top;
+			if (defaultPos.X + form.Size.Width > screen.Bounds.Right)
+				defaultPos.X = screen.Bounds.Right - form.Size.Width;
+			if (defaultPos.X < screen.Bounds.Left)
+				defaultPos.X = screen.Bounds.Left;
 			form.Location = defaultPos;
 		}
 
