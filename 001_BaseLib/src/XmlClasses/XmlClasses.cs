@@ -230,6 +230,7 @@ namespace XmlClasses
 			Rectangle.Y = Int32.Parse(reader.GetAttribute("Y"));
             Rectangle.Width = Int32.Parse(reader.GetAttribute("Width"));
 			Rectangle.Height = Int32.Parse(reader.GetAttribute("Height"));
+			reader.Skip();
         }
 
         /// <summary>
@@ -285,10 +286,9 @@ namespace XmlClasses
 			{
 				if (data == null)
 					return null;
-				using (MemoryStream ms = new MemoryStream(data))
-				{
-					return Image.FromStream(ms, true);
-				}
+				// The stream stays open for the lifetime of the returned Image, as GDI+ requires.
+				MemoryStream ms = new MemoryStream(data);
+				return Image.FromStream(ms, true);
 			}
 			set
 			{
@@ -393,6 +393,7 @@ namespace XmlClasses
                 Color = System.Drawing.ColorTranslator.FromHtml(reader.GetAttribute("Html"));
             else
                 Color = Color.FromArgb(Int32.Parse(alpha), System.Drawing.ColorTranslator.FromHtml(reader.GetAttribute("Html")));
+            reader.Skip();
         }
 
         public void WriteXml(XmlWriter writer)
@@ -438,6 +439,7 @@ namespace XmlClasses
 			Padding.Top = Int32.Parse(reader.GetAttribute("Top"));
 			Padding.Right = Int32.Parse(reader.GetAttribute("Right"));
 			Padding.Bottom = Int32.Parse(reader.GetAttribute("Bottom"));
+			reader.Skip();
 		}
 
 		public void WriteXml(XmlWriter writer)
