@@ -39,7 +39,7 @@ namespace XmlClasses
 		private void Dispose(bool disposing)
 		{
 			// The null check makes repeated Dispose calls harmless.
-			if (_Font != null)
+			if (disposing && _Font != null)
 			{
 				_Font.Dispose();
 				_Font = null;
@@ -61,6 +61,7 @@ namespace XmlClasses
 			// "Bold, Italic".
 			var style = (FontStyle) Enum.Parse(typeof (FontStyle), reader.GetAttribute("Style"));
 			var unit = (GraphicsUnit) Enum.Parse(typeof (GraphicsUnit), reader.GetAttribute("Unit"));
+			reader.Skip();
 
 			if (_Font == null)
 			{
