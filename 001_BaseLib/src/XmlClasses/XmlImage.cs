@@ -40,7 +40,7 @@ namespace XmlClasses
 
 		private void Dispose(bool disposing)
 		{
-          if(_Image != null)
+          if(disposing && _Image != null)
             {
                 _Image.Dispose();
                 _Image = null;
@@ -86,10 +86,8 @@ namespace XmlClasses
 
 				if (value != null)
 				{
-					using (var memoryStream = new MemoryStream(value))
-					{
-						_Image = Image.FromStream(memoryStream, true);
-					}
+					var memoryStream = new MemoryStream(value);
+					_Image = Image.FromStream(memoryStream, true);
 				}
 			}
 		}
