@@ -89,10 +89,12 @@ namespace SymbolLib
                         {
                             // A per-message ActionManager overrides the manager's own, so edits
                             // can go to a separate undo list.
-                            ActionManager am = ((mg.ActionManager != null) ? mg.ActionManager : SymbolManager.ActionManager);
+                            SSymbolManager sm = SymbolManager;
+                            ActionManager am = ((mg.ActionManager != null) ? mg.ActionManager : ((sm != null) ? sm.ActionManager : null));
                                             
-                            am.MsgPropertyChange(
-                                new ActionChangePropertySymbol(this, mg.Name, oldVal, mg.Value, true, null), 0);
+                            if (am != null)
+                                am.MsgPropertyChange(
+                                    new ActionChangePropertySymbol(this, mg.Name, oldVal, mg.Value, true, null), 0);
                    
                             Invalidate();
                         }
