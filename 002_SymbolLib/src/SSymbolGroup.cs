@@ -319,9 +319,8 @@ namespace SymbolLib
       foreach (SSymbol symbol in List)
       {
         Type t = symbol.GetType();
-        // With subclass true, IsSubclassOf excludes the type itself, so only derived classes
-        // match.
-        if(subclass? t.IsSubclassOf(type) : t == type)
+        // With subclass true, the type itself and its derived classes match.
+        if(subclass? (t == type || t.IsSubclassOf(type)) : t == type)
         {
           if (symbols == null)
             symbols = new List<SSymbol>();
