@@ -71,7 +71,8 @@ public override int Msg(int msg, object param) {
 		break;
 
 	case 257:
-		// The base handler is not called here, so only the back colour is reported.
+		// The base handler reports its own properties; the back colour is filled in here.
+		base.Msg(msg, param);
 		SMsgProperty gp=(SMsgProperty)param;
 		if (gp.Name == Res.Strings.BackColor) {
 			gp.Value=BackColor.Color;
