@@ -122,7 +122,7 @@ public void SetImage(Image image) {
 /// otherwise null.
 /// </summary>
 BaseLib.Action GetActionDiffSize(PictureBoxSizeMode newSizeMode, int newThickOutline) {
-	if (newSizeMode == PictureBoxSizeMode.AutoSize) {
+	if (newSizeMode == PictureBoxSizeMode.AutoSize && Image != null && Image.Image != null) {
 		int n=newThickOutline<<1;
 		int w=Image.Image.Size.Width+n-Size.Width, h=Image.Image.Height+n-Size.Height;
 		if (w != 0 || h != 0) {
@@ -151,7 +151,7 @@ public override int Msg(int msg, object param) {
 		base.Msg(msg, param);
 		SMsgProperty gp=(SMsgProperty)param;
 		if (gp.Name == Res.Strings.Image) {
-			gp.Value=Image.Image;
+			gp.Value=Image != null ? Image.Image : null;
 		} else if (gp.Name == Res.Strings.SizeMode) {
 			gp.Value=SizeMode;
 		} else if (gp.Name == "Tile") {
@@ -166,13 +166,14 @@ public override int Msg(int msg, object param) {
 			// Deselecting and reselecting around the change lets selection state follow the new
 			// size.
 			Selected=false;
-			Image.Image=(Image)sp.Value;
+			if (Image == null) Image=new XmlImage((Image)sp.Value); else Image.Image=(Image)sp.Value;
 			// Only edits made by the user produce an undoable resize action; other writes leave
 			// the size unchanged.
 			if (sp.User) {
 				BaseLib.Action a=GetActionDiffSize(SizeMode, ThickOutline);
 				if (a != null) {
-					SymbolManager.ActionManager.MsgPropertyChange(a, 0).Do();
+					ActionManager am = SymbolManager != null ? SymbolManager.ActionManager : null;
+					if (am != null) am.MsgPropertyChange(a, 0).Do(); else a.Do();
 				}
 			}
 			Selected=true;
@@ -184,7 +185,8 @@ public override int Msg(int msg, object param) {
 			if (sp.User) {
 				BaseLib.Action a=GetActionDiffSize(SizeMode, ThickOutline);
 				if (a != null) {
-					SymbolManager.ActionManager.MsgPropertyChange(a, 0).Do();
+					ActionManager am = SymbolManager != null ? SymbolManager.ActionManager : null;
+					if (am != null) am.MsgPropertyChange(a, 0).Do(); else a.Do();
 				}
 			}
 			Selected=true;
