@@ -90,8 +90,8 @@ namespace SymbolLib
                 case SMsg.RESIZE:
                     {
                         Size size = (Size)param;
-                        End.X += Start.X + size.Width;
-                        End.Y += Start.Y + size.Height;
+                        End.X += size.Width;
+                        End.Y += size.Height;
                         break;
                     }
 
