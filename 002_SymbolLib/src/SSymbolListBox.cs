@@ -125,7 +125,8 @@ public void RemoveItem(SSymbol symbol) {
 	// Items after the removed one move up, so a selection below it moves up by one. Removing index
 	// 1 with index 3 selected leaves index 2 selected.
 	if (l > p) {
-		CheckSetSelectedIndex(_SelectedIndex-1, false);
+		_SelectedIndex=-1;
+		CheckSetSelectedIndex(l-1, false);
 	}
 	AlignItems();
 	Align();
