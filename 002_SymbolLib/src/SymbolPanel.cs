@@ -36,14 +36,23 @@ namespace SymbolLib
             PaintBackground(e);
             
             // AutoScrollPosition is negative when scrolled, and it is only copied while that bar
-            // shows, so a hidden bar keeps the last value.
+            // shows; once an auto-scrolled panel hides the bar, the offset returns to zero. A
+            // panel scrolled from outside keeps the offset it was given.
             if (HorizontalScroll.Visible)
             {
                 PaintDevice.ScrollPosX = AutoScrollPosition.X;
             }
+            else if (!AutoScrollMinSize.IsEmpty)
+            {
+                PaintDevice.ScrollPosX = 0;
+            }
             if (VerticalScroll.Visible)
             {
                 PaintDevice.ScrollPosY = AutoScrollPosition.Y;
+            }
+            else if (!AutoScrollMinSize.IsEmpty)
+            {
+                PaintDevice.ScrollPosY = 0;
             }
             // The view transform has to be set before the manager paints so symbols draw in
             // document coordinates.
