@@ -473,6 +473,7 @@ namespace Devices
             {
                 this._CloseEvent.Set();
                 this._Thread.Join();
+                this._Thread = null;
             }
         }
 
