@@ -131,7 +131,7 @@ namespace Devices
 		}
 
 		/// <summary>
-		/// Built once and shared; lists taking it by reference share and change the same instance.
+		/// Built once and shared; Check takes a copy, so these entries stay unchanged.
 		/// </summary>
 		static public List<WaveSetting> DefaultWaveSettings
 		{
@@ -186,15 +186,15 @@ namespace Devices
 		#endregion
 
         /// <summary>
-        /// A missing list falls back to the shared defaults, then invalid rates are removed and
-        /// each entry is normalized.
+        /// A missing list falls back to a copy of the shared defaults, then invalid rates are
+        /// removed and each entry is normalized.
         /// </summary>
         public void Check()
         {
             bool b = WaveSettingList == null;
             if (b)
             {
-                WaveSettingList = DefaultWaveSettings;
+                WaveSettingList = DefaultWaveSettings.ConvertAll(ws => new WaveSetting(ws.SampleRate, ws.BitsPerSample, ws.Channels));
             }
 
             WaveSettingList.RemoveAll(delegate(WaveSetting ws)
