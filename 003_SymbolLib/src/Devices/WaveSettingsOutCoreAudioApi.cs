@@ -58,6 +58,7 @@ namespace Devices
                 if (value != _DeviceId)
                 {
                     _DeviceId = value;
+                    _DefaultWaveFormat = default(WAVEFORMATEX);
                     if (string.IsNullOrEmpty(_DeviceId))
                         _Device = null;
                     else
