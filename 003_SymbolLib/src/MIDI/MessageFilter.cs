@@ -46,7 +46,7 @@ namespace MIDI
 			else if(msg == MIDI.Messages.ChannelAftertouch)
 			{
 				if(Filter.ChannelAftertouch)
-					str = "Aftertouch (Channel) | " + w_channel + " | Pressure = " + data2;
+					str = "Aftertouch (Channel) | " + w_channel + " | Pressure = " + data1;
 			}
 			else if(msg == MIDI.Messages.Control)
 			{
