@@ -73,7 +73,9 @@ namespace MMSystem
 			try
 			{
 				System.Runtime.InteropServices.Marshal.FreeHGlobal(WaveHdr.lpData);
+				WaveHdr.lpData = IntPtr.Zero;
 				System.Runtime.InteropServices.Marshal.FreeHGlobal(IntPtrWaveHdr);
+				IntPtrWaveHdr = IntPtr.Zero;
 			}
 			catch (Exception ex)
 			{
