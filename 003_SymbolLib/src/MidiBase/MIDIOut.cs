@@ -154,7 +154,7 @@ namespace MidiBase
         /// <param name="uSize">Size, in bytes, of the MIDIHDR structure.</param>
         /// <returns>MMRESULT</returns>
         [DllImport("winmm.dll")]
-        public static extern MMRESULT midiOutLongMsg(IntPtr hMidiOut, [MarshalAs(UnmanagedType.Struct)] ref MIDIOUTCAPS lpMidiOutHdr, uint uSize);
+        public static extern MMRESULT midiOutLongMsg(IntPtr hMidiOut, IntPtr lpMidiOutHdr, uint uSize);
 
 
         [DllImport("winmm.dll")]
