@@ -275,9 +275,9 @@ namespace SymbolLib
             SSymbolNote keyboardSymbolNote = FindSymbolNote((int)data1);
             if (keyboardSymbolNote != null)
             {
-                // Only a note-on status lights a key. Any other status on this channel turns the
-                // key off.
-                keyboardSymbolNote.UpdateNote((status & 0xf0) == 0x90);
+                // Only a note-on status with nonzero velocity lights a key. Anything else on this
+                // channel turns the key off.
+                keyboardSymbolNote.UpdateNote((status & 0xf0) == 0x90 && data2 != 0);
             }
         }
 
