@@ -202,7 +202,7 @@ namespace SymbolLib
                     {
                         result = base.Msg(msg, param);
 
-                        if (SymbolManager != null)
+                        if (_IsMouseDown && SymbolManager != null)
                         {
                             _IsMouseDown = false;
                             Invalidate();
