@@ -114,7 +114,8 @@ namespace SymbolLib
 
             foreach (TrackerPosCoordinate pos in Enum.GetValues(typeof(TrackerPosCoordinate)))
             {
-                DrawTracker(e.Graphics, pos, isTop);
+                if (((int)pos & (int)TrackerCoordinate.a) != (int)TrackerCoordinate.a)
+                    DrawTracker(e.Graphics, pos, isTop);
             }
         }
 
@@ -212,9 +213,9 @@ namespace SymbolLib
 
             if ((tAll & TrackerCoordinate.x) != 0)
             {
-                // When the left edge is already at the range edge, further left motion is cut back
+                // When left motion would take the left edge past the range edge, it is cut back
                 // to it.
-                if (diff_X < 0 && nx + _BorderSize <= rectRange.Left)
+                if (diff_X < 0 && nx + _BorderSize + diff_X < rectRange.Left)
                 {
                     diff_X = rectRange.Left - (nx + _BorderSize);
                 }
@@ -233,7 +234,7 @@ namespace SymbolLib
 
             if ((tAll & TrackerCoordinate.y) != 0)
             {
-                if (diff_Y < 0 && ny + _BorderSize <= rectRange.Top)
+                if (diff_Y < 0 && ny + _BorderSize + diff_Y < rectRange.Top)
                 {
                     diff_Y = rectRange.Top - (ny + _BorderSize);
                 }
@@ -250,7 +251,7 @@ namespace SymbolLib
 
             if ((tAll & TrackerCoordinate.w) != 0)
             {
-                if (diff_X > 0 && Rect.Rectangle.Right - _BorderSize + 1 >= rectRange.Right)
+                if (diff_X > 0 && Rect.Rectangle.Right - _BorderSize + diff_X > rectRange.Right)
                 {
                     diff_X = rectRange.Right - (Rect.Rectangle.Right - _BorderSize);
                 }
@@ -269,7 +270,7 @@ namespace SymbolLib
 
             if ((tAll & TrackerCoordinate.h) != 0)
             {
-                if (diff_Y > 0 && Rect.Rectangle.Bottom - _BorderSize + 1 >= rectRange.Bottom)
+                if (diff_Y > 0 && Rect.Rectangle.Bottom - _BorderSize + diff_Y > rectRange.Bottom)
                 {
                     diff_Y = rectRange.Bottom - (Rect.Rectangle.Bottom - _BorderSize);
                 }
