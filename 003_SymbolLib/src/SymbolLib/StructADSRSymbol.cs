@@ -280,10 +280,8 @@ namespace SymbolLib
                         c.MidiShortFunction.Name = Script_Input("M");
 
                         c.WorkFunction  = "if(this.ADSR{V}.State == 1) {" + Environment.NewLine;
-                        // The literal "1" means there is no rate scaling input, so none of the
-                        // scaling lines are generated. A connected input whose script value is the
-                        // text "1" is treated the same way.
-                        if (inputRateScaling != "1")
+                        // Without a rate scaling input none of the scaling lines are generated.
+                        if (InputRateScaling != null)
                         {
                             // The two notes are ints in integer division, so the factor changes
                             // only once per whole octave away from the start note. For example, 18
@@ -304,7 +302,7 @@ namespace SymbolLib
                             // give a step of 1/24000. Math.Abs keeps a negative time from
                             // reversing the direction.
                             c.WorkFunction += "    this.ADSR{V}.CalcAttackStep = this.ADSR{V}.Velocity / (SampleRate * Math.Abs(" + InputAttack.Script_GetValue() + "));" + Environment.NewLine;
-                            if (inputRateScaling != "1")
+                            if (InputRateScaling != null)
                             {
                                 c.WorkFunction += "    this.ADSR{V}.CalcAttackStep *= rateScaleVal;" + Environment.NewLine;
                             }
@@ -332,7 +330,7 @@ namespace SymbolLib
                             // velocity 1, sustain 0.25, 0.1 s and 48000 Hz give -0.75/4800 per
                             // sample.
                             c.WorkFunction += "    this.ADSR{V}.CalcDecayStep = -(this.ADSR{V}.Velocity - (this.ADSR{V}.Velocity * sustain)) / (SampleRate * Math.Abs(" + inputDecay + "));" + Environment.NewLine;
-                            if (inputRateScaling != "1")
+                            if (InputRateScaling != null)
                             {
                                 c.WorkFunction += "    this.ADSR{V}.CalcDecayStep *= rateScaleVal;" + Environment.NewLine;
                             }
@@ -361,7 +359,7 @@ namespace SymbolLib
                             // level, so a note let go during attack or decay still reaches zero in
                             // the given time.
                             c.WorkFunction += "    this.ADSR{V}.CalcReleaseStep = -" + outputAmp + " / (SampleRate * Math.Abs(" + inputRelease + "));" + Environment.NewLine;
-                            if (inputRateScaling != "1")
+                            if (InputRateScaling != null)
                             {
                                 // This repeats the octave factor inline because rateScaleVal is
                                 // declared only inside the note-on branch of the generated code.
@@ -383,11 +381,11 @@ namespace SymbolLib
                         // reacts to note messages on every channel.
                         c.MidiShortFunction.Code = "int msg = status & 0xf0;" + Environment.NewLine;
 
-                        c.MidiShortFunction.Code += "if (msg == 0x90) {" + Environment.NewLine;
+                        c.MidiShortFunction.Code += "if (msg == 0x90 && data2 > 0) {" + Environment.NewLine;
                         c.MidiShortFunction.Code += "  this.ADSR{V}.MIDINote = data1;" + Environment.NewLine;
                         c.MidiShortFunction.Code += "  this.ADSR{V}.Velocity = (double)data2 / 127.0;" + Environment.NewLine;
                         c.MidiShortFunction.Code += "  this.ADSR{V}.State = 1;" + Environment.NewLine;
-                        c.MidiShortFunction.Code += "} else if(msg == 0x80) {" + Environment.NewLine;
+                        c.MidiShortFunction.Code += "} else if(msg == 0x80 || msg == 0x90) {" + Environment.NewLine;
                         // A note-off does nothing while the state is 0, so a stray note-off cannot
                         // start a release.
                         c.MidiShortFunction.Code += "  if(this.ADSR{V}.State != 0) {" + Environment.NewLine;
