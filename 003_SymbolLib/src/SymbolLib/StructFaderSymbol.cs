@@ -233,10 +233,13 @@ namespace SymbolLib
                 if (msgPropSet.Name == Resources.Strings.Visible)
                 {
                     SSymbol structSymbol = OtherPanelSymbol;
-					// The Visible setting goes to the panel symbol, not to this one.
-					structSymbol.Visible = (bool)msgPropSet.Value;
-                    // When there is no panel select this symbol instead.
-					structSymbol.Selected = (structSymbol.Visible) ? Selected : false;
+                    // The Visible setting goes to the panel symbol, if there is one.
+                    if (structSymbol != null)
+                    {
+                        structSymbol.Visible = (bool)msgPropSet.Value;
+                        // A hidden panel symbol is deselected; a visible one follows this symbol.
+                        structSymbol.Selected = (structSymbol.Visible) ? Selected : false;
+                    }
                 }
                 else if (msgPropSet.Name == VSynth.Resources.Strings.PresetActive)
                 {
