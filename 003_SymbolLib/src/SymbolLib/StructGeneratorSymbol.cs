@@ -427,11 +427,11 @@ namespace SymbolLib
                     if (sinput != null)
                     {
                         // On note-on the index restarts at the start value and the flag is
-                        // cleared. The trailing else skips the wrap check on that sample.
+                        // cleared. The wrap check below still runs on that sample.
                         classScript.WorkFunction = "if(this.MidiNoteOn{V}) {" + Environment.NewLine;                        
                         classScript.WorkFunction += "  this.Index{V} = " + initvalue + ";" + Environment.NewLine;
                         classScript.WorkFunction += "  this.MidiNoteOn{V} = false;" + Environment.NewLine;
-                        classScript.WorkFunction += "} else" + Environment.NewLine;
+                        classScript.WorkFunction += "}" + Environment.NewLine;
                     }
                     
                     // Wraps once by SampleRate. Example: with 44100 and Index 44105.5 the new
