@@ -211,10 +211,10 @@ namespace SymbolLib
                     ai = InputAmplitude.Script_GetValue();
 
                     ids = InputFrequency.Script_GetValue();
-                    // The coefficient is recomputed only when the cutoff changes. Example: cutoff
-                    // 1000 Hz plus fo 0 at SampleRate 44100 gives f = 2*sin(pi*0.02268), about
-                    // 0.1424.
-                    cs.WorkFunction = "if(this.OldFrequency{V} != " + ids + ") {" + Environment.NewLine;
+                    // The coefficient is recomputed when the cutoff changes or f is still zero.
+                    // Example: cutoff 1000 Hz plus fo 0 at SampleRate 44100 gives
+                    // f = 2*sin(pi*0.02268), about 0.1424.
+                    cs.WorkFunction = "if(this.OldFrequency{V} != " + ids + " || this.f{V} == 0) {" + Environment.NewLine;
                     cs.WorkFunction += "  this.OldFrequency{V} = " + ids + ";" + Environment.NewLine;
                     cs.WorkFunction += "  this.f{V} = 2 * Math.Sin(Math.PI * ((this.OldFrequency{V} + this.fo) / SampleRate));" + Environment.NewLine;
                     cs.WorkFunction += "}" + Environment.NewLine;
