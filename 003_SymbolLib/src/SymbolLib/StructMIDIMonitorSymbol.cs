@@ -31,12 +31,22 @@ namespace SymbolLib
 		/// </summary>
 		private void CallbackMIDIMessage(int status, byte data1, byte data2, int voice)
 		{
-			if(MonitorForm != null)
+			MIDIMonitorForm form = MonitorForm;
+			if(form != null)
 			{
-				MonitorForm.BeginInvoke(
-					new VSynth.ISoundGenerator.MidiShortMessageHandler(MonitorForm.MIDIMessage), 
-					new object[] {status, data1, data2, voice}
-					);
+				try
+				{
+					form.BeginInvoke(
+						new VSynth.ISoundGenerator.MidiShortMessageHandler(form.MIDIMessage), 
+						new object[] {status, data1, data2, voice}
+						);
+				}
+				catch(ObjectDisposedException)
+				{
+				}
+				catch(InvalidOperationException)
+				{
+				}
 			}
 		}
 
@@ -159,7 +169,7 @@ namespace SymbolLib
 							MonitorForm.Show();
 							// A window that is already open is shown again rather than created a
 							// second time.
-							MonitorForm.SendToBack();
+							MonitorForm.BringToFront();
 						}
 
 						ret = 1;
