@@ -85,6 +85,8 @@ namespace SymbolLib
 						script.MidiShortFunction.Code += "data1 = (byte)note;" + Environment.NewLine;
 						script.MidiShortFunction.Code += outMidiFunc + Environment.NewLine;
 					script.MidiShortFunction.Code += "}";
+					script.MidiShortFunction.Code += "} else {" + Environment.NewLine;
+						script.MidiShortFunction.Code += outMidiFunc + Environment.NewLine;
 					script.MidiShortFunction.Code += "}";
 					script.MidiShortFunction.Code = Script_Parse(script.MidiShortFunction.Code);
 					break;
