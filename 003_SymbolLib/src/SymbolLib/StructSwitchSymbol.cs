@@ -64,8 +64,7 @@ namespace SymbolLib {
         }
 
         /// <summary>
-        /// With addNone, index 0 is "None", so input i sits at position i + 1. That is why the
-        /// selected-input property shifts by one.
+        /// With addNone, index 0 is "None", so input i sits at position i + 1.
         /// </summary>
         public string[] GetInputStrings(bool addNone) {
             List<string> list = new List<string>();
@@ -213,12 +212,12 @@ namespace SymbolLib {
                             }
                             mp.Value = helper;
                         } else if (mp.Name == sSelectedInput) {
-                            // The index is shifted by one to match the "None" entry added by
-                            // GetInputStrings(true).
+                            // The counter matches the list built with AddCounter(-1, ...), where
+                            // "None" is -1 and each input carries its own index.
                             int index = PanelSwitchSymbol.GetSelectedIndex();
                             mp.Value = index == -1 ? "None" :
                                 ComboBoxStringListConverter.AddCount(
-                                index + 1, GetSelectedInput().Text);
+                                index, GetSelectedInput().Text);
                         } else if (mp.Name == Strings.PresetActive) {
                             mp.Value = PresetActive;
                         }
@@ -235,7 +234,8 @@ namespace SymbolLib {
                                 break;
                             // The selection is saved here and reapplied at the end, because it is
                             // cleared while inputs are added and removed.
-                            int selectedIndex = PanelSwitchSymbol.GetSelectedIndex();
+                            StructInput selectedInput = GetSelectedInput();
+                            string selectedName = selectedInput == null ? null : selectedInput.Name;
                             List<BaseLib.Action> list = new List<BaseLib.Action>();
                             List<InOutputProperty> siList =
                                 (List<InOutputProperty>)mp.Value;
@@ -337,6 +337,8 @@ namespace SymbolLib {
                                 // reverts the whole collection edit.
                                 sm.ActionManager.MsgPropertyChange(MacroAction.CreateAction(list), 0);
                             }
+                            int selectedIndex = selectedName == null ? -1 :
+                                siList.FindIndex(io => io.Name == selectedName);
                             PanelSwitchSymbol.SetSelectedIndex(selectedIndex, false);
                         } else if (mp.Name == Strings.PresetActive) {
                             PresetActive = (bool)mp.Value;
