@@ -234,9 +234,9 @@ namespace SymbolLib
               scriptArray.WorkFunction = "if(this.MidiNoteOn{V}) {" + Environment.NewLine;
               scriptArray.WorkFunction += "  this.Index{V} = " + defaultIndex + ";" + Environment.NewLine;
               scriptArray.WorkFunction += "  this.MidiNoteOn{V} = false;" + Environment.NewLine;
-              // The trailing else binds to the wrap check below, so a restarted voice skips
-              // wrapping for that step.
-              scriptArray.WorkFunction += "} else" + Environment.NewLine;
+              // A restarted voice still passes through the wrap check below, so a start index of a
+              // full cycle wraps to zero.
+              scriptArray.WorkFunction += "}" + Environment.NewLine;
             }
 
             // The index wraps by subtracting a full cycle instead of resetting to zero, so the
