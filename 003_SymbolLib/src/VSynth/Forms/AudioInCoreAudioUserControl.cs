@@ -182,10 +182,10 @@ namespace VSynth.Forms
                     int bufferIndex = -1;
                     for (int index = 0; index < numFramesAvailable; index++)
                     {
-                      left += Math.Abs(shortBuffer[++bufferIndex]);
+                      left += Math.Abs((int)shortBuffer[++bufferIndex]);
                       if (waveFormatEx.nChannels == 2)
                       {
-                        right += Math.Abs(shortBuffer[++bufferIndex]);
+                        right += Math.Abs((int)shortBuffer[++bufferIndex]);
                       }
                     }
                     // Each bit depth has its own scale divisor; the frame-count division below
@@ -204,12 +204,14 @@ namespace VSynth.Forms
                       intValue = shortBuffer[++bufferIndex];
                       intValue |= (int)shortBuffer[++bufferIndex] << 8;
                       intValue |= (int)shortBuffer[++bufferIndex] << 16;
+                      intValue = (intValue << 8) >> 8;
                       left += Math.Abs(intValue);
                       if (waveFormatEx.nChannels == 2)
                       {
                         intValue = shortBuffer[++bufferIndex];
                         intValue |= (int)shortBuffer[++bufferIndex] << 8;
                         intValue |= (int)shortBuffer[++bufferIndex] << 16;
+                        intValue = (intValue << 8) >> 8;
                         right += Math.Abs(intValue);
                       }
                     }
@@ -222,10 +224,10 @@ namespace VSynth.Forms
                     int bufferIndex = -1;
                     for (int index = 0; index < numFramesAvailable; index++)
                     {
-                      left += Math.Abs(shortBuffer[++bufferIndex]);
+                      left += Math.Abs((long)shortBuffer[++bufferIndex]);
                       if (waveFormatEx.nChannels == 2)
                       {
-                        right += Math.Abs(shortBuffer[++bufferIndex]);
+                        right += Math.Abs((long)shortBuffer[++bufferIndex]);
                       }
                     }
                     left /= 613566757d;
