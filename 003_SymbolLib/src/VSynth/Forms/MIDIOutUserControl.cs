@@ -233,7 +233,7 @@ namespace VSynth.Forms
 		    item = new Devices.MidiOutDeviceInfo(item.DeviceId,item.Name);
                     item.Enabled = control.checkBox.Checked;
                 }
-                routingList.Add(control.textBox.Text,item);
+                routingList[control.textBox.Text] = item;
             }
             return routingList;
         }
