@@ -144,7 +144,7 @@ namespace VSynth
 
             for (int i = 0; i < newLength; i++)
             {
-                int index = (int)(((double)(values.Length * i)) / ((double)newLength));
+                int index = (int)(((double)values.Length * (double)i) / ((double)newLength));
                 double value = values[index];
                 buf[i] = value;
             }
