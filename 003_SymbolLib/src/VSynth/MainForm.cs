@@ -1248,7 +1248,7 @@ private void SequencerToolStripMenuItem_Click(object sender, EventArgs e)
 private void ZoomToolStripMenuItemPercent_Click(object sender, EventArgs e)
 {
 	// The Tag holds the zoom factor as text, for example "0.25" for the 25% item and "2" for 200%.
-	double zoom                                                                                                         = Double.Parse((string)((ToolStripMenuItem)sender).Tag);
+	double zoom                                                                                                         = Double.Parse((string)((ToolStripMenuItem)sender).Tag, System.Globalization.CultureInfo.InvariantCulture);
 	this.ActionGUIWrapper.SetZoom(zoom);
 }
 private void fullScreenToolStripMenuItem_Click(object sender, EventArgs e)
