@@ -320,6 +320,7 @@ namespace VSynth
                 if (e.Property.Name == "Slide")
                 {
                     _MidiSoundUserControl.MidiSoundModule.Slide = (bool)e.Value;
+                    _MidiSoundUserControl.KeyboardSymbolManager.Slide = _MidiSoundUserControl.MidiSoundModule.Slide;
                     _MidiSoundUserControl.MidiSoundModule.Changed = true;
                     return;
                 }
