@@ -68,11 +68,11 @@ namespace VSynth.Sequencer.Symbols
         {
             if (msg == SMsg.BUTTON)
             {
-                // Every click other than Start maps to Stop, so Rec. also sends Stop and
-                // State.Record is never sent.
+                // Each button maps to its own state; any other sender maps to Stop.
                 State state = State.Stop;
                 if (sender == Start) state = State.Start;
                 else if (sender == Stop) state = State.Stop;
+                else if (sender == Record) state = State.Record;
                 SetState(state);
             }
             return 0;
