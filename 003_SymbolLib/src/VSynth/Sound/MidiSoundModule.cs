@@ -282,6 +282,7 @@ namespace VSynth.Sound
         /// </summary>
         public void MidiMessage(byte status, byte data1, byte data2)
         {
+            byte inStatus = status;
             MidiNoteVoiceList b;
             lock (b = this._MidiNoteVoiceList)
             {
@@ -292,14 +293,14 @@ namespace VSynth.Sound
                     data2 = (byte)((float)data2 * this.Volume);
 
                 // status is replaced before voice allocation, and the program change test below
-                // reads the replaced value.
+                // reads the original value.
                 status = MIDI.Messages.TransformMidiChannelMessage(status, this.MidiOutChannel);
 
                 this._MidiNoteVoiceList.MidiShortMessageEntry(status, data1, data2, this.MidiInMessageVoice);
             }
 
             // MIDI Preset ActivePreset
-            if ((status & 0xf0) == 0xc0 && ((int)(status & 0x0f)) == this.MidiChannel)
+            if (this.MIDIProgramChangeEnable && (inStatus & 0xf0) == 0xc0 && ((int)(inStatus & 0x0f)) == this.MidiChannel)
                 Program.MainForm.BeginInvoke((System.Action<int>)this.MIDIPresetSelect_Invoke, new object[] { (int)data1 });
         }
 
