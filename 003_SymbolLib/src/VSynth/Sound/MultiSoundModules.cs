@@ -114,7 +114,7 @@ namespace VSynth.Sound
             lock (_MidiNoteVoiceList)
             { _MidiNoteVoiceList.MidiShortMessageEntry(status, data1, data2, MidiInMessageVoice); }
 
-            if ((status & 0xF0) == 192)
+            if ((status & 0xF0) == 192 && MIDIProgramChangeEnable)
                 if ((status & 0xF) == MidiChannel)
                 {
                     Program.MainForm.BeginInvoke(new Action<int>(MIDIPresetSelect_Invoke), new object[] { data1 });
@@ -255,14 +255,18 @@ namespace VSynth.Sound
             if (index > SoundModules.Count || index == -1)
                 index = SoundModules.Count;
             soundModuleSettings.OpenAsFile = OpenAsFile;
-            SoundModules.Insert(index, soundModuleSettings);
+            lock (_MidiNoteVoiceList)
+            { SoundModules.Insert(index, soundModuleSettings); }
             Changed = true;
             if (OnAdd != null) OnAdd(soundModuleSettings, index);
         }
 
         public void Remove(MultiSoundModule soundModuleSettings)
         {
-            if (SoundModules.Remove(soundModuleSettings))
+            bool removed;
+            lock (_MidiNoteVoiceList)
+            { removed = SoundModules.Remove(soundModuleSettings); }
+            if (removed)
             {
                 Changed = true;
                 if (OnRemove != null) OnRemove(soundModuleSettings);
@@ -272,9 +276,14 @@ namespace VSynth.Sound
         public void ChangeIndex(MultiSoundModule soundModuleSettings, int index)
         {
             int oldIndex = SoundModules.IndexOf(soundModuleSettings);
-            if (oldIndex != index && SoundModules.Count > 0 && index < SoundModules.Count && SoundModules.Remove(soundModuleSettings))
+            bool moved;
+            lock (_MidiNoteVoiceList)
             {
-                SoundModules.Insert(index, soundModuleSettings);
+                moved = oldIndex != index && SoundModules.Count > 0 && index < SoundModules.Count && SoundModules.Remove(soundModuleSettings);
+                if (moved) SoundModules.Insert(index, soundModuleSettings);
+            }
+            if (moved)
+            {
                 Changed = true;
                 if (OnIndexChange != null) OnIndexChange(soundModuleSettings, index);
             }
@@ -366,7 +375,7 @@ namespace VSynth.Sound
                     {
                         string dir = System.IO.Path.GetDirectoryName(FileName) + System.IO.Path.DirectorySeparatorChar;
                         Uri uri = new Uri(dir);
-                        sm.RelativeFileName = uri.MakeRelativeUri(new Uri(sm.AbsoluteFileName)).OriginalString;
+                        sm.RelativeFileName = Uri.UnescapeDataString(uri.MakeRelativeUri(new Uri(sm.AbsoluteFileName)).OriginalString);
                     }
                     Utilities.FileData file = new Utilities.FileData();
                     file.Type = "MultiSound";
