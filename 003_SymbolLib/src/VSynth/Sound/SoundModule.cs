@@ -910,6 +910,9 @@ namespace VSynth.Sound
         StructSymbols.Msg(1536, null);
 
         Program.AddMessage("Generate SoundGenerator", ex, true);
+
+        if (_NewThreadParameter != null)
+          ThreadGenerateStart(_NewThreadParameter);
       }
       else
       {
@@ -1052,6 +1055,7 @@ namespace VSynth.Sound
           Program.MainForm.Cursor = Cursors.Default;
 
           Program.AddMessage("Save Sound file: " + FileName, e, true);
+          result = DialogResult.Cancel;
         }
         finally
         {
