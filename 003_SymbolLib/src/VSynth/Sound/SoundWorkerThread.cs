@@ -96,8 +96,10 @@ namespace VSynth.Sound
             if(Started)
             {
                 _CloseEvent.Set();
-                // Clearing the reference right away lets Start create a new thread while the old
-                // one may still be running until it sees the close event.
+                // Waits for the old thread to exit before Start may create a new one, then clears
+                // a close signal that no thread consumed.
+                _Thread.Join();
+                _CloseEvent.Reset();
                 _Thread = null;
             }
         }
