@@ -754,14 +754,14 @@ namespace VSynth.Sound
                                                 {
                                                     waveIn_TemporaryBufferLeft[waveInIndex] = waveIn24Bit[++c];
                                                     waveIn_TemporaryBufferLeft[waveInIndex] += waveIn24Bit[++c] << 8;
-                                                    waveIn_TemporaryBufferLeft[waveInIndex] += waveIn24Bit[++c] << 16;
+                                                    waveIn_TemporaryBufferLeft[waveInIndex] += (sbyte)waveIn24Bit[++c] << 16;
                                                     waveIn_TemporaryBufferLeft[waveInIndex] /= 8388607.0 / 3.5;
 
                                                     if (WorkerThreadParameter.WaveDeviceInFormat.nChannels == 2)
                                                     {
                                                         waveIn_TemporaryBufferRight[waveInIndex] = waveIn24Bit[++c];
                                                         waveIn_TemporaryBufferRight[waveInIndex] += waveIn24Bit[++c] << 8;
-                                                        waveIn_TemporaryBufferRight[waveInIndex] += waveIn24Bit[++c] << 16;
+                                                        waveIn_TemporaryBufferRight[waveInIndex] += (sbyte)waveIn24Bit[++c] << 16;
                                                         waveIn_TemporaryBufferRight[waveInIndex] /= 8388607.0 / 3.5;
                                                     }
                                                 }
