@@ -539,9 +539,11 @@ namespace VSynth.Symbols.Designer
 			foreach (Action action in _ExtraActions.Values)
 				action.Do();
 			_Actions.AddRange(_ExtraActions.Values);
-			// _Actions is never cleared here, so every later property change adds a macro holding
-			// all earlier actions again.
+			// Both pending lists are cleared once the macro is built, so each property change
+			// records only its own actions.
 			DesignPanel.SymbolManager.ActionManager.Add(MacroAction.CreateAction(_Actions));
+			_Actions.Clear();
+			_ExtraActions.Clear();
 		}
 
       void UserPropertyChange(ActionManager actionManager, Action action, int extra)
