@@ -157,18 +157,19 @@ namespace VSynth
                                     // Remove on this thread, since the lock can be re-entered by
                                     // its holder. Other threads block until it returns.
                                     _ToDoItemList[0].Execute(this);
-                                    // The callback may have removed items, so the count is checked
-                                    // again.
-                                    if (_ToDoItemList.Count > 0)
-                                    {
-                                        SortList();
-                                        ms_sleep = (int)((_ToDoItemList[0].NextTime - DateTime.Now).TotalMilliseconds);
-                                        // An overdue head gives a 0 ms wait, so it runs on the
-                                        // next pass without blocking.
-                                        if (ms_sleep < 0) { ms_sleep = 0; }
-                                    }
                                 }
                                 catch (Exception) { }
+                                // The callback may have removed items, so the count is checked
+                                // again.
+                                if (_ToDoItemList.Count > 0)
+                                {
+                                    SortList();
+                                    ms_sleep = (int)((_ToDoItemList[0].NextTime - DateTime.Now).TotalMilliseconds);
+                                    // An overdue head gives a 0 ms wait, so it runs on the
+                                    // next pass without blocking.
+                                    if (ms_sleep < 0) { ms_sleep = 0; }
+                                }
+                                else { ms_sleep = -1; }
                             }
                         }
                         else { ms_sleep = -1; }
