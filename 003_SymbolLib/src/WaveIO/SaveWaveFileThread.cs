@@ -73,11 +73,10 @@ namespace WaveIO
           int i = -1;
           while (i != 0)
           {
-            // Index 0 is the close event, so a close request ends the loop even if buffers are
-            // still queued.
+            // Index 0 is the close event; queued buffers are still written before the loop ends.
             i = WaitHandle.WaitAny(waitHandles);
 
-            if (i == 1)
+            if (i == 1 || i == 0)
             {
               // Drains the whole queue per signal, because an AutoResetEvent set twice before the
               // wait still wakes the worker only once.
