@@ -84,6 +84,7 @@ namespace VSynth
                 else if (e.Property.Name == "Slide")
                 {
                     _MultiSoundsUserControl.MultiSoundModule.Slide = (bool)e.Value;
+                    _MultiSoundsUserControl.KeyboardSymbolManager.Slide = _MultiSoundsUserControl.MultiSoundModule.Slide;
                     _MultiSoundsUserControl.MultiSoundModule.Changed = true;
                 }
             }
