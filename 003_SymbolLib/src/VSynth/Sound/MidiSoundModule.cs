@@ -586,6 +586,7 @@ namespace VSynth.Sound
                     Program.MainForm.Cursor = System.Windows.Forms.Cursors.Default;
 
                     Program.AddMessage("Save Midisound File: " + this.FileName, ex, true);
+                    r = DialogResult.Cancel;
                 }
                 finally
                 {

@@ -388,6 +388,7 @@ namespace VSynth.Sound
                 {
                     Program.MainForm.Cursor = Cursors.Default;
                     Program.AddMessage("Save Multisound File: " + FileName, exc, true);
+                    result = DialogResult.Cancel;
                 }
                 finally
                 {
