@@ -98,7 +98,7 @@ namespace SymbolLib
             scriptArray.MidiShortFunction.Name = this.InputMidi.Script_GetValue();
 
             scriptArray.MidiShortFunction.Code =
-              "if ((status & 0xf0) == 0x90) {" + Environment.NewLine;
+              "if ((status & 0xf0) == 0x90 && data2 > 0) {" + Environment.NewLine;
             // The note number is stored per voice and applied on the next work step; -1 means none
             // pending.
             scriptArray.MidiShortFunction.Code +=

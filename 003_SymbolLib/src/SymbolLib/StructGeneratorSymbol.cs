@@ -371,7 +371,7 @@ namespace SymbolLib
                         classScript.MidiShortFunction.Name = sinput.Script_GetValue();
                         // Masking with 0xf0 drops the channel, so a note-on (0x90) on any channel
                         // sets the flag.
-                        classScript.MidiShortFunction.Code = "if ((status & 0xf0) == 0x90) this.MidiNoteOn{V} = true;" + Environment.NewLine;
+                        classScript.MidiShortFunction.Code = "if ((status & 0xf0) == 0x90 && data2 > 0) this.MidiNoteOn{V} = true;" + Environment.NewLine;
                         classScript.MidiShortFunction.Code = Script_Parse(classScript.MidiShortFunction.Code);
                     }
 

@@ -302,7 +302,7 @@ namespace SymbolLib
                             script.MidiShortFunction.Name = synch.Script_GetValue();
                             // This matches any MIDI status byte whose high nibble is 0x90 (note-on
                             // on any channel), and flags the voice for a phase reset.
-                            script.MidiShortFunction.Code = "if ((status & 0xf0) == 0x90) this.MidiNoteOn{V} = true;" + Environment.NewLine;
+                            script.MidiShortFunction.Code = "if ((status & 0xf0) == 0x90 && data2 > 0) this.MidiNoteOn{V} = true;" + Environment.NewLine;
                             script.MidiShortFunction.Code = Script_Parse(script.MidiShortFunction.Code);
                         }
                         // Invariant culture keeps the decimal point a dot in the emitted script,

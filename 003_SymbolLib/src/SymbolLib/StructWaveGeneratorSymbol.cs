@@ -187,7 +187,7 @@ namespace SymbolLib
               scriptArray.MidiShortFunction.Name = is2.Script_GetValue();
               // 0x90 in the upper nibble selects note-on messages on any channel; the flag
               // restarts the wave on the next work step.
-              scriptArray.MidiShortFunction.Code = "if ((status & 0xf0) == 0x90) this.MidiNoteOn{V} = true;" + Environment.NewLine;
+              scriptArray.MidiShortFunction.Code = "if ((status & 0xf0) == 0x90 && data2 > 0) this.MidiNoteOn{V} = true;" + Environment.NewLine;
               scriptArray.MidiShortFunction.Code = Script_Parse(scriptArray.MidiShortFunction.Code);
             }
 
