@@ -146,10 +146,8 @@ namespace SymbolLib
                     string funcOutput = VSynth.Script.ClassScript.CreateMIDIFunctions(DefaultOutput.Script_GetValue());
                     
                     script.MidiShortFunction.Code = "int msg = status & 0xf0;" + System.Environment.NewLine;
-                    // Note-off messages pass straight through. Only note-on has its velocity
-                    // reshaped, and only channel note messages reach the output at all.
-                    script.MidiShortFunction.Code += "if (msg == 0x80 || msg == 0x90) {" + System.Environment.NewLine;
-
+                    // Only note-on has its velocity reshaped; every other message passes straight
+                    // through.
                     script.MidiShortFunction.Code += "  if (msg == 0x90) {" + System.Environment.NewLine;
                     // data1 is a MIDI note number, 0-127, which keeps it within the 128-entry
                     // array.
@@ -158,7 +156,6 @@ namespace SymbolLib
                     script.MidiShortFunction.Code += "  }" + System.Environment.NewLine;
 
 					script.MidiShortFunction.Code += funcOutput + System.Environment.NewLine;
-                    script.MidiShortFunction.Code += "}";
                     script.MidiShortFunction.Code = Script_Parse(script.MidiShortFunction.Code);
                 }
                 break;
