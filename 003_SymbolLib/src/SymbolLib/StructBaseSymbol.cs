@@ -183,11 +183,12 @@ namespace SymbolLib
                     }
                     break;
                 case SMsg.MOUSE_UP:
-                    _CanMove = false;
                     // The undo step records how far this block moved since mouse-down, from
                     // StartMoveRect, and applies that distance to the whole selection. It is added
-                    // on every mouse-up, even when nothing moved.
-                    SymbolManager.ActionManager.Add(ActionMoveSymbol.Create(Parent.GetSelected(), this.Location.X - SSymbolManager.StartMoveRect.X, this.Location.Y - SSymbolManager.StartMoveRect.Y));
+                    // only after a mouse-down that armed the move.
+                    if (_CanMove)
+                        SymbolManager.ActionManager.Add(ActionMoveSymbol.Create(Parent.GetSelected(), this.Location.X - SSymbolManager.StartMoveRect.X, this.Location.Y - SSymbolManager.StartMoveRect.Y));
+                    _CanMove = false;
                     break;
                 default:
                     break;
