@@ -120,7 +120,11 @@ namespace VSynth.Tests.App
                 // The status bar's MIDI Out button opens the routes page.
                 Modal(() => Call(form, "toolStripDropDownButtonMidiOut_Click", form, EventArgs.Empty), dialog =>
                 {
-                    Field<Button>(Page<MIDIOutUserControl>(dialog), "buttonAdd").PerformClick();
+                    MIDIOutUserControl page = Page<MIDIOutUserControl>(dialog);
+                    Field<Button>(page, "buttonAdd").PerformClick();
+                    // A second row of the same name: the last one is kept.
+                    Field<Button>(page, "buttonAdd").PerformClick();
+                    ((MIDIOutDeviceUserControl)page.panelContent.Controls[2]).textBox.Text = "Out 1";
                     Click(dialog, dialog.AcceptButton);
                 });
                 Assert.Equal(new[] { Devices.MidiOutSettings.DefaultRouteName, "Out 1" }, form.AppSettings.Midi.MidiOut.RoutingList.Keys);

@@ -47,6 +47,13 @@ namespace VSynth.Tests.BaseLibTests
                 Pump(form, () => form.DialogResult == DialogResult.Cancel);
                 Assert.Equal(DialogResult.Cancel, form.DialogResult);
             }
+
+            // Closed by the user while the work runs: canceled, and the work's end is then ignored.
+            WaitForm closed = new WaitForm();
+            closed.Show();
+            closed.Close();
+            Assert.True(closed.Canceled);
+            closed.Finish = true;
         }
 
         [Fact]

@@ -1,5 +1,8 @@
 using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
+using System.Xml;
+using System.Xml.Serialization;
 using Utilities;
 using XmlClasses;
 using Xunit;
@@ -50,6 +53,14 @@ namespace VSynth.Tests.BaseLibTests
             Assert.Equal(new Padding(1, 2, 3, 4), c.Padding.Padding);
             Assert.Equal(2, c.Dictionary.GetValue("b"));
             Assert.Equal(9, c.Pair.Value);
+
+            // Each wrapper leaves the reader on the element after its own.
+            XmlReader reader = XmlReader.Create(new StringReader("<h><c Html=\"Red\"/><r X=\"1\" Y=\"2\" Width=\"3\" Height=\"4\"/>"
+                + "<p Left=\"1\" Top=\"2\" Right=\"3\" Bottom=\"4\"/><f Name=\"Arial\" Size=\"9\" Style=\"Bold\" Unit=\"Point\"/><end/></h>"));
+            reader.ReadToDescendant("c");
+            foreach (IXmlSerializable wrapper in new IXmlSerializable[] { new XmlColor(), new XmlRectangle(), new XmlPadding(), new XmlFont() })
+                wrapper.ReadXml(reader);
+            Assert.Equal("end", reader.Name);
         }
 
         [Fact]

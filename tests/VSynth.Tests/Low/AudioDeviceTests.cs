@@ -26,6 +26,11 @@ namespace VSynth.Tests.Low
             Environment.SetEnvironmentVariable("VSYNTH_AUDIO_OUT_WAV", file);
             WaveSettingsOutCoreAudioApi settings = new WaveSettingsOutCoreAudioApi(EndpointId(DataFlow.Render));
             settings.CheckOut();
+            // Settings of the same device made anew have their own copy of the default rates.
+            WaveSettingsOutCoreAudioApi other = new WaveSettingsOutCoreAudioApi(settings.DeviceId);
+            other.CheckOut();
+            settings.RemoveSampleRate(96000);
+            Assert.Contains(other.WaveSettingList, w => w.SampleRate == 96000);
             List<bool> openClose = new List<bool>();
             WaveOutDevice device = settings.CreateDevice((d, open) => openClose.Add(open));
             device.Start();

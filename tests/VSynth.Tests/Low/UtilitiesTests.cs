@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using System.Xml.Serialization;
 using Utilities;
 using XmlClasses;
@@ -32,6 +34,20 @@ namespace VSynth.Tests.Low
             Assert.Equal(CopyDataType.SYMBOL_TYPE_STRUCT, read.Data[0].Key);
             Assert.Equal("<symbol/>", read.Data[0].Value);
             Assert.Null(CopyData.GetCopyData("no xml"));
+        }
+
+        [Fact]
+        public void ToDoThreadKeepsRunningAfterAnItemRemovesItself()
+        {
+            ToDoThread todo = new ToDoThread();
+            AutoResetEvent ran = new AutoResetEvent(false);
+            // Each item is overdue and removes itself, leaving the list empty.
+            for (int i = 0; i < 2; i++)
+            {
+                todo.Add(new ToDoIntervalItem(TimeSpan.FromSeconds(-1), (item, t) => { t.Remove(item); ran.Set(); }));
+                Assert.True(ran.WaitOne(2000));
+            }
+            todo.Stop();
         }
 
         [Fact]

@@ -55,6 +55,12 @@ namespace VSynth.Tests.Low
                 Assert.Equal((short)(left[i] * WaveConvert.Multiplicator_16Bits), r.ReadInt16());
                 Assert.Equal((short)(right[i] * WaveConvert.Multiplicator_16Bits), r.ReadInt16());
             }
+
+            // A buffer queued right before Stop is still written.
+            save = new SaveWaveFileThread(file, WAVEFORMATEX.CreateFrom(44100, 16, 2), (s, ex) => { }, false);
+            save.AddBuffer(left, right);
+            save.Stop();
+            Assert.Equal(44 + 5 * 4, new FileInfo(file).Length);
             File.Delete(file);
         }
     }

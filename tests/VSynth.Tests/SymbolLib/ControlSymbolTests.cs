@@ -84,6 +84,9 @@ namespace VSynth.Tests.SymbolLibTests
                 Assert.Same(second, list.SelectedItem);
                 Assert.Equal(2, SMsgType<int>.GetValue(list, SMsg.GET_ITEM_COUNT));
                 Assert.Contains(h.Log, m => m.Symbol == list && m.Msg == SMsg.SELECTED_INDEX_CHANGED);
+
+                list.Msg(SMsg.REMOVE_ITEM, list.Client.List[0]);
+                Assert.Same(second, list.SelectedItem);
             }
         }
 

@@ -57,6 +57,18 @@ namespace VSynth.Tests.SymbolLibTests
                 h.Actions.Do();
                 Assert.Equal(new Rectangle(65, 37, 20, 20), b.GetRect);
                 Assert.Equal(2, h.Actions.RedoVector.Count);
+
+                // A handle dragged far past the parent's client area (empty, at 0, for the root)
+                // stops at its edge; a right click on the tracker then records no step.
+                h.Place(new SSymbolGroup(), 0, 0).AddSymbol(new SSymbolTrackerResize(a));
+                h.Down(12, 37);
+                h.Drag(-100, 37);
+                h.Up(-100, 37);
+                Assert.Equal(0, a.GetRect.Left);
+                MouseEventArgs right = new MouseEventArgs(MouseButtons.Right, 1, 20, 37, 0);
+                h.SymbolManager.MouseDown(h.PaintDevice, right);
+                h.SymbolManager.MouseUp(h.PaintDevice, right);
+                Assert.Equal(2, h.Actions.UndoVector.Count);
             }
         }
 
