@@ -95,9 +95,12 @@ namespace VSynth.Tests.Modules
             StructMIDIInSymbol midi = sound.Drop<StructMIDIInSymbol>(10, 10);
             StructNoteToFrequency note = sound.Drop<StructNoteToFrequency>(10, 120);
             StructADSRSymbol adsr = sound.Drop<StructADSRSymbol>(150, 10);
+            StructFaderAmplitudeSymbol release = sound.Drop<StructFaderAmplitudeSymbol>(10, 250);
             StructGeneratorSymbol gen = sound.Drop<StructGeneratorSymbol>(300, 60);
             StructCombinerSymbol sum = sound.Drop<StructCombinerSymbol>(450, 60);
             StructSpeakerSymbol speaker = sound.Drop<StructSpeakerSymbol>(600, 60);
+            Sound.Edit(adsr, "Release", true);
+            sound.Wire(release.DefaultOutput, adsr.Inputs.GetInput("Release"));
             sound.Wire(midi.DefaultOutput, note.DefaultInput);
             sound.Wire(midi.DefaultOutput, adsr.DefaultInput);
             sound.Wire(note.DefaultOutput, gen.Inputs.GetInput("F"));
@@ -116,6 +119,62 @@ namespace VSynth.Tests.Modules
                 if (tone[i - 1] < 0 && tone[i] >= 0)
                     rises++;
             Assert.InRange(rises, 43, 45);
+            // A note-on of velocity 0 (as Note Velocity sends for a disabled note) runs the 1 s release.
+            generator.SetMidiShortMessage(adsr.DefaultInput.Script_GetValue(), 0x90, 69, 0, 0);
+            Assert.True(Sound.Rms(generator.Run(441)) > 0.05);
+        }
+
+        [Theory]
+        [InlineData(typeof(StructGeneratorSymbol))]
+        [InlineData(typeof(StructWaveGeneratorSymbol))]
+        public void GeneratorSynchedAtAFullCycleStartsEachNoteAtZero(Type module)
+        {
+            SoundUserControl sound = Sound.New();
+            StructMIDIInSymbol midi = sound.Drop<StructMIDIInSymbol>(10, 10);
+            StructNoteToFrequency note = sound.Drop<StructNoteToFrequency>(10, 120);
+            StructInOutSymbol gen = sound.Drop(module, 300, 60);
+            StructCombinerSymbol sum = sound.Drop<StructCombinerSymbol>(450, 60);
+            StructSpeakerSymbol speaker = sound.Drop<StructSpeakerSymbol>(600, 60);
+            Sound.Edit(gen, "Amplitude Input", false);
+            Sound.Edit(gen, "Synch Input", true);
+            Sound.Edit(gen, "Synch Type", StructGeneratorSymbol.SynchTypes.Value);
+            Sound.Edit(gen, "Synch Value", 360.0);
+            sound.Wire(midi.DefaultOutput, note.DefaultInput);
+            sound.Wire(note.DefaultOutput, gen.Inputs.GetInput("F"));
+            sound.Wire(midi.DefaultOutput, gen.Inputs.GetInput("S"));
+            sound.Wire(gen.DefaultOutput, sum.DefaultInput);
+            sound.Wire(sum.DefaultOutput, speaker.DefaultInput);
+
+            ISoundGenerator generator = sound.Compile();
+            generator.MidiInMessage(0x90, 69, 100);
+            double[] tone = generator.Run(100);
+            Assert.Equal(0, tone[0], 6);
+            Assert.True(Sound.Rms(tone) > 0.05);
+        }
+
+        [Fact]
+        public void WaveTableOfTheSampleRateLengthIsKeptAsItIs()
+        {
+            // A table of a second at 48 kHz, as the Wave Generator stretches its table to the rate.
+            double[] table = Sound.Sine(1, 48000);
+            Assert.Equal(table, ISoundGenerator.ConvertTo(table, 48000));
+        }
+
+        [Fact]
+        public void NoteOffsetPassesPitchBendThrough()
+        {
+            SoundUserControl sound = Sound.New();
+            StructMIDIInSymbol midi = sound.Drop<StructMIDIInSymbol>(10, 10);
+            StructMIDINoteOffsetSymbol offset = sound.Drop<StructMIDINoteOffsetSymbol>(150, 10);
+            StructMIDIPitchbendSymbol bend = sound.Drop<StructMIDIPitchbendSymbol>(300, 10);
+            StructSpeakerSymbol speaker = sound.Drop<StructSpeakerSymbol>(450, 10);
+            sound.Wire(midi.DefaultOutput, offset.DefaultInput);
+            sound.Wire(offset.DefaultOutput, bend.DefaultInput);
+            sound.Wire(bend.DefaultOutput, speaker.DefaultInput);
+
+            ISoundGenerator generator = sound.Compile();
+            generator.MidiInMessage(0xE0, 127, 127);
+            Assert.True(generator.Run(10)[9] > 0.2);
         }
 
         [Theory]
@@ -197,6 +256,8 @@ namespace VSynth.Tests.Modules
             sound.SoundModule.ActionManager.Undo();
             Assert.Equal(-1, sw.PanelSwitchSymbol.GetSelectedIndex());
             sw.PanelSwitchSymbol.Control.CheckSetSelectedIndex(0, true);
+            // The grid's row counts the inputs from 0, as its list does.
+            Assert.Equal(0, ComboBoxStringListConverter.GetCount((string)sw.GetProperty(StructSwitchSymbol.sSelectedInput)));
             double first = sound.Compile().Run(10)[9];
             Assert.Equal(3, second / first, 6);
         }
