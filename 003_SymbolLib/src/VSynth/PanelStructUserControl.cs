@@ -31,13 +31,13 @@ namespace VSynth {
         const int MsgAlignRight = 305;
         const int MsgAlignTop = 306;
         const int MsgAlignBottom = 307;
-        const int MsgSameHeight = 308;
-        const int MsgSameWidth = 309;
+        const int MsgBringToTop = 308;
+        const int MsgBringToBottom = 309;
         const int MsgLockEditMode = 310;
         const int MsgUnloadImages = 321;
         const int MsgSplitPanel = 1041;
         const int MsgGetSymbolType = 1073;
-        const int MsgCreateStructSymbol = 1076;
+        const int MsgIsUniqueSoundSymbol = 1076;
         /// <summary>
         /// Symbol types are bit flags, tested with &amp; against the masks returned for
         /// MsgGetSymbolType.
@@ -170,9 +170,9 @@ namespace VSynth {
                             return;
                         }
                         BaseLib.Action a = null;
-                        // Alignment and same-size work only in the focused view. Other actions
+                        // Alignment and z-order work only in the focused view. Other actions
                         // combine both views into one macro, so both selections are affected.
-                        if (msg == MsgSameWidth || msg == MsgSameHeight || msg == MsgAlignLeft || msg == MsgAlignRight || msg == MsgAlignTop || msg == MsgAlignBottom) {
+                        if (msg == MsgBringToBottom || msg == MsgBringToTop || msg == MsgAlignLeft || msg == MsgAlignRight || msg == MsgAlignTop || msg == MsgAlignBottom) {
                             a = SymbolPanelFocus.SymbolManager.GetAction(msg);
                         } else {
                             a = MacroAction.CreateAction(PanelStructUserControl.PanelPanel.SymbolManager.GetAction(msg), PanelStructUserControl.StructPanel.SymbolManager.GetAction(msg));
@@ -366,10 +366,10 @@ namespace VSynth {
                 SSymbolList k = new SSymbolList();
                 foreach (XmlClasses.KeyValuePair<int, string> v in copyData.Data) {
                     SSymbol s = XmlSerialize.CreateFromText<SSymbol>(Global.gXmlSerializerSymbols, v.Value);
-                    // A symbol that creates a struct symbol whose type already exists in the
-                    // module is skipped. Its name is collected for the single message shown after
+                    // A unique sound symbol whose type already exists in the module is
+                    // skipped. Its name is collected for the single message shown after
                     // the insert.
-                    bool alreadyStruct =  s.Msg(MsgCreateStructSymbol, null) != 0 &&
+                    bool alreadyStruct =  s.Msg(MsgIsUniqueSoundSymbol, null) != 0 &&
                         module.ExistStructSymbol(s.GetType());
                     if (alreadyStruct) {
                         if (!string.IsNullOrEmpty(a)) {
