@@ -188,7 +188,7 @@ public override void Paint(PaintArgs e) {
 public override int Msg(int msg, object param) {
 	int ret=base.Msg(msg, param);
 	switch (msg) {
-	case 48:
+	case SMsg.CURSOR:
 		// Shows the move cursor only while the grip is visible.
 		if (lines != 0) {
 			SMsgCursor p=(SMsgCursor)param;

@@ -39,20 +39,20 @@ public override int Msg(int msg, object param) {
 		ret=base.Msg(msg, param);
 		break;
 
-	case 6:
+	case SMsg.MOVETO:
 		ret=base.Msg(msg, param);
 		Point delta=(Point)param;
 		// Only the stored rectangle moves; the base handler has already moved the children.
 		Rect.Rectangle.Offset(delta);
 		break;
 
-	case 7:
+	case SMsg.RESIZE:
 		Size s=(Size)param;
 		Rect.Rectangle.Width+=s.Width;
 		Rect.Rectangle.Height+=s.Height;
 		break;
 
-	case 5:
+	case SMsg.HITTEST:
 		ret=base.Msg(msg, param);
 		// Children are tested first; the frame claims the hit only if no child did.
 		if (ret == 0) {
@@ -64,13 +64,13 @@ public override int Msg(int msg, object param) {
 		}
 		break;
 
-	case 256:
+	case SMsg.GET_PROPERTYBAG:
 		base.Msg(msg, param);
 		SMsgType<ExpandablePropertyBag> pb=(SMsgType<ExpandablePropertyBag>)param;
 		pb.Value.Properties.Add(new PropBag.PropertySpec(Res.Strings.BackColor, typeof(Color)));
 		break;
 
-	case 257:
+	case SMsg.GET_PROPERTY:
 		// The base handler reports its own properties; the back colour is filled in here.
 		base.Msg(msg, param);
 		SMsgProperty gp=(SMsgProperty)param;
@@ -79,7 +79,7 @@ public override int Msg(int msg, object param) {
 		}
 		break;
 
-	case 258:
+	case SMsg.SET_PROPERTY:
 		base.Msg(msg, param);
 		SMsgProperty sp=(SMsgProperty)param;
 		if (sp.Name == Res.Strings.BackColor) {

@@ -139,7 +139,7 @@ public override int Msg(int msg, object param) {
 		ret=base.Msg(msg, param);
 		break;
 
-	case 256:
+	case SMsg.GET_PROPERTYBAG:
 		base.Msg(msg, param);
 		SMsgType<ExpandablePropertyBag> pb=(SMsgType<ExpandablePropertyBag>)param;
 		pb.Value.Properties.Add(new PropBag.PropertySpec(Res.Strings.Image, typeof(Image)));
@@ -147,7 +147,7 @@ public override int Msg(int msg, object param) {
 		pb.Value.Properties.Add(new PropBag.PropertySpec("Tile", typeof(bool)));
 		break;
 
-	case 257:
+	case SMsg.GET_PROPERTY:
 		base.Msg(msg, param);
 		SMsgProperty gp=(SMsgProperty)param;
 		if (gp.Name == Res.Strings.Image) {
@@ -159,7 +159,7 @@ public override int Msg(int msg, object param) {
 		}
 		break;
 
-	case 258:
+	case SMsg.SET_PROPERTY:
 		ret=base.Msg(msg, param);
 		SMsgProperty sp=(SMsgProperty)param;
 		if (sp.Name == Res.Strings.Image) {

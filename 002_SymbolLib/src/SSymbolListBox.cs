@@ -64,7 +64,7 @@ protected void CheckSetSelectedIndex(int value, bool sendEvent) {
 	}
 	if (sendEvent) {
 		// Sends old and new index to listeners when sendEvent is set.
-		CallMsgCallback(866, new SMsgTypeEx<int, int>(oldIndex, _SelectedIndex));
+		CallMsgCallback(SMsg.SELECTED_INDEX_CHANGED, new SMsgTypeEx<int, int>(oldIndex, _SelectedIndex));
 	}
 }
 
@@ -86,7 +86,7 @@ public bool AutoSize { set {
 public SSymbolListBox() { }
 
 int CallbackMsgItem(SSymbol symbol, int msg, object param) {
-	if (msg == 97) {
+	if (msg == SMsg.MOUSE_DOWN) {
 		// A click on an item selects it, then the message is passed on to this list box's
 		// listeners.
 		this.SelectedIndex=symbol.Index;
@@ -176,7 +176,7 @@ public override int Msg(int msg, object param) {
 		ret=base.Msg(msg, param);
 		break;
 
-	case 17:
+	case SMsg.MINIMUM_SIZE:
 		// The width of the widest item plus the sum of item heights, plus a 1-pixel border on each
 		// side. An empty list still gets a height of 15.
 		if(AutoSize){
@@ -198,66 +198,66 @@ public override int Msg(int msg, object param) {
 		}
 		break;
 
-	case 18:
+	case SMsg.DEFAULT_SIZE:
 		SMsgSize s1=(SMsgSize)param;
 		s1.Size=new Size(72, 16);
 		ret=1;
 		break;
 
-	case 7:
+	case SMsg.RESIZE:
 		ret=base.Msg(msg, param);
 		// The client region stays 1 pixel inside the border on every side.
 		Client.ResizeTo(Rect.Rectangle.Width-2, Rect.Rectangle.Height-2, false);
 		AlignItems();
 		break;
 
-	case 869:
+	case SMsg.GET_ITEM_COUNT:
 		SMsgType<int> c2=(SMsgType<int>)param;
 		c2.Value=Client.List.Count;
 		break;
 
-	case 864:
+	case SMsg.GET_SELECTED_INDEX:
 		SMsgType<int> c0=(SMsgType<int>)param;
 		c0.Value=SelectedIndex;
 		break;
 
-	case 865:
+	case SMsg.SET_SELECTED_INDEX:
 		SelectedIndex=(int)param;
 		break;
 
-	case 867:
+	case SMsg.GET_SELECTED_ITEM:
 		SMsgType<SSymbol> c1=(SMsgType<SSymbol>)param;
 		c1.Value=SelectedItem;
 		break;
 
-	case 868:
+	case SMsg.SET_SELECTED_ITEM:
 		SelectedItem=(SSymbol)param;
 		break;
 
-	case 800:
+	case SMsg.ADD_ITEM:
 		AddItem((SSymbol)param, true);
 		break;
 
-	case 801:
+	case SMsg.ADD_ITEMS:
 		AddItems(((SMsgTypeList<SSymbol>)param).List);
 		break;
 
-	case 802:
+	case SMsg.REMOVE_ITEM:
 		RemoveItem(param as SSymbol);
 		break;
 
-	case 803:
+	case SMsg.GET_AUTO_SIZE:
 		SMsgType<bool> c3=(SMsgType<bool>)param;
 		c3.Value=AutoSize;
 		break;
-	case 804:
+	case SMsg.SET_AUTO_SIZE:
 		AutoSize=(bool)param;
 		break;
-case 114:
+case SMsg.ALIGN:
 	UpdateAutoSize();
 	break;
 
-	case 106:
+	case SMsg.KEY_DOWN:
 		if (!Selected) { return 0; }
 		SMsgKey key=(SMsgKey)param;
 		switch (key.KeyEventArgs.KeyData) {
@@ -277,7 +277,7 @@ case 114:
 		}
 		break;
 
-	case 256:
+	case SMsg.GET_PROPERTYBAG:
 		base.Msg(msg, param);
 		SMsgType<ExpandablePropertyBag> pb=(SMsgType<ExpandablePropertyBag>)param;
 		// The inherited background is shown as the outline colour, since it fills the 1-pixel
@@ -288,7 +288,7 @@ case 114:
 		pb.Value.Properties.Add(new PropBag.PropertySpec(Res.Strings.TextColor, typeof(Color)));
 		break;
 
-	case 257:
+	case SMsg.GET_PROPERTY:
 		base.Msg(msg, param);
 		SMsgProperty gp=(SMsgProperty)param;
 		if (gp.Name == Res.Strings.OutlineColor) {
@@ -300,7 +300,7 @@ case 114:
 		}
 		break;
 
-	case 258:
+	case SMsg.SET_PROPERTY:
 		base.Msg(msg, param);
 		SMsgProperty sp=(SMsgProperty)param;
 		if (sp.Name == Res.Strings.OutlineColor) {

@@ -59,7 +59,7 @@ public override int Msg(int msg, object param) {
 		ret=base.Msg(msg, param);
 		break;
 
-	case 17:
+	case SMsg.MINIMUM_SIZE:
 		SMsgSize s=(SMsgSize)param;
 
 		base.Msg(msg, param);
@@ -68,12 +68,12 @@ public override int Msg(int msg, object param) {
 		ret=1;
 		break;
 
-	case 268:
+	case SMsg.SELECT:
 		_Selected=true;
 		Invalidate();
 		break;
 
-	case 269:
+	case SMsg.DESELECT:
 		_Selected=false;
 		Invalidate();
 		break;

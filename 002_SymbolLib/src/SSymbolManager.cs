@@ -137,8 +137,8 @@ namespace SymbolLib
 		}
 
 		/// <summary>
-		/// Message 96 carries the double click; the relative point is measured from the hit
-		/// symbol's top-left corner.
+		/// Message SMsg.MOUSE_DBL_CLICK carries the double click; the relative point is measured
+		/// from the hit symbol's top-left corner.
 		/// </summary>
 		public SSymbol MouseDblClick(SPaintDevice paintDevice, MouseEventArgs e)
 		{
@@ -159,7 +159,7 @@ namespace SymbolLib
                 msg.RelativePoint.X -= rc.Left;
                 msg.RelativePoint.Y -= rc.Top;
 
-				symbol.Msg(96,msg);
+				symbol.Msg(SMsg.MOUSE_DBL_CLICK,msg);
 			}
 			return symbol;
 		}
@@ -191,10 +191,10 @@ namespace SymbolLib
                 msg.RelativePoint.X -= rc.Left;
                 msg.RelativePoint.Y -= rc.Top;
 
-				// A result of 0 from message 97 makes the symbol the capture target; if it names
-				// another symbol in msg.Symbol, that symbol gets the same message with its own
-				// relative point and becomes the capture target if it also returns 0.
-				if (symbol.Msg(97,msg)==0)
+				// A result of 0 from message SMsg.MOUSE_DOWN makes the symbol the capture target;
+				// if it names another symbol in msg.Symbol, that symbol gets the same message with
+				// its own relative point and becomes the capture target if it also returns 0.
+				if (symbol.Msg(SMsg.MOUSE_DOWN,msg)==0)
 				{
 					if (msg.Symbol!=null)
 					{
@@ -202,7 +202,7 @@ namespace SymbolLib
 						msg.RelativePoint = point;
 						msg.RelativePoint.X -= rc.Left;
 						msg.RelativePoint.Y -= rc.Top;
-						if (msg.Symbol.Msg(97,msg)==0)
+						if (msg.Symbol.Msg(SMsg.MOUSE_DOWN,msg)==0)
 						{
 							symbol = msg.Symbol;
 						}
@@ -238,15 +238,16 @@ namespace SymbolLib
 			{
 				symbol = HitTest(point);
 			}
-			// On a change of hovered symbol, the old one gets leave (102) before the new one gets
-			// enter (101); a nonzero answer asks for a repaint.
+			// On a change of hovered symbol, the old one gets leave (SMsg.MOUSE_OVER_RELEASE)
+			// before the new one gets enter (SMsg.MOUSE_OVER_ENTER); a nonzero answer asks for a
+			// repaint.
 			if (_MouseOverSymbol != symbol)
 			{
 				MouseLeave(paintDevice);
 				if (symbol!=null)
 				{
 					_MouseOverSymbol = symbol;
-					if (_MouseOverSymbol.Msg(101, msg) != 0)
+					if (_MouseOverSymbol.Msg(SMsg.MOUSE_OVER_ENTER, msg) != 0)
 					{
                         _MouseOverSymbol.Invalidate();
 					}
@@ -258,14 +259,14 @@ namespace SymbolLib
 				Rectangle rc = symbol.GetRect;
 				msg.RelativePoint.X -= rc.Left;
 				msg.RelativePoint.Y -= rc.Top;
-                symbol.Msg(98, msg);
+                symbol.Msg(SMsg.MOUSE_MOVE, msg);
 
-                // Message 48 lets the symbol pick a cursor; the default cursor is used when it
-                // returns 0.
+                // Message SMsg.CURSOR lets the symbol pick a cursor; the default cursor is used
+                // when it returns 0.
                 SMsgCursor cmsg = new SMsgCursor();
                 cmsg.RelativePoint = msg.RelativePoint;
                 cmsg.AbsolutePoint = point;
-                if (symbol.Msg(48, cmsg) != 0)
+                if (symbol.Msg(SMsg.CURSOR, cmsg) != 0)
                 {
                     cursor = cmsg.Cursor;
                 }
@@ -275,8 +276,8 @@ namespace SymbolLib
 		}
 
 		/// <summary>
-		/// Only the captured symbol gets the button-up message (99); the hit symbol is just
-		/// returned when nothing was captured.
+		/// Only the captured symbol gets the button-up message (SMsg.MOUSE_UP); the hit symbol is
+		/// just returned when nothing was captured.
 		/// </summary>
 		public SSymbol MouseUp(SPaintDevice paintDevice, MouseEventArgs e)
 		{
@@ -304,7 +305,7 @@ namespace SymbolLib
 			}
 			if (_CaptureSymbol != null)
 			{
-				_CaptureSymbol.Msg(99, msg);
+				_CaptureSymbol.Msg(SMsg.MOUSE_UP, msg);
 				// Capture is cleared after the message, so the symbol still owns input while
 				// handling it.
 				_CaptureSymbol = null;
@@ -318,7 +319,7 @@ namespace SymbolLib
 		{
 			if (_MouseOverSymbol != null)
 			{
-				if (_MouseOverSymbol.Msg(102, paintDevice) != 0)
+				if (_MouseOverSymbol.Msg(SMsg.MOUSE_OVER_RELEASE, paintDevice) != 0)
 				{
 					_MouseOverSymbol.Invalidate();
 				}
@@ -337,7 +338,7 @@ namespace SymbolLib
 			msg.AbsolutePoint = msg.RelativePoint;
 			msg.Delta = e.Delta;
             msg.PaintDevice = paintDevice;
-			Msg(100, msg);
+			Msg(SMsg.MOUSE_WHEEL, msg);
 		}
 		#endregion
 		#region Key
@@ -346,21 +347,21 @@ namespace SymbolLib
 			SMsgKey msg = new SMsgKey();
 			msg.KeyEventArgs = e;
             msg.PaintDevice = paintDevice;
-			Msg(106, msg);
+			Msg(SMsg.KEY_DOWN, msg);
 		}
 		public void KeyPress(SPaintDevice paintDevice, KeyPressEventArgs e)
 		{
             SMsgKeyPress msg = new SMsgKeyPress();
 			msg.KeyPressEventArgs = e;
             msg.PaintDevice = paintDevice;
-			Msg(107, msg);
+			Msg(SMsg.KEY_PRESS, msg);
 		}
 		public void KeyUp(SPaintDevice paintDevice, KeyEventArgs e)
 		{
 			SMsgKey msg = new SMsgKey();
 			msg.KeyEventArgs = e;
             msg.PaintDevice = paintDevice;
-			Msg(108, msg);
+			Msg(SMsg.KEY_UP, msg);
 		}
 
 		#endregion

@@ -130,13 +130,13 @@ public override int Msg(int msg, object param) {
 		ret=base.Msg(msg, param);
 		break;
 
-	case 17:
+	case SMsg.MINIMUM_SIZE:
 		SMsgSize s=(SMsgSize)param;
 		s.Size=Orientation == Orientation.Horizontal ? new Size(6*2, 6*1) : new Size(6*1, 6*2);
 		ret=1;
 		break;
 
-	case 257:
+	case SMsg.GET_PROPERTY:
 		base.Msg(msg, param);
 		SMsgProperty gp=(SMsgProperty)param;
 		if (gp.Name == "Orientation") {
@@ -150,7 +150,7 @@ public override int Msg(int msg, object param) {
 		}
 		break;
 
-	case 258:
+	case SMsg.SET_PROPERTY:
 		base.Msg(msg, param);
 		SMsgProperty sp=(SMsgProperty)param;
 		if (sp.Name == "Orientation") {

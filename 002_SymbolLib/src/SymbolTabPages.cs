@@ -79,10 +79,10 @@ namespace SymbolLib
                         result = 1;
                         break;
                     }
-                // Returning 1 for 101 and 102 stops the base handling for these messages. The same
-                // applies in SSymbolTabPage.
-                case 101:
-                case 102:
+                // Returning 1 for SMsg.MOUSE_OVER_ENTER and SMsg.MOUSE_OVER_RELEASE stops the base
+                // handling for these messages. The same applies in SSymbolTabPage.
+                case SMsg.MOUSE_OVER_ENTER:
+                case SMsg.MOUSE_OVER_RELEASE:
                     result = 1;
                     break;
                 default:
@@ -169,8 +169,8 @@ namespace SymbolLib
             int result = 0;
             switch (msg)
             {
-                case 101:
-                case 102:
+                case SMsg.MOUSE_OVER_ENTER:
+                case SMsg.MOUSE_OVER_RELEASE:
                     result = 1;
                     break;
                 case SMsg.SET_PROPERTY_FINISH:
@@ -325,10 +325,10 @@ namespace SymbolLib
                             Rectangle rcClose = Rectangle.FromLTRB(x, Padding.Padding.Top, x + CloseImage.Image.Width, Padding.Padding.Top + r.Height);
                             if (rcClose.Contains(wm.RelativePoint))
                             {
-                                // 321 is the close request that the owning SSymbolTabPages handles
-                                // in PageEntryCallback. The press is not passed on, so clicking
-                                // close does not also select the tab.
-                                CallMsgCallback(321, param);
+                                // SMsg.USER_CLOSE is the close request that the owning
+                                // SSymbolTabPages handles in PageEntryCallback. The press is not
+                                // passed on, so clicking close does not also select the tab.
+                                CallMsgCallback(SMsg.USER_CLOSE, param);
                                 calldefault = false;
                             }
                         }
@@ -340,7 +340,7 @@ namespace SymbolLib
 
                     }
                     break;
-                case 257:
+                case SMsg.GET_PROPERTY:
                     {
                         base.Msg(msg, param);
 
@@ -511,7 +511,7 @@ namespace SymbolLib
                         }
                     }
                     break;
-                case 321:
+                case SMsg.USER_CLOSE:
                     {
                         RemovePage(sender);
                     }

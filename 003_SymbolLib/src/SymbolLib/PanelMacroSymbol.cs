@@ -54,7 +54,7 @@ namespace SymbolLib
             int ret = 0;
             switch (msg)
             {
-                case 5:
+                case SMsg.HITTEST:
                     SMsgHitTest m = (SMsgHitTest)param;
                     if (!Rect.Contains(m.Point))
                     {
@@ -68,51 +68,51 @@ namespace SymbolLib
                     m.Symbol = this;
                     ret = 1;
                     break;
-                case 320:
-                    ClientSymbolGroup.List.Msg(320, null);
+                case SMsg.USER_OPEN:
+                    ClientSymbolGroup.List.Msg(SMsg.USER_OPEN, null);
                     if (Client.SymbolTracker != null)
                     {
                         Client.SymbolTracker.Visible = !Client.SoundModule.Locked;
                     }
                     break;
-                case 353:
+                case SMsg.REMOVE_SYMBOL:
                     if (OtherStructMacroSymbol != null)
                     {
-                        ((SSymbol)OtherStructMacroSymbol).Msg(353, null);
+                        ((SSymbol)OtherStructMacroSymbol).Msg(SMsg.REMOVE_SYMBOL, null);
                     }
                     break;
-                case 97:
-                case 267:
-                case 268:
-                case 269:
-                case 1073:
+                case SMsg.MOUSE_DOWN:
+                case SMsg.ISSELECT:
+                case SMsg.SELECT:
+                case SMsg.DESELECT:
+                case SMsgVSynth.GET_COPY_DATA_TYPE:
                     ret = PanelWrapper.Msg(this, msg, param);
                     break;
-                case 1072:
+                case SMsgVSynth.CONNECT_PANELSTRUCT_SYMBOLS:
                     StructMacroSymbol s = (StructMacroSymbol)param;
-                    ((SSymbol)ClientSymbolGroup).Msg(1072, s.ClientSymbolGroup);
+                    ((SSymbol)ClientSymbolGroup).Msg(SMsgVSynth.CONNECT_PANELSTRUCT_SYMBOLS, s.ClientSymbolGroup);
                     break;
-                case 369:
+                case SMsg.TRACKER_MSG:
                     SMsgSymbol f = (SMsgSymbol)param;
-                    if (f.Msg == 96)
+                    if (f.Msg == SMsg.MOUSE_DBL_CLICK)
                     {
                         OtherStructMacroSymbol.OpenMacroForm();
                     }
                     break;
-                case 1040:
+                case SMsgVSynth.LOCKMODUS:
                     if (Client.SymbolTracker != null)
                     {
                         Client.SymbolTracker.Visible = !(bool)param;
                     }
                     ((SSymbol)Client).Msg(msg, param);
                     break;
-                case 6:
+                case SMsg.MOVETO:
                     {
                         base.Msg(msg, param);
                         PanelWrapper.Msg(this, msg, param);
                     }
                     break;
-                case 7:
+                case SMsg.RESIZE:
                     {
                         base.Msg(msg, param);
                         ((SSymbol)Client).Msg(msg, param);
@@ -125,7 +125,7 @@ namespace SymbolLib
                         p.Value = ((SSymbol)OtherStructMacroSymbol).GetPropertyBag();
                     }
                     break;
-                case 257:
+                case SMsg.GET_PROPERTY:
                     {
                         ret = base.Msg(msg, param);
                         SMsgProperty p = (SMsgProperty)param;

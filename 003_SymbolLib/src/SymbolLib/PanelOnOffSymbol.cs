@@ -37,7 +37,7 @@ namespace SymbolLib
 
         private void SetTextImage(bool on)
         {
-            Button.Msg(849, on);
+            Button.Msg(SMsg.CHECK, on);
             Image i = on ? GraphicPaint.CreatePaintLamp(8, Brushes.Lime, Pens.Black) : GraphicPaint.CreatePaintLamp(8, Brushes.Red, Pens.Black);
             StructOnOffSymbol.SetImageButton(i, false, false);
         }
@@ -46,17 +46,17 @@ namespace SymbolLib
         {
             switch (msg)
             {
-                case 848:
+                case SMsg.BUTTON:
                     StructOnOffSymbol c = StructOnOffSymbol;
                     BaseLib.Action a = MacroAction.CreateAction(new SymbolLib.Actions.ActionChangePropertySymbol(c, SymbolLib.Resources.Strings.Enabled, c.IsEnabled, !c.IsEnabled, null), PanelWrapper.GetSoundModule(this).UpdateStartStopAction());
                     SymbolManager.ActionManager.Add(a).Do();
                     PanelWrapper.SelectThis(this);
                     break;
 
-                case 101:
+                case SMsg.MOUSE_OVER_ENTER:
                     PanelWrapper.GetSoundModule(this).SetPropertySymbol(this);
                     break;
-                case 102:
+                case SMsg.MOUSE_OVER_RELEASE:
                     VSynth.Sound.SoundModule.RemovePropertySymbol(false);
                     break;
             }
@@ -68,15 +68,15 @@ namespace SymbolLib
             int ret = 0;
             switch (msg)
             {
-                case 1072:
+                case SMsgVSynth.CONNECT_PANELSTRUCT_SYMBOLS:
                     SetTextImage(StructOnOffSymbol.IsEnabled);
                     break;
-                case 18:
+                case SMsg.DEFAULT_SIZE:
                     SMsgSize e = (SMsgSize)param;
                     e.Size = Size;
                     ret = 1;
                     break;
-                case 7:
+                case SMsg.RESIZE:
                     Size z = (Size)param;
                     Button.Resize(z.Width, z.Height, false);
                     PanelWrapper.Msg(this, msg, param);
@@ -92,7 +92,7 @@ namespace SymbolLib
                     SMsgType<ExpandablePropertyBag> k = (SMsgType<ExpandablePropertyBag>)param;
                     k.Value = ((SSymbol)PanelWrapper.GetOtherStructSymbol(this)).GetPropertyBag();
                     break;
-                case 257:
+                case SMsg.GET_PROPERTY:
                     SMsgProperty h = (SMsgProperty)param;
                     if (h.Name == VSynth.Resources.Strings.Graphic)
                     {

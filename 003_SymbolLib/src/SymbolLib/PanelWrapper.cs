@@ -139,8 +139,8 @@ namespace SymbolLib {
                             symbol.UpdateActionStatus();
                     }
                     break;
-                case 267:
-                    // Message 267 answers 1 if a tracker exists for the symbol, else 0.
+                case SMsg.ISSELECT:
+                    // Message SMsg.ISSELECT answers 1 if a tracker exists for the symbol, else 0.
                     ret = (GetSymbolTracker(symbol) != null) ? 1 : 0;
                     break;
 

@@ -64,17 +64,17 @@ namespace SymbolLib
         }
 
         /// <summary>
-        /// Only messages 101, 102, 268 and 269 are passed up. Every other child message is dropped
-        /// and answered with 0.
+        /// Only messages SMsg.MOUSE_OVER_ENTER, SMsg.MOUSE_OVER_RELEASE, SMsg.SELECT and
+        /// SMsg.DESELECT are passed up. Every other child message is dropped and answered with 0.
         /// </summary>
         protected int ChildMessage(SSymbol sender, int msg, object param)
         {
             switch (msg)
             {
-                case 101:
-                case 102:
-                case 268:
-                case 269:
+                case SMsg.MOUSE_OVER_ENTER:
+                case SMsg.MOUSE_OVER_RELEASE:
+                case SMsg.SELECT:
+                case SMsg.DESELECT:
                     CallMsgCallback(msg, param);
                     break;
             }
@@ -87,20 +87,20 @@ namespace SymbolLib
             switch (msg)
             {
                 // The tracker returned moves the parent symbol, not this group alone.
-                case 368:
+                case SMsg.CREATE_TRACKER:
                     ((SMsgType<SSymbol>) param).Value = new SSymbolTrackerMove((SSymbol) Parent);
                     break;
 
                 // Sent to both children so the fader and the value display receive the same
                 // parameter.
-                case 1025:
+                case SMsg.SET_VALUE:
                     Fader.Msg(msg, param);
                     Value.Msg(msg, param);
                     break;
 
                 // Base properties are listed first. The four entries added here are resolved by
-                // name in message 257.
-                case 256:
+                // name in message SMsg.GET_PROPERTY.
+                case SMsg.GET_PROPERTYBAG:
                     base.Msg(msg, param);
                     var msgGetProperties = (SMsgType<ExpandablePropertyBag>)param;
                     msgGetProperties.Value.Properties.Add(
@@ -118,7 +118,7 @@ namespace SymbolLib
 
                     break;
 
-                case 257:
+                case SMsg.GET_PROPERTY:
                     base.Msg(msg, param);
                     var gp = (SMsgProperty) param;
                     if (gp.Name == Strings.Control)
@@ -153,7 +153,7 @@ namespace SymbolLib
                     }
                     break;
 
-                case 258:
+                case SMsg.SET_PROPERTY:
                     base.Msg(msg, param);
                     var sp = (SMsgProperty) param;
                     if (sp.Name == Strings.Control)
@@ -163,14 +163,14 @@ namespace SymbolLib
                         // afterwards.
                         Selected = false;
 
-                        // The range read with 1026 is handed to the replacement through 1025, so
-                        // it keeps the old fader's values.
+                        // The range read with SMsg.GET_VALUE is handed to the replacement through
+                        // SMsg.SET_VALUE, so it keeps the old fader's values.
                         var fader = Fader;
                         // Save values
-                        var valRange = fader.GetValue<ValueMinMaxRange>(1026);
+                        var valRange = fader.GetValue<ValueMinMaxRange>(SMsg.GET_VALUE);
                         // Remove Callback before reset!
                         fader.OnMsgCallback -= ChildMessage;
-                        fader.Msg(1025, null);
+                        fader.Msg(SMsg.SET_VALUE, null);
 
                         var newFader = pb.SelectedSymbol;
                         newFader.OnMsgCallback += ChildMessage;
@@ -178,7 +178,7 @@ namespace SymbolLib
                         // then gets the saved range and the old one's location.
                         Fader = newFader;
                         // Set back values
-                        newFader.Msg(1025, valRange);
+                        newFader.Msg(SMsg.SET_VALUE, valRange);
                         // Sync Location
                         newFader.Location = fader.Location;
 
@@ -189,7 +189,7 @@ namespace SymbolLib
                         Selected = false;
                         var fader = Fader;
                         // Save values
-                        var valRange = fader.GetValue<ValueMinMaxRange>(1026);
+                        var valRange = fader.GetValue<ValueMinMaxRange>(SMsg.GET_VALUE);
 
                         var designerValue = (PropToStringHelper<SSymbol>) sp.Value;
                         // The whole child list is replaced by the designer's copy. Each child is
@@ -205,9 +205,9 @@ namespace SymbolLib
                         }
                         Location = loc;
 
-                        // Sent to the group, 1025 reaches both new children and restores the range
-                        // saved before the swap.
-                        Msg(1025, valRange);
+                        // Sent to the group, SMsg.SET_VALUE reaches both new children and restores
+                        // the range saved before the swap.
+                        Msg(SMsg.SET_VALUE, valRange);
                         Selected = true;
                     }
                     break;

@@ -111,12 +111,12 @@ namespace SymbolLib
 
             switch (msg)
             {
-                case 17:
+                case SMsg.MINIMUM_SIZE:
                     ((SMsgSize)param).Size = new Size(12, 12);
                     ret = 1;
                     break;
 
-                case 18:
+                case SMsg.DEFAULT_SIZE:
                     ((SMsgSize)param).Size = new Size(30, 30);
                     ret = 1;
                     break;
@@ -124,7 +124,7 @@ namespace SymbolLib
                 // Both sides grow by the larger-magnitude component of the requested change, which
                 // keeps the knob square. For a change of (3, -5), 5 is larger in magnitude, so
                 // Width grows by -5 and Height is set equal to it.
-                case 7:
+                case SMsg.RESIZE:
                     // We need to force a square rect size
                     Size increaseRect = (Size)param;
                     int max = increaseRect.Width;
@@ -140,7 +140,7 @@ namespace SymbolLib
                 // Storing the screen Y plus the current percent means that on a later move,
                 // percent = stored value - current Y. A knob at 40% pressed at Y=500 gives 540,
                 // and dragging up to Y=490 gives 50%.
-                case 97:
+                case SMsg.MOUSE_DOWN:
                     SMsgMouse mouesMsg = (SMsgMouse)param;
                     if (mouesMsg.Button == MouseButtons.Left)
                     {
@@ -151,11 +151,11 @@ namespace SymbolLib
                         // for the action manager.
                         ValueMinMaxRange.MarkValue();
                         SSymbolManager.MovePoint = mouesMsg.RelativePoint;
-                        CallMsgCallback(268, null);                                             
+                        CallMsgCallback(SMsg.SELECT, null);                                             
                     }
                     break;
 
-                case 98:
+                case SMsg.MOUSE_MOVE:
                     mouesMsg = (SMsgMouse)param;
                     if (_CanMove && mouesMsg.Button == MouseButtons.Left)
                     {                        
@@ -177,7 +177,7 @@ namespace SymbolLib
 
                 // Records the whole drag as a single action on release, and only if a press on
                 // this knob started it.
-                case 99:
+                case SMsg.MOUSE_UP:
                     if (_CanMove)
                     {                        
                       ValueMinMaxRange.AddValueAction(SymbolManager.ActionManager);
@@ -187,7 +187,7 @@ namespace SymbolLib
               
                 // Attaching a range pushes all its change types at once so the knob repaints from
                 // the new range straight away.
-                case 1025:
+                case SMsg.SET_VALUE:
                     ValueMinMaxRange = (ValueMinMaxRange)param;
                     if (_ValueMinMaxRange != null)
                     {
@@ -195,14 +195,14 @@ namespace SymbolLib
                     }
                     break;
 
-                case 1026:                    
+                case SMsg.GET_VALUE:                    
                     SMsgType<ValueMinMaxRange> valueMinMaxRangeMsg = (SMsgType<ValueMinMaxRange>)param;
                     valueMinMaxRangeMsg.Value = _ValueMinMaxRange;
                     break;
 
                 // The names added here must match the strings tested in the get and set branches
                 // below, or a property shows but never reads or writes.
-                case 256:
+                case SMsg.GET_PROPERTYBAG:
                     base.Msg(msg, param);
                     SMsgType<ExpandablePropertyBag> getPropertyBagMsg = (SMsgType<ExpandablePropertyBag>)param;
                     ExpandablePropertyBag propertyBag = getPropertyBagMsg.Value;
@@ -213,7 +213,7 @@ namespace SymbolLib
                     propertyBag.Properties.Add(new PropertySpec("Show ToolTip", typeof(bool)));
                     break;
 
-                case 257:
+                case SMsg.GET_PROPERTY:
                     base.Msg(msg, param);
                     SMsgProperty propertyMsg = (SMsgProperty)param;
                     if (propertyMsg.Name == "Skin")
@@ -242,7 +242,7 @@ namespace SymbolLib
                     }
                     break;
 
-                case 258:
+                case SMsg.SET_PROPERTY:
                     base.Msg(msg, param);
                     propertyMsg = (SMsgProperty)param;
                     if (propertyMsg.Name == "Skin")
@@ -272,7 +272,7 @@ namespace SymbolLib
 
                 // The hand cursor shows only while not dragging, yet the message is always
                 // reported as handled.
-                case 48:
+                case SMsg.CURSOR:
                     SMsgCursor cursorMsg = (SMsgCursor)param;
                     if (!_CanMove)
                     {

@@ -182,10 +182,10 @@ namespace SymbolLib
             int ret = 0;
             switch (msg)
             {
-                case 18:
+                case SMsg.DEFAULT_SIZE:
                     {
                         SMsgSize size = (SMsgSize)param;
-                        // Answers message 18 with a fixed 22×60 size.
+                        // Answers message SMsg.DEFAULT_SIZE with a fixed 22×60 size.
                         size.Size = new Size(22, 60);
                         ret = 1;
                         break;

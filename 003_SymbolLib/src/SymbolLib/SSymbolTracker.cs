@@ -122,16 +122,16 @@ namespace SymbolLib
 
             switch (msg)
             {
-                case 96:
+                case SMsg.MOUSE_DBL_CLICK:
                     {
                         result = base.Msg(msg, param);
                         // This message is also forwarded to the referenced symbol, wrapped with
                         // the tracker as sender.
-                        RefSymbol.Msg(369, new SMsgSymbol(this, msg, param));
+                        RefSymbol.Msg(SMsg.TRACKER_MSG, new SMsgSymbol(this, msg, param));
                         break;
                     }
 
-                case 48:
+                case SMsg.CURSOR:
                     {
                         result = base.Msg(msg, param);
                         result = this.MsgCursor((SMsgCursor)param) ? 1 : 0;
@@ -139,7 +139,7 @@ namespace SymbolLib
                     }
 
                 // Mouse
-                case 97:
+                case SMsg.MOUSE_DOWN:
                     {
                         result = base.Msg(msg, param);
                         SMsgMouse msgMouse = (SMsgMouse)param;
@@ -175,7 +175,7 @@ namespace SymbolLib
                         break;
                     }
 
-                case 98:
+                case SMsg.MOUSE_MOVE:
                     {
                         result = base.Msg(msg, param);
 
@@ -198,7 +198,7 @@ namespace SymbolLib
                         break;
                     }
 
-                case 99:
+                case SMsg.MOUSE_UP:
                     {
                         result = base.Msg(msg, param);
 

@@ -25,7 +25,7 @@ namespace SymbolLib
 
             switch (msg)
             {
-                case 5:   // SMsgHitTest
+                case SMsg.HITTEST:   // SMsgHitTest
                     SMsgHitTest mit = (SMsgHitTest)param;
 
                     // Only these three handles register a hit; the rest of the tracker lets clicks

@@ -75,7 +75,7 @@ namespace SymbolLib
             int ret = 0;
             switch (msg)
             {
-                case 7:
+                case SMsg.RESIZE:
                     {
                         // The parameter is a size delta, not an absolute size. A delta of (20,5)
                         // on 153×15 gives newWidth 173 and newHeight 20.
@@ -97,8 +97,8 @@ namespace SymbolLib
                         Slider.ResizeTo(Plus.Location.X - Minus.GetRect.Right - 2, newHeight, false);
                         break;
                     }
-                case 17:
-                case 18:
+                case SMsg.MINIMUM_SIZE:
+                case SMsg.DEFAULT_SIZE:
                     SMsgSize msgSize = (SMsgSize)param;
                     // Width is forced to 100 whatever was requested. Height gains 12.
                     msgSize.Size.Width = 100;

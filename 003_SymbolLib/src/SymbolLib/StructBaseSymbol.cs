@@ -268,7 +268,7 @@ namespace SymbolLib
 
                         SSymbol other_symbol = OtherPanelSymbol;
                         if( null != other_symbol )
-                            other_symbol.Msg(1075, msgProp.Value);
+                            other_symbol.Msg(SMsgVSynth.GET_PROPERTIES_BAG, msgProp.Value);
                     }
                     break;
                 case SMsg.GET_PROPERTY:

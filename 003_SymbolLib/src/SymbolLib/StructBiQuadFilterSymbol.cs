@@ -144,8 +144,8 @@ namespace SymbolLib
 			{	
 				// Both message numbers are answered with 1 and nothing else; base.Msg is not
 				// consulted for them.
-				case 1312:
-				case 1313:
+				case SMsgVSynth.ADD_PROPERTY_MONOPHONY_POLYPHONY:
+				case SMsgVSynth.SET_PROPERTY_DEFAULT_MONOPHONY_POLYPHONY:
 					result = 1;
 					break;
 

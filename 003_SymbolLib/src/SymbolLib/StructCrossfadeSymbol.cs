@@ -63,8 +63,8 @@ namespace SymbolLib
             int ret = 0;
             switch (msg)
             {
-                case 1312:
-                case 1313:
+                case SMsgVSynth.ADD_PROPERTY_MONOPHONY_POLYPHONY:
+                case SMsgVSynth.SET_PROPERTY_DEFAULT_MONOPHONY_POLYPHONY:
                     ret = 1;
                     break;
 
@@ -108,7 +108,7 @@ namespace SymbolLib
                     break;
 
                 default:
-                    if (msg == 1541)
+                    if (msg == SMsgVSynth.MODULE_GET_SCRIPTCLASS)
                     {
                         base.Msg(msg, param);
                         ClassScript script = (ClassScript)param;

@@ -115,7 +115,7 @@ namespace SymbolLib
                 default:
                     // Math.Abs makes a negative cut act like a positive one, and a cut of 0 forces
                     // the output to 0. Example: cut -0.5 and input 0.8 give 0.5.
-                    if (msg == 1541)
+                    if (msg == SMsgVSynth.MODULE_GET_SCRIPTCLASS)
                     {
                         base.Msg(msg, param);
                         ClassScript script = (ClassScript)param;
@@ -136,10 +136,11 @@ namespace SymbolLib
                     ret = base.Msg(msg, param);
                     break;
 
-                // Messages 1312 and 1313 are answered with 1 without passing them to the base
-                // class.
-                case 1312:
-                case 1313:
+                // Messages SMsgVSynth.ADD_PROPERTY_MONOPHONY_POLYPHONY and
+                // SMsgVSynth.SET_PROPERTY_DEFAULT_MONOPHONY_POLYPHONY are answered with 1 without
+                // passing them to the base class.
+                case SMsgVSynth.ADD_PROPERTY_MONOPHONY_POLYPHONY:
+                case SMsgVSynth.SET_PROPERTY_DEFAULT_MONOPHONY_POLYPHONY:
                     ret = 1;
                     break;
 

@@ -45,7 +45,7 @@ namespace SymbolLib
             int result = 0;
             switch (msg)
             {
-            case 1074:
+            case SMsgVSynth.CREATE_OTHER_SYMBOL:
 				{
 					SMsgType<SSymbol> msgSlider = (SMsgType<SSymbol>)param;
 					// Supplies a new frequency panel fader to the requester, already created.

@@ -62,7 +62,7 @@ namespace SymbolLib
             int result = 0;
             switch (msg)
             {
-            case 97:
+            case SMsg.MOUSE_DOWN:
                 SMsgMouse msgMouseDn = (SMsgMouse)param;
                 if (msgMouseDn.Button == MouseButtons.Left)
                 {
@@ -79,7 +79,7 @@ namespace SymbolLib
                 }
                 break;
 
-            case 98:
+            case SMsg.MOUSE_MOVE:
                 SMsgMouse msgMouseMove = (SMsgMouse)param;
                 if (_CanMove && msgMouseMove.Button == MouseButtons.Left)
                 {
@@ -88,7 +88,7 @@ namespace SymbolLib
                 }
                 break;
 
-            case 99:
+            case SMsg.MOUSE_UP:
                 if (_CanMove)
                 {
                     // One undo action is added for each drag on release, not one per move.
@@ -97,7 +97,7 @@ namespace SymbolLib
                 }
                 break;
 
-            case 48:
+            case SMsg.CURSOR:
                 SMsgCursor msgCursor = (SMsgCursor)param;
                 if (_CanMove)
                 {
@@ -188,20 +188,20 @@ namespace SymbolLib
             int result = 0;
             switch (msg)
             {
-            case 18:
+            case SMsg.DEFAULT_SIZE:
                 SMsgSize msgSize = (SMsgSize)param;
                 msgSize.Size = Size;
                 result = 1; // disable miss minimum check on textbox
                 break;
 
-            case 1541:
+            case SMsgVSynth.MODULE_GET_SCRIPTCLASS:
                 base.Msg(msg, param);
                 VSynth.Script.ClassScript vars = (VSynth.Script.ClassScript)param;
                 // Invariant culture keeps the decimal point a '.' in the script in any locale.
                 vars.Vars.Add(new VSynth.Script.Var("double", Script_SoundVariable(), ValueMinMaxRange.Value.ToString(System.Globalization.CultureInfo.InvariantCulture)));
                 break;
 
-            case 256:
+            case SMsg.GET_PROPERTYBAG:
                 base.Msg(msg, param);
                 SMsgType<ExpandablePropertyBag> msgPropsAction = (SMsgType<ExpandablePropertyBag>)param;
 				ValueMinMaxRange.FillPropertyBag(Resources.Strings.Values, msgPropsAction.Value);
@@ -209,7 +209,7 @@ namespace SymbolLib
                 msgPropsAction.Value.Properties.Add(new PropertySpec(VSynth.Resources.Strings.PresetActive, typeof(bool), "", "Enable Preset Selection", true));
                 break;
 
-            case 257:
+            case SMsg.GET_PROPERTY:
                 result = base.Msg(msg, param);
                 SMsgProperty msgPropGet = (SMsgProperty)param;
                 if (msgPropGet.Name == Resources.Strings.Visible)
@@ -227,7 +227,7 @@ namespace SymbolLib
                 }
                 break;
 
-            case 258:
+            case SMsg.SET_PROPERTY:
                 result = base.Msg(msg, param);
                 SMsgProperty msgPropSet = (SMsgProperty)param;
                 if (msgPropSet.Name == Resources.Strings.Visible)
@@ -251,19 +251,19 @@ namespace SymbolLib
                 }
                 break;
 
-            case 1026:
+            case SMsg.GET_VALUE:
                 SMsgType<ValueMinMaxRange> msgSound = (SMsgType<ValueMinMaxRange>)param;
                 msgSound.Value = ValueMinMaxRange;
                 result = 1;
                 break;
 
 			// preset actions
-            case 2:
+            case SMsg.BROADCAST:
 				{
 					SMsgBroadcast msgBroadcast = (SMsgBroadcast)param;
 					switch (msgBroadcast.Msg)
 					{
-					case 1792:
+					case SMsgVSynth.PRESET_SELECT:
                         // Loading is skipped when preset selection is turned off. Saving below
                         // still happens.
                         if (PresetActive)
@@ -277,7 +277,7 @@ namespace SymbolLib
                         }
 						break;
 
-					case 1793:
+					case SMsgVSynth.PRESET_SAVE:
 						// Save current preset
                         int iSaveIndex = (int)msgBroadcast.Value;
                         SetValidPresets();
@@ -286,7 +286,7 @@ namespace SymbolLib
                         Presets[iSaveIndex] = Utilities.DeepCopy.CopyAsXml<ValueMinMaxRange>(ValueMinMaxRange);
 						break;
 
-					case 1794:
+					case SMsgVSynth.PRESET_INDEX:
                         SMsgTypeEx<int, int> msgRename = (SMsgTypeEx<int, int>)msgBroadcast.Value;
                         if (Presets != null)
                         {
@@ -295,7 +295,7 @@ namespace SymbolLib
                         }
 						break;
 
-					case 1796:
+					case SMsgVSynth.PRESET_MERGE:
                         VSynth.Sound.Presets presets = (VSynth.Sound.Presets)msgBroadcast.Value;
                         if (Presets != null)
                         {

@@ -64,17 +64,17 @@ namespace SymbolLib
 			
 			switch (msg)
 			{
-			case 1073:
+			case SMsgVSynth.GET_COPY_DATA_TYPE:
                 result = 8;
 				break;
 
-            case 1281:
+            case SMsgVSynth.MODULE_ACCEPT_CONNECTION:
                 // Returns 0 when the other symbol is also a macro in/out symbol and 1 otherwise.
                 result = (param is StructMacroInOutSymbol) ? 0 : 1;
 				break;
 
-			case 1312:
-			case 1313:
+			case SMsgVSynth.ADD_PROPERTY_MONOPHONY_POLYPHONY:
+			case SMsgVSynth.SET_PROPERTY_DEFAULT_MONOPHONY_POLYPHONY:
                 result = 1;
 				break;
 

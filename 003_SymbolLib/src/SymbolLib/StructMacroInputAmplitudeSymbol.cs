@@ -38,13 +38,13 @@ namespace SymbolLib
             int result = 0;
             switch (msg)
             {
-            case 288:
+            case SMsg.ACTION_USER:
                 result = base.Msg(msg, param);
                 {
                     SMsgActionUser msgAction = (SMsgActionUser)param;
                     switch (msgAction.Msg)
                     {
-                    case 298:
+                    case SMsg.ACTION_USER_INSERT:
                         {
                             // Builds the matching amplitude input for the outer macro. It takes
                             // this symbol's Name so the later lookup by Name finds it.

@@ -41,13 +41,13 @@ namespace SymbolLib
             int result = 0;
             switch (msg)
             {
-            case 288:
+            case SMsg.ACTION_USER:
                 result = base.Msg(msg, param);
                 {
                     SMsgActionUser msgAction = (SMsgActionUser)param;
                     switch (msgAction.Msg)
                     {
-                    case 298:
+                    case SMsg.ACTION_USER_INSERT:
                         {
                             // Builds the matching MIDI input on the outer macro. Mono is copied
                             // before Create, and Name and Text after it.
@@ -68,9 +68,9 @@ namespace SymbolLib
              * It has to ignore msgs for string and note connections. Or it could output
              * that type if symbol type wasn't set to Midi.
              */
-			case 1312:
+			case SMsgVSynth.ADD_PROPERTY_MONOPHONY_POLYPHONY:
 			// These cases return 0 and skip the base handler.
-			case 1313:
+			case SMsgVSynth.SET_PROPERTY_DEFAULT_MONOPHONY_POLYPHONY:
 				break;
 
             default:

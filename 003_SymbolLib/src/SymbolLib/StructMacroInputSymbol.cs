@@ -47,7 +47,7 @@ namespace SymbolLib
             int result = 0;
 			switch (msg)
 			{
-			case 6:
+			case SMsg.MOVETO:
                 // The base handler runs first. The macro inputs are then reordered to follow the
                 // vertical order of these symbols inside the macro.
                 result = base.Msg(msg, param);
@@ -79,7 +79,7 @@ namespace SymbolLib
 				}
 				break;
 
-			case 1088:
+			case SMsgVSynth.GET_STRUCTINOUTSYMBOL:
 				{
 					SMsgTypeEx<StructInOutput, StructInOutSymbol> msgConnectedInput = (SMsgTypeEx<StructInOutput, StructInOutSymbol>)param;
                     StructConnection connection = MacroInput.GetConnection();
@@ -89,7 +89,7 @@ namespace SymbolLib
 				}
 				break;
 
-            case 1538:
+            case SMsgVSynth.MODULE_CHECK_ACTIVE:
 				{
 					SMsgVSynth.SMsgCheckActive msgCheckActive = (SMsgVSynth.SMsgCheckActive)param;
 					// Prevent circular connections
@@ -129,13 +129,13 @@ namespace SymbolLib
 				}
 				break;
 
-			case 288:
+			case SMsg.ACTION_USER:
 				{
 					SMsgActionUser msgAction = (SMsgActionUser)param;
 
 					switch (msgAction.Msg)
 					{
-					case 297:
+					case SMsg.ACTION_USER_DELETE:
 						{
 							/* When a macro input is connected to a macro output the connection gets deleted with the input automatically.
 							 * Automatically as a result of one action, the delete action of that connection is not registred.
@@ -161,7 +161,7 @@ namespace SymbolLib
 				}
 				break;
 
-			case 258:
+			case SMsg.SET_PROPERTY:
 				{
 					// The base handler applies the property first, so Mono and the new name are
 					// already set when they are copied here.

@@ -37,13 +37,13 @@ namespace SymbolLib
             int result = 0;
             switch (msg)
             {
-            case 288:
+            case SMsg.ACTION_USER:
                 result = base.Msg(msg, param);
                 {
                     SMsgActionUser msgAction = (SMsgActionUser)param;
                     switch (msgAction.Msg)
                     {
-                    case 298:
+                    case SMsg.ACTION_USER_INSERT:
                         {
                             // Builds the matching amplitude output on the outer macro. It is named
                             // like this symbol so MacroOutput can find it.

@@ -41,13 +41,13 @@ namespace SymbolLib
             int result = 0;
             switch (msg)
             {
-            case 288:
+            case SMsg.ACTION_USER:
                 result = base.Msg(msg, param);
                 {
                     SMsgActionUser msgAction = (SMsgActionUser)param;
                     switch (msgAction.Msg)
                     {
-                    case 298:
+                    case SMsg.ACTION_USER_INSERT:
                         {
                             // Builds the matching MIDI output on the outer macro. It is named like
                             // this symbol so MacroOutput can find it.
@@ -68,9 +68,9 @@ namespace SymbolLib
 			 * The StructOutput in a StructMacroOutputSymbol will never be a midi type because it's parent
 			 * is of type macro output. It's input symbol will return SMsgVSynth.Type.Input.
 			 */
-			case 1312:
+			case SMsgVSynth.ADD_PROPERTY_MONOPHONY_POLYPHONY:
 			// These cases return 0 and skip the base handler.
-			case 1313:
+			case SMsgVSynth.SET_PROPERTY_DEFAULT_MONOPHONY_POLYPHONY:
 				break;
 
             default:

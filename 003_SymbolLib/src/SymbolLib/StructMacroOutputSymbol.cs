@@ -46,7 +46,7 @@ namespace SymbolLib
             int result = 0;
 			switch (msg)
 			{
-			case 6:
+			case SMsg.MOVETO:
                 // The base handler runs first. The macro outputs are then reordered to follow the
                 // top-to-bottom order of these symbols.
                 result = base.Msg(msg, param);
@@ -74,19 +74,19 @@ namespace SymbolLib
 				}
 				break;
 
-			case 1538:
+			case SMsgVSynth.MODULE_CHECK_ACTIVE:
                 // A macro output has no connection of its own to follow, so the active check runs
                 // over its inputs.
                 result = CheckActiveForAllValidInputs((SMsgVSynth.SMsgCheckActive)param, false);
 				break;
 
-			case 288:
+			case SMsg.ACTION_USER:
 				{
 					SMsgActionUser msgAction = (SMsgActionUser)param;
 
 					switch (msgAction.Msg)
 					{
-					case 297:
+					case SMsg.ACTION_USER_DELETE:
 						{
 							List<BaseLib.Action> actions = new List<BaseLib.Action>();
 							StructOutput macroOutput = MacroOutput;
@@ -110,7 +110,7 @@ namespace SymbolLib
 				}
 				break;
 
-			case 258:
+			case SMsg.SET_PROPERTY:
 				{
 					// The base handler applies the property before it is copied to the macro
 					// output.

@@ -150,13 +150,13 @@ namespace SymbolLib
 					}
 					break;
 
-				case 320:
+				case SMsg.USER_OPEN:
 					base.Msg(msg, param);
-					this.ClientSymbolGroup.Msg(320, null);
+					this.ClientSymbolGroup.Msg(SMsg.USER_OPEN, null);
 					break;
 
-				case 321:
-				case 353:
+				case SMsg.USER_CLOSE:
+				case SMsg.REMOVE_SYMBOL:
 					// The sub-patch gets the message first, then any open macro form for this node
 					// is removed from the sound control.
 					this.ClientSymbolGroup.Msg(msg, null);
@@ -169,12 +169,12 @@ namespace SymbolLib
 					}
 					break;
 
-				case 1088:
+				case SMsgVSynth.GET_STRUCTINOUTSYMBOL:
 					SMsgTypeEx<StructInOutput, StructInOutSymbol> sMsgInOutput = (SMsgTypeEx<StructInOutput, StructInOutSymbol>)param;
 					sMsgInOutput.Value2 = this.ClientSymbolGroup.Symbols.GetNameSymbol(sMsgInOutput.Value1.Name) as StructInOutSymbol;
 					break;
 
-				case 1074:
+				case SMsgVSynth.CREATE_OTHER_SYMBOL:
 					SMsgType<SSymbol> sMsgPanelSymbol = (SMsgType<SSymbol>)param;
 					// The panel counterpart of a macro is a PanelMacroSymbol, created fresh as a
 					// new (non-streamed) symbol.
@@ -183,12 +183,12 @@ namespace SymbolLib
 					result = 1;
 					break;
 
-				case 1072:
+				case SMsgVSynth.CONNECT_PANELSTRUCT_SYMBOLS:
 					PanelMacroSymbol panelMacroSymbol = (PanelMacroSymbol)param;
-					this.ClientSymbolGroup.Msg(1072, panelMacroSymbol.ClientSymbolGroup);
+					this.ClientSymbolGroup.Msg(SMsgVSynth.CONNECT_PANELSTRUCT_SYMBOLS, panelMacroSymbol.ClientSymbolGroup);
 					break;
 
-				case 1538:
+				case SMsgVSynth.MODULE_CHECK_ACTIVE:
 					SMsgVSynth.SMsgCheckActive sMsgCheckActive = (SMsgVSynth.SMsgCheckActive)param;
 					SSymbol activeSymbol = this.ClientSymbolGroup.Symbols.GetNameSymbol(sMsgCheckActive.InOutput.Name);
 					// InOutput is cleared before forwarding, so the inner symbol handles the check
@@ -197,12 +197,12 @@ namespace SymbolLib
 					result = activeSymbol.Msg(msg, param);
 					break;
 
-				case 1536:
+				case SMsgVSynth.MODULES_SET_INACTIVE:
 					base.Msg(msg, param);
 					this.ClientSymbolGroup.Msg(msg, param);
 					break;
 
-				case 1537:
+				case SMsgVSynth.MODULES_GET_ACTIVE_LIST:
 					this.ClientSymbolGroup.Msg(msg, param);
 					break;
 

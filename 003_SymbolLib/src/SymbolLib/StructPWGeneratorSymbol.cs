@@ -132,13 +132,13 @@ namespace SymbolLib
             switch(msg)
             {
                 // These two messages are answered with 1 and are not passed to the base.
-                case 1312:
-                case 1313:
+                case SMsgVSynth.ADD_PROPERTY_MONOPHONY_POLYPHONY:
+                case SMsgVSynth.SET_PROPERTY_DEFAULT_MONOPHONY_POLYPHONY:
                     ret = 1;
                     break;
                 // Builds the property list. The base entries are added first, so the Voice entry
                 // can be found and locked.
-                case 256:
+                case SMsg.GET_PROPERTYBAG:
                     {
                         base.Msg(msg, param);
                         SMsgType<ExpandablePropertyBag> propbagconst = (SMsgType<ExpandablePropertyBag>)param;
@@ -169,7 +169,7 @@ namespace SymbolLib
                     }
                 // Reads back the current setting for one named property. Unknown names keep
                 // whatever the base put there.
-                case 257:
+                case SMsg.GET_PROPERTY:
                     ret = base.Msg(msg, param);
                     SMsgProperty propret = (SMsgProperty)param;
                     if(propret.Name == "Amplitude Input")
@@ -205,7 +205,7 @@ namespace SymbolLib
                     break;
                 // Applies an edited property. The range and phase setters may throw
                 // OverflowException, and it propagates out of Msg.
-                case 258:
+                case SMsg.SET_PROPERTY:
                     {
                         base.Msg(msg, param);
                         bool change = false;
@@ -280,7 +280,7 @@ namespace SymbolLib
                 default:
                     // Emits the per-voice render script. Variables marked {V} exist once per
                     // voice.
-                    if(msg == 1541)
+                    if(msg == SMsgVSynth.MODULE_GET_SCRIPTCLASS)
                     {
                         base.Msg(msg, param);
                         VSynth.Script.ClassScript script = (VSynth.Script.ClassScript)param;

@@ -88,8 +88,8 @@ namespace SymbolLib
             {
                 // These messages are also forwarded to the paired panel symbol so both stay in
                 // step.
-                case 321:
-                case 353:
+                case SMsg.USER_CLOSE:
+                case SMsg.REMOVE_SYMBOL:
                     result = base.Msg(msg, param);
                     SSymbol otherPanelSymbol = OtherPanelSymbol;
                     if (otherPanelSymbol != null)
@@ -98,7 +98,7 @@ namespace SymbolLib
 
                 // Returns the matching panel symbol in the message parameter; result 1 tells the
                 // caller it was supplied.
-                case 1074:
+                case SMsgVSynth.CREATE_OTHER_SYMBOL:
                     {
                         SMsgType<SSymbol> res = (SMsgType<SSymbol>)param;
                         res.Value = new PanelShowWaveSymbol();
@@ -107,11 +107,11 @@ namespace SymbolLib
                     }
                     break;
 
-                case 1537:
+                case SMsgVSynth.MODULES_GET_ACTIVE_LIST:
                     this.CheckActive((SMsgTypeList<StructInOutSymbol>)param);
                     break;
 
-                case 1541:
+                case SMsgVSynth.MODULE_GET_SCRIPTCLASS:
                     {
                         base.Msg(msg, param);
                         ClassScript script = (ClassScript)param;
@@ -172,7 +172,7 @@ namespace SymbolLib
                     break;
 
 
-                case 256:
+                case SMsg.GET_PROPERTYBAG:
                     {
                         base.Msg(msg, param);
                         SMsgType<ExpandablePropertyBag> prop = (SMsgType<ExpandablePropertyBag>)param;
@@ -188,7 +188,7 @@ namespace SymbolLib
                     }
                     break;
 
-                case 257:
+                case SMsg.GET_PROPERTY:
                     {
                         result = base.Msg(msg, param);
                         SMsgProperty prop = (SMsgProperty)param;
@@ -207,7 +207,7 @@ namespace SymbolLib
                     }
                     break;
 
-                case 258:
+                case SMsg.SET_PROPERTY:
                     {
                         base.Msg(msg, param);
                         SMsgProperty prop = (SMsgProperty)param;

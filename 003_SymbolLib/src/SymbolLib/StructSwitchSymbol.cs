@@ -143,7 +143,7 @@ namespace SymbolLib {
                     ret = 1;
                     break;
 
-                case 1072: {
+                case SMsgVSynth.CONNECT_PANELSTRUCT_SYMBOLS: {
                         CreateSetImageButton(GetSelectedInput());
                         Align();
                         break;
@@ -158,14 +158,14 @@ namespace SymbolLib {
                     }
 
                 // These messages are accepted without further handling.
-                case 1312:
-                case 1313:
+                case SMsgVSynth.ADD_PROPERTY_MONOPHONY_POLYPHONY:
+                case SMsgVSynth.SET_PROPERTY_DEFAULT_MONOPHONY_POLYPHONY:
                     ret = 1;
                     break;
 
                 // These messages are swallowed on purpose, and the base class does not see them.
-                case 1537:
-                case 1540:
+                case SMsgVSynth.MODULES_GET_ACTIVE_LIST:
+                case SMsgVSynth.SOUNDGENERATOR_CREATED:
                     break;
 
                 case SMsg.GET_PROPERTYBAG: {
