@@ -22,7 +22,7 @@ namespace MIDI
 		{
 			string str = null;
 
-			int msg = status & 0xF0;
+			int msg = status & MIDI.Messages.ChannelMessageFilter;
 
 			// The displayed channel is 1-based, so a status of 0x90 shows as "Channel = 1".
 			string w_channel = "Channel = " + (((status) & 0x0F) + 1);

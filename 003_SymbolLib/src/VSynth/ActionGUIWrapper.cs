@@ -132,82 +132,82 @@ namespace VSynth
         /// </summary>
         public void SetSaveHandler(object sender, EventArgs e)
         {
-            SetState(289);
+            SetState(SymbolLib.SMsg.ACTION_USER_SAVE);
         }
 
         public void SetSaveAsHandler(object sender, EventArgs e)
         {
-            SetState(290);
+            SetState(SymbolLib.SMsg.ACTION_USER_SAVEAS);
         }
 
         public void SetUndoHandler(object sender, EventArgs e)
         {
-            SetState(292);
+            SetState(SymbolLib.SMsg.ACTION_USER_UNDO);
         }
 
         public void SetRedoHandler(object sender, EventArgs e)
         {
-            SetState(293);
+            SetState(SymbolLib.SMsg.ACTION_USER_REDO);
         }
 
         public void SetCutHandler(object sender, EventArgs e)
         {
-            SetState(294);
+            SetState(SymbolLib.SMsg.ACTION_USER_CUT);
         }
 
         public void SetCopyHandler(object sender, EventArgs e)
         {
-            SetState(295);
+            SetState(SymbolLib.SMsg.ACTION_USER_COPY);
         }
 
         public void SetPasteHandler(object sender, EventArgs e)
         {
-            SetState(296);
+            SetState(SymbolLib.SMsg.ACTION_USER_PASTE);
         }
 
         public void SetDeleteHandler(object sender, EventArgs e)
         {
-            SetState(297);
+            SetState(SymbolLib.SMsg.ACTION_USER_DELETE);
         }
 
         public void SetSelectAllHandler(object sender, EventArgs e)
         {
-            SetState(268);
+            SetState(SymbolLib.SMsg.SELECT);
         }
 
         public void SetAlignLeftHandler(object sender, EventArgs e)
         {
-            SetState(304);
+            SetState(SymbolLib.SMsg.ACTION_USER_ALIGN_LEFT);
         }
 
         public void SetAlignRightHandler(object sender, EventArgs e)
         {
-            SetState(305);
+            SetState(SymbolLib.SMsg.ACTION_USER_ALIGN_RIGHT);
         }
 
         public void SetAlignTopHandler(object sender, EventArgs e)
         {
-            SetState(306);
+            SetState(SymbolLib.SMsg.ACTION_USER_ALIGN_TOP);
         }
 
         public void SetAlignBottomHandler(object sender, EventArgs e)
         {
-            SetState(307);
+            SetState(SymbolLib.SMsg.ACTION_USER_ALIGN_BOTTOM);
         }
 
         public void SetBringToTopHandler(object sender, EventArgs e)
         {
-            SetState(308);
+            SetState(SymbolLib.SMsg.ACTION_USER_BRING_TO_TOP);
         }
 
         public void SetBringToBottomHandler(object sender, EventArgs e)
         {
-            SetState(309);
+            SetState(SymbolLib.SMsg.ACTION_USER_BRING_TO_BOTTOM);
         }
 
         public void SetEditLockModeHandler(object sender, EventArgs e)
         {
-            SetState(310);
+            SetState(SymbolLib.SMsg.ACTION_USER_LOCK_EDIT_MODE);
         }
     }
 }

@@ -104,8 +104,8 @@ namespace VSynth {
 
         int MuteStripButton_Click(SSymbol sender, int msg, object param) {
             switch (msg) {
-                // Only message 848 toggles power. Other messages are ignored.
-                case 848: {
+                // Only SMsg.BUTTON toggles power. Other messages are ignored.
+                case SMsg.BUTTON: {
                         MultiSoundModule.Mute = !MultiSoundModule.Mute;
                         EventHandler_Mute(MultiSoundModule, MultiSoundModule.Mute);
                         MultiSoundsUserControl.MultiSoundModule.Changed = true;
@@ -151,7 +151,7 @@ namespace VSynth {
 
         int PresetComboBox_SelectedIndexChanged(SSymbol sender, int msg, object param) {
             switch (msg) {
-                case 866:
+                case SMsg.SELECTED_INDEX_CHANGED:
                     int idx = this.panelSettings.PresetSelection.SelectedIndex;
                     // Item Tags hold the preset number, which can differ from the list position. A
                     // selection of -1 (nothing chosen) is passed through unchanged.

@@ -277,7 +277,7 @@ namespace VSynth
             EventHandler_MidiChannel(this, EventArgs.Empty);
             SoundModule.OnMidiChannelChange += EventHandler_MidiChannel;
 
-            SoundModule.MsgToPanelStruct(320); 
+            SoundModule.MsgToPanelStruct(SMsg.USER_OPEN); 
             Create(SoundModule.PanelSymbols, SoundModule.StructSymbols);
 
             PanelStruct.PanelPanel.SymbolManager.ActionManager = soundModule.ActionManager;
@@ -539,8 +539,8 @@ namespace VSynth
         /// </summary>
         int ButtonEditLockMode_Click(SSymbol sender, int msg, object param)
         {
-            // Only message 848 toggles the lock; other messages are ignored and still return 0.
-            if (msg == 848)
+            // Only SMsg.BUTTON toggles the lock; other messages are ignored and still return 0.
+            if (msg == SMsg.BUTTON)
             {
                 // Change mode
                 SoundModule.Locked = !SoundModule.Locked;
@@ -550,7 +550,7 @@ namespace VSynth
 
         private int ShowPanelStripButton_Click_New(SSymbol sender, int msg, object param)
         {
-            if (msg == 848)
+            if (msg == SMsg.BUTTON)
             {
                 // The main panel takes focus only when no macro tab is open and neither of its two
                 // panels has focus, so focus is not pulled away from them.
@@ -558,7 +558,7 @@ namespace VSynth
                 {
                     PanelStruct.PanelPanel.Focus();
                 }
-                Program.MainForm.ActionGUIWrapper.SetState(1041);
+                Program.MainForm.ActionGUIWrapper.SetState(SMsgVSynth.SHOWHIDESTRUCTURE);
                 SoundModule.Changed = true;
             }
             return 0;
@@ -587,7 +587,7 @@ namespace VSynth
         /// </summary>
         private int MuteStripButton_Click(SSymbol sender, int msg, object param)
         {
-            if (msg == 848)
+            if (msg == SMsg.BUTTON)
             {
                 SoundModule.Mute = !SoundModule.Mute;
             }
@@ -613,7 +613,7 @@ namespace VSynth
         /// </summary>
         private int VoiceComboBox_SelectedIndexChanged(SSymbol sender, int msg, object param)
         {
-            if (msg == 866)
+            if (msg == SMsg.SELECTED_INDEX_CHANGED)
             {
                 int newVoices = panelSettings.VoicesCount.SelectedIndex + 1;
                 // Combo index 7 becomes 8 voices. The change goes through the ActionManager with
@@ -628,7 +628,7 @@ namespace VSynth
         /// </summary>
         private int buttonVolume_Click(SSymbol sender, int msg, object param)
         {
-            if (msg == 848)
+            if (msg == SMsg.BUTTON)
             {
                 double volumeRange = SoundModule.VolumeRange;
                 // The range is applied only when the dialog is confirmed.
@@ -707,7 +707,7 @@ namespace VSynth
         /// </summary>
         private int PresetPropertyButton_Click(SSymbol sender, int msg, object param)
         {
-            if (msg == 848)
+            if (msg == SMsg.BUTTON)
             {
                 SoundModule.PresetDock = !SoundModule.PresetDock;
                 ShowPreset();
@@ -745,7 +745,7 @@ namespace VSynth
         /// </summary>
         private int PresetComboBox_SelectedIndexChanged(SSymbol sender, int msg, object param)
         {
-            if (msg == 866)
+            if (msg == SMsg.SELECTED_INDEX_CHANGED)
             {
                 var tuple = (SMsgTypeEx<int, int>)param;
                 // Value1 and Value2 are positions in the combo box, not preset numbers. Each
@@ -855,7 +855,7 @@ namespace VSynth
         /// </summary>
         private int buttonReset_Click(SSymbol sender, int msg, object param)
         {
-            if (msg == 848)
+            if (msg == SMsg.BUTTON)
             {
                 SoundModule.CreateSound(true);
             }

@@ -378,8 +378,8 @@ namespace VSynth.FileControl
                 case SMsgFiles.USER_LABEL_EDIT:
                 // Items answer the open and delete commands, numbers shared with the edit command
                 // numbers.
-                case 320:
-                case 297:
+                case SymbolLib.SMsg.USER_OPEN:
+                case SymbolLib.SMsg.ACTION_USER_DELETE:
                 case SMsgFiles.ACTION_USER_PARENTFOLDER: return true;
             }
             return base.GetState(msg, param);
@@ -390,11 +390,11 @@ namespace VSynth.FileControl
             switch (msg)
             {
                 // Both numbers open the file in the file user control.
-                case 96: { FileUserControl.OpenFile(this, File, null); return 0; }
-                case 320: { FileUserControl.OpenFile(this, File, null); return 0; }
+                case SymbolLib.SMsg.MOUSE_DBL_CLICK: { FileUserControl.OpenFile(this, File, null); return 0; }
+                case SymbolLib.SMsg.USER_OPEN: { FileUserControl.OpenFile(this, File, null); return 0; }
                 // Delete is passed to the parent, which removes this child; Parent must not be
                 // null.
-                case 297: { return Parent.Msg(SMsgFiles.ACTION_USER_CHILDDELETEFILE, this); }
+                case SymbolLib.SMsg.ACTION_USER_DELETE: { return Parent.Msg(SMsgFiles.ACTION_USER_CHILDDELETEFILE, this); }
                 case SMsgFiles.USER_SHOW_THUMBNAIL:
                     {
                         // Shows the thumbnail stored in the file; any read error is ignored and

@@ -406,7 +406,7 @@ namespace VSynth.FileControl
 
     private void treeView_NodeMouseDoubleClick(object sender, TreeNodeMouseClickEventArgs e)
     {
-      SendItemMsg(96, null);
+      SendItemMsg(SymbolLib.SMsg.MOUSE_DBL_CLICK, null);
     }
 
 

@@ -203,9 +203,9 @@ namespace VSynth.FileControl
 			{
 				case SMsgFiles.ACTION_USER_NEWFOLDER:
 				case SMsgFiles.ACTION_USER_ADDFILES:
-				case 4096:
+				case SMsgFiles.USER_DRAG_ENABLED:
 				case SymbolLib.SMsg.ACTION_USER_DELETE:
-				case 4112:
+				case SMsgFiles.USER_LABEL_EDIT:
 					return true;
 				case SMsgFiles.ACTION_USER_DRAG:
 					{
@@ -253,7 +253,7 @@ namespace VSynth.FileControl
 				case SMsgFiles.USER_NODE_COLLAPSE:
 					this.Expand = false;
 					break;
-				case 4112:
+				case SMsgFiles.USER_LABEL_EDIT:
 					return 1;
 				case SMsgFiles.ACTION_USER_NEWFOLDER:
 					ItemDataFileFolder SubFolder = new ItemDataFileFolder();
@@ -291,7 +291,7 @@ namespace VSynth.FileControl
 					Node.Nodes.Remove(subFolder.Node);
 					Folder.Remove(subFolder);
 					break;
-				case 4098:
+				case SMsgFiles.ACTION_USER_DROP:
 					DragEvent de = (DragEvent)param;
 					if (de.ItemData != null)
 					{

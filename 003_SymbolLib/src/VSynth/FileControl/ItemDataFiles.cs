@@ -26,10 +26,9 @@ namespace VSynth.FileControl
 		{
 			switch (msg)
 			{
-				// The root Files folder cannot be deleted, and it refuses two other unnamed
-				// messages too.
-				case 4112:
-				case 4096:
+				// The root Files folder cannot be renamed, dragged or deleted.
+				case SMsgFiles.USER_LABEL_EDIT:
+				case SMsgFiles.USER_DRAG_ENABLED:
 				case SymbolLib.SMsg.ACTION_USER_DELETE:
 					return false;
 			}

@@ -72,8 +72,8 @@ namespace VSynth.Sequencer
 
         int MsgAddButton(SSymbol sender, int msg, object param)
         {
-            // Only message 848 adds a sound; every other message is ignored and returns 0.
-            if (msg == 848)
+            // Only SMsg.BUTTON adds a sound; every other message is ignored and returns 0.
+            if (msg == SMsg.BUTTON)
             {
                 ISound sound = null;
 

@@ -179,9 +179,9 @@ namespace VSynth.Sound
 
 		void NoteOnOff(SSymbolNote symbolNote, bool on)
 		{
-			// 144 and 128 are MIDI note-on and note-off on channel 1; note-on is sent with
-			// velocity 127.
-			int status = on ? 144 : 128;
+			// NoteOn and NoteOff carry no channel bits, so they go out on channel 1; note-on is
+			// sent with velocity 127.
+			int status = on ? MIDI.Messages.NoteOn : MIDI.Messages.NoteOff;
 
 			CurrentMouseNote = on ? symbolNote : null;
 
@@ -198,7 +198,7 @@ namespace VSynth.Sound
 				}) as SSymbolNote;
 
 			if (symbolNote != null)
-				symbolNote.UpdateNote((status & 0xF0) == 0x90);
+				symbolNote.UpdateNote((status & MIDI.Messages.ChannelMessageFilter) == MIDI.Messages.NoteOn);
 		}
 
 		int CallbackSymbolNote(SSymbol symbol, int msg, object param)

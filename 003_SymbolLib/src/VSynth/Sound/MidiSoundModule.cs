@@ -217,8 +217,8 @@ namespace VSynth.Sound
 
         private void SetParameterMidiOutDevice()
         {
-            // The field is read once. A concurrent Message(0xFF01, false) that clears it therefore
-            // cannot null the device between the check and the call.
+            // The field is read once. A concurrent Message(Midi_OpenMidiOut, false) that clears it
+            // therefore cannot null the device between the check and the call.
             IMidiMessage d = this._MidiOutDevice;
             // A program change is 0xC0 plus the output channel, so channel 2 gives 0xC2. The
             // preset index is sent as the program number. When no preset is selected (-1), nothing
@@ -254,13 +254,13 @@ namespace VSynth.Sound
             // Wenn ein MidiOutDevice vorhanden ist dann ausgeben.
             if (d != null)
             {
-                int c = status & 0xf0;
+                int c = status & MIDI.Messages.ChannelMessageFilter;
 
                 // While muted, only note-offs (0x80) pass, so notes that are already sounding are
                 // still released.
-                if (this.Mute == false || c == 0x80)
+                if (this.Mute == false || c == MIDI.Messages.NoteOff)
                 {
-                    if (c == 0x90 || c == 0x80)
+                    if (c == MIDI.Messages.NoteOn || c == MIDI.Messages.NoteOff)
                     {
                         // Only note-on and note-off are shifted. If the result leaves 0..127, the
                         // untransposed note is sent. For example, 60 with +12 gives 72, but 120
@@ -286,10 +286,10 @@ namespace VSynth.Sound
             MidiNoteVoiceList b;
             lock (b = this._MidiNoteVoiceList)
             {
-                int c = status & 0xf0;
+                int c = status & MIDI.Messages.ChannelMessageFilter;
                 // Only note-on velocity is scaled: velocity 100 at volume 0.5 becomes 50. A
                 // velocity of 0 stays 0.
-                if (c == 0x90)
+                if (c == MIDI.Messages.NoteOn)
                     data2 = (byte)((float)data2 * this.Volume);
 
                 // status is replaced before voice allocation, and the program change test below
@@ -300,7 +300,7 @@ namespace VSynth.Sound
             }
 
             // MIDI Preset ActivePreset
-            if (this.MIDIProgramChangeEnable && (inStatus & 0xf0) == 0xc0 && ((int)(inStatus & 0x0f)) == this.MidiChannel)
+            if (this.MIDIProgramChangeEnable && (inStatus & MIDI.Messages.ChannelMessageFilter) == MIDI.Messages.ProgramChange && ((int)(inStatus & 0x0f)) == this.MidiChannel)
                 Program.MainForm.BeginInvoke((System.Action<int>)this.MIDIPresetSelect_Invoke, new object[] { (int)data1 });
         }
 
@@ -489,19 +489,19 @@ namespace VSynth.Sound
         /// <param name="param">An object</param>
         public void Message(int msg, object param)
         {
-            // 0xFF00 means the available route names changed; the only action is to notify
-            // listeners.
-            if (msg == 0xFF00)
+            // Midi_RefreshRouteName means the available route names changed; the only action is
+            // to notify listeners.
+            if (msg == (int)VSynth.Msg.Midi_RefreshRouteName)
             {
                 if (this.OnMidiOutRouteNamesChange != null)
                     this.OnMidiOutRouteNamesChange(this);
                 return;
             }
-            else if (msg == 0xFF01)
+            else if (msg == (int)VSynth.Msg.Midi_OpenMidiOut)
             {
-                // 0xFF01 carries a bool. True registers again under the current route name. False
-                // only drops the reference: it does not unregister, send a program change or raise
-                // OnMidiOutDeviceChange.
+                // Midi_OpenMidiOut carries a bool. True registers again under the current route
+                // name. False only drops the reference: it does not unregister, send a program
+                // change or raise OnMidiOutDeviceChange.
                 bool add = (bool)param;
                 if (add)
                 {

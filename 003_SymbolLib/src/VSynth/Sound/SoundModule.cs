@@ -127,7 +127,7 @@ namespace VSynth.Sound
         {
           // While the modal dialog is open the timer is stopped so the marker does not vanish
           // under it; it is restarted afterwards.
-          case 97:
+          case SMsg.MOUSE_DOWN:
             {
               SMsgMouse mp = (SMsgMouse)param;
 
@@ -155,7 +155,7 @@ namespace VSynth.Sound
               result = 1;
               break;
             }
-          case 101:
+          case SMsg.MOUSE_OVER_ENTER:
             {
               SMsgMouse mp = (SMsgMouse)param;
 
@@ -165,7 +165,7 @@ namespace VSynth.Sound
               result = 1;
               break;
             }
-          case 102:
+          case SMsg.MOUSE_OVER_RELEASE:
             {
               PropFrontColor = Color.FromArgb(192, Color.Gray);
 
@@ -345,7 +345,7 @@ namespace VSynth.Sound
       // module receives it.
       SMsgVSynth.ConnectPanelStructSymbols(PanelSymbols, StructSymbols);
 
-      StructSymbols.MsgBroadcast(1796, Presets);
+      StructSymbols.MsgBroadcast(SMsgVSynth.PRESET_MERGE, Presets);
     }
 
     public void Close()
@@ -438,7 +438,7 @@ namespace VSynth.Sound
             RemovePropertySymbol(true);
 
           //For symbol stop
-          PanelSymbols.Msg(1040, _Locked);
+          PanelSymbols.Msg(SMsgVSynth.LOCKMODUS, _Locked);
 
           if (OnEditLockChange != null)
             OnEditLockChange(this, new EventArgsValue<bool>(_Locked));
@@ -651,7 +651,7 @@ namespace VSynth.Sound
       if (preset == -1)
         return false;
 
-      return StructSymbols.MsgBroadcast(1792, preset) != 0;
+      return StructSymbols.MsgBroadcast(SMsgVSynth.PRESET_SELECT, preset) != 0;
     }
 
     /// <summary>
@@ -662,7 +662,7 @@ namespace VSynth.Sound
     private void PresetSave(int preset)
     {
       Changed = true;
-      StructSymbols.MsgBroadcast(1793, preset);
+      StructSymbols.MsgBroadcast(SMsgVSynth.PRESET_SAVE, preset);
     }
 
     /// <summary>
@@ -672,7 +672,7 @@ namespace VSynth.Sound
     /// <param name="newIndex">Index of the new.</param>
     private void PresetIndex(int oldIndex, int newIndex)
     {
-      StructSymbols.MsgBroadcast(1794, new SMsgTypeEx<int, int>(oldIndex, newIndex));
+      StructSymbols.MsgBroadcast(SMsgVSynth.PRESET_INDEX, new SMsgTypeEx<int, int>(oldIndex, newIndex));
     }
 
     #endregion
@@ -761,7 +761,7 @@ namespace VSynth.Sound
         {
           if (item.Value.CanSend())
           {
-            item.Key.Msg(128, null);
+            item.Key.Msg(SMsg.TIMER, null);
             item.Value.LastDateTime = DateTime.Now;
           }
         }
@@ -860,7 +860,7 @@ namespace VSynth.Sound
 
     public bool ExistStructSymbol(Type type)
     {
-      return StructSymbols.MsgBroadcast(1077, ref type) != 0;
+      return StructSymbols.MsgBroadcast(SMsgVSynth.EXIST_SOUND_SYMBOL, ref type) != 0;
     }
 
     private void ThreadGenerateStart(ThreadParameter threadParameters)
@@ -907,7 +907,7 @@ namespace VSynth.Sound
 
       if (ex != null)
       {
-        StructSymbols.Msg(1536, null);
+        StructSymbols.Msg(SMsgVSynth.MODULES_SET_INACTIVE, null);
 
         Program.AddMessage("Generate SoundGenerator", ex, true);
 

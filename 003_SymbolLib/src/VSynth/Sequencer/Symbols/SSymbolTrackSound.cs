@@ -72,8 +72,8 @@ namespace VSynth.Sequencer.Symbols
         {
             switch (msg)
             {
-                // Each message 848 opens another settings form at the mouse position.
-                case 848:
+                // Each SMsg.BUTTON opens another settings form at the mouse position.
+                case SMsg.BUTTON:
                     {
                         Form f = new Form();
                         SoundSettingsControl c = new SoundSettingsControl();
@@ -92,11 +92,11 @@ namespace VSynth.Sequencer.Symbols
             int iRet = 0;
             switch (msg)
             {
-                // Messages 17 and 18 both report a fixed 108x24 size and return 1; every other
-                // message goes to the base. Width: sound button ends at 24 + 80 = 104, plus 4 px
-                // margin = 108. Height: both buttons end at 21, leaving 3 px below.
-                case 17:
-                case 18:
+                // MINIMUM_SIZE and DEFAULT_SIZE both report a fixed 108x24 size and return 1;
+                // every other message goes to the base. Width: sound button ends at 24 + 80 =
+                // 104, plus 4 px margin = 108. Height: both buttons end at 21, leaving 3 px below.
+                case SMsg.MINIMUM_SIZE:
+                case SMsg.DEFAULT_SIZE:
                     {
                         SMsgSize MsgParam = (SMsgSize)param;
                         MsgParam.Size = new Size(108, 24);

@@ -58,9 +58,9 @@ namespace VSynth.Sequencer.Symbols
 			int res = 0;
 			switch (msg)
 			{
-				// Message 7 is passed to the base first, then the tracks are restacked; its result
-				// is not passed on and 0 is returned.
-				case 7:
+				// SMsg.RESIZE is passed to the base first, then the tracks are restacked; its
+				// result is not passed on and 0 is returned.
+				case SMsg.RESIZE:
 					base.Msg(msg, param);
 					AlignTracks();
 					break;
