@@ -38,7 +38,6 @@ namespace SymbolLib.Actions
     {
       // The index is captured at Do time so Undo can reinsert at the same paint position.
       _Index = _SymbolGroup.List.IndexOf(_Symbol);
-      Rectangle rect = _Symbol.GetRect;
       // REMOVE_SYMBOL is sent while the symbol still has its parent.
       _Symbol.Msg(SMsg.REMOVE_SYMBOL, null);
       _SymbolGroup.RemoveSymbol(_Symbol);

@@ -250,8 +250,6 @@ namespace VSynth.FileControl
         /// </summary>
         public virtual Action SetProperty(string name, object Value)
         {
-            string oldName = Node.Text;
-
             if (name == SymbolLib.Resources.Strings.Name)
             {
                 Name = (string)Value;
@@ -362,7 +360,6 @@ namespace VSynth.FileControl
         public override Action SetProperty(string name, object Value)
         {
             Action action = base.SetProperty(name, Value);
-            string oldName = Node.Text;
 
             if (name == "File")
                 File = (string)Value;

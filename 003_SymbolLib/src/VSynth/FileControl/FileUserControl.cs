@@ -471,7 +471,6 @@ namespace VSynth.FileControl
 
     private void treeView_AfterLabelEdit(object sender, NodeLabelEditEventArgs e)
     {
-      var parent = e.Node.Parent;
       // The user canceled the edit. Do nothing.
       if(e.Label != null)
       {

@@ -61,7 +61,6 @@ namespace VSynth.FileControl
 		public override BaseLib.Action SetProperty(string name, object Value)
 		{
 			BaseLib.Action action = base.SetProperty(name, Value);
-			string s = Node.Text;
 			if (name == "Size")
 			{
 				int value = (int)Value;

@@ -95,7 +95,6 @@ namespace VSynth.Forms
         {
             int w = pictureBoxAbout.Width * 2;
             int h = pictureBoxAbout.Height * 2;
-            Rectangle r = new Rectangle(0, 0, w, h);
 
             using (Image i = (Image)_BackgroundImage.Clone())
             {

@@ -169,8 +169,6 @@ namespace VSynth.Symbols.Designer
 
 		protected override void Panel_MouseUp(object sender, MouseEventArgs e)
 		{
-			Point p = PaintDevice.ViewToDoc(e.Location);
-
 			if (_SymbolTracker != null)
 			{
 				SymbolManager.MouseUp(PaintDevice, e);
