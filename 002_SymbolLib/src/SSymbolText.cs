@@ -87,7 +87,7 @@ namespace SymbolLib
         {
             // Each ContentAlignment value is a single bit, so log2 gives its index 0..10, e.g.
             // MiddleCenter 32 gives 5.
-            int align = (int)Math.Log((double)((int)value), 2);
+            int align = (int)Math.Log((int)value, 2);
             // Index / 4 gives the row and index % 4 gives the column: 5 gives LineAlignment 1
             // (Center) and Alignment 1 (Center). Column 3 never occurs for a valid value.
             TextFormat.LineAlignment = (StringAlignment)(align / 4);

@@ -223,7 +223,7 @@ namespace SymbolLib
 								// Horizontal puts the tip 20 px above the slider; vertical puts it
 								// at the slider's right edge.
 								Point pTip = Orientation == Orientation.Horizontal ? new Point(r.Left, r.Top - 20) : new Point(r.Right, r.Top);
-								SSymbolManager.ShowToolTip((SSymbol)this, ValueMinMaxRange.StringValue, pTip, mouseMsg.PaintDevice, 1000);
+								SSymbolManager.ShowToolTip(this, ValueMinMaxRange.StringValue, pTip, mouseMsg.PaintDevice, 1000);
 							}
 						}
 					}

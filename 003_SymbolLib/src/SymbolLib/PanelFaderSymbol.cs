@@ -146,7 +146,7 @@ namespace SymbolLib
 					this.Control.Msg(msg, param);
 					// Falls back to a resize tracker only when the control supplied none.
 					if (sMsgTracker.Value == null)
-						sMsgTracker.Value = new SSymbolTrackerResize((SSymbol)this);
+						sMsgTracker.Value = new SSymbolTrackerResize(this);
 					break;
 				case SMsgVSynth.GET_PROPERTIES_BAG:
 					res = base.Msg(msg, param);

@@ -215,7 +215,7 @@ namespace SymbolLib
 								SetCallbackFunction(true);
 								// IndexNotes is set to 0 before the state changes, so recording
 								// starts from the first note.
-								PanelWrapper.GetSoundModule(this).SetField(structRecordNotesSymbol.Script_Parse("this.IndexNotes"), (int)0);
+								PanelWrapper.GetSoundModule(this).SetField(structRecordNotesSymbol.Script_Parse("this.IndexNotes"), 0);
 								SetState(State.Started, true);
 							}
 						}
@@ -229,7 +229,7 @@ namespace SymbolLib
 						// Stopping goes the other way round: the state changes first, IndexNotes
 						// is set to -1, then the callback is removed.
 						SetState(State.Active, true);
-						PanelWrapper.GetSoundModule(this).SetField(StructRecordNotesSymbol.Script_Parse("this.IndexNotes"), (int)-1);
+						PanelWrapper.GetSoundModule(this).SetField(StructRecordNotesSymbol.Script_Parse("this.IndexNotes"), -1);
 						SetCallbackFunction(false);
 					}
 					else

@@ -292,7 +292,7 @@ namespace SymbolLib
                     result = 1;
                     break;
                 case SMsg.CREATE_TRACKER:
-                    var tracker = new SSymbolTrackerResize((SSymbol)this);
+                    var tracker = new SSymbolTrackerResize(this);
                     ((SMsgType<SSymbol>)param).Value = tracker;
                     break;
                 case SMsg.USER_OPEN:

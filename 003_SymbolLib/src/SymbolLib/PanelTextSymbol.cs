@@ -41,7 +41,7 @@ namespace SymbolLib
                     ret = 1;
                     break;
                 case SMsg.CREATE_TRACKER:
-                    ((SMsgType<SSymbol>)param).Value = new SSymbolTrackerResize((SSymbol)this);
+                    ((SMsgType<SSymbol>)param).Value = new SSymbolTrackerResize(this);
                     break;
                 case SMsgVSynth.CREATE_OTHER_SYMBOL:
                     SMsgType<SSymbol> mt = (SMsgType<SSymbol>)param;
