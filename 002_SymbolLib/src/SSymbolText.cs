@@ -46,8 +46,8 @@ namespace SymbolLib
     {
         get
         {
-            // Font, Padding and TextFormat are only assigned in Create(false); before that, or
-            // after streaming that does not fill them, these accessors throw on null.
+            // Font and TextFormat are only assigned in Create(false); before that, or after
+            // streaming that does not fill them, these accessors throw on null.
             return Font.Font;
         }
         set

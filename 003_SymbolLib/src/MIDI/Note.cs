@@ -66,17 +66,17 @@ namespace MIDI
 			/// Creates a midicent table (frequency).
 			/// </summary>
 			/// <param name="offsetNote">The notes offset.</param>
-			/// <param name="offsetCent">The cents (1/100 note) offset.</param>
+			/// <param name="offsetFine">The fine offset in notes: 0.5 is 50 cents.</param>
 			/// <returns>The midi cents table</returns>
-			public virtual double[] Create(int offsetNote, double offsetCent)
+			public virtual double[] Create(int offsetNote, double offsetFine)
 			{
 				double[] res = new double[128];
 
 				for(int i = 0;i < res.Length;i++) 
 				{
 					// Note 69 with both offsets at 0 gives 440 Hz, and note 81 gives 880 Hz.
-					// offsetCent is added to the semitone count before dividing by 12.
-					res[i] = Math.Pow(2.0,(i - 69 + offsetNote + offsetCent) / 12.0) * 440;
+					// offsetFine is added to the semitone count before dividing by 12.
+					res[i] = Math.Pow(2.0,(i - 69 + offsetNote + offsetFine) / 12.0) * 440;
 				}
 				return res;
 			}
