@@ -141,8 +141,8 @@ namespace SymbolLib
                 // percent = stored value - current Y. A knob at 40% pressed at Y=500 gives 540,
                 // and dragging up to Y=490 gives 50%.
                 case SMsg.MOUSE_DOWN:
-                    SMsgMouse mouesMsg = (SMsgMouse)param;
-                    if (mouesMsg.Button == MouseButtons.Left)
+                    SMsgMouse mouseMsg = (SMsgMouse)param;
+                    if (mouseMsg.Button == MouseButtons.Left)
                     {
                         Point cursorPos = Cursor.Position;
                         _CursorPos = cursorPos.Y + (int)Math.Round(ValueMinMaxRange.Percent);                        
@@ -150,14 +150,14 @@ namespace SymbolLib
                         // Marks the value at drag start so the release can record it as one action
                         // for the action manager.
                         ValueMinMaxRange.MarkValue();
-                        SSymbolManager.MovePoint = mouesMsg.RelativePoint;
+                        SSymbolManager.MovePoint = mouseMsg.RelativePoint;
                         CallMsgCallback(SMsg.SELECT, null);                                             
                     }
                     break;
 
                 case SMsg.MOUSE_MOVE:
-                    mouesMsg = (SMsgMouse)param;
-                    if (_CanMove && mouesMsg.Button == MouseButtons.Left)
+                    mouseMsg = (SMsgMouse)param;
+                    if (_CanMove && mouseMsg.Button == MouseButtons.Left)
                     {                        
                         double newValue = _CursorPos - Cursor.Position.Y;
                         double oldValue = ValueMinMaxRange.Percent;
@@ -170,7 +170,7 @@ namespace SymbolLib
                             // Tooltip is anchored horizontally centred, 20 pixels above the bottom
                             // edge, for 1000.
                             SSymbolManager.ShowToolTip(this, ValueMinMaxRange.StringValue,
-                                new Point(rect.Left + (rect.Width >> 1), rect.Bottom - 20), mouesMsg.PaintDevice, 1000);
+                                new Point(rect.Left + (rect.Width >> 1), rect.Bottom - 20), mouseMsg.PaintDevice, 1000);
                         }                        
                     }
                     break;
