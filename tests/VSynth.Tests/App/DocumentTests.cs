@@ -160,6 +160,21 @@ namespace VSynth.Tests.App
                 menu.OpenToolStripMenuItem_Click(null, EventArgs.Empty);
                 Assert.Equal(file, ((SoundUserControl)Tabs(form).SelectedControl).SoundModule.FileName);
 
+                // A drag of folder a that ends outside the tree, with a real X button release;
+                // then files dragged in from outside are offered to a like any folder.
+                form.Show();
+                IntPtr display = XOpenDisplay(null);
+                XTestFakeButtonEvent(display, 1, true, 0);
+                XFlush(display);
+                new System.Threading.Thread(() => { System.Threading.Thread.Sleep(300); XTestFakeButtonEvent(display, 1, false, 0); XFlush(display); }).Start();
+                Call(tree, "FileTreeView_ItemDrag", tree.treeView, new ItemDragEventArgs(MouseButtons.Left, a.Node));
+                XCloseDisplay(display);
+                Rectangle bounds = a.Node.Bounds;
+                Point over = tree.treeView.PointToScreen(new Point(bounds.Left + 2, bounds.Top + 2));
+                DragEventArgs files = new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { file }), 0, over.X, over.Y, DragDropEffects.Copy | DragDropEffects.Move, DragDropEffects.None);
+                Call(tree, "treeView_DragOver", tree.treeView, files);
+                Assert.Equal(DragDropEffects.Move, files.Effect);
+
                 // The tree takes the focus and with it the Edit menu: Delete removes the folder.
                 Call(tree, "FileTreeView_Enter", tree.treeView, EventArgs.Empty);
                 tree.treeView.SelectedNode = a.Node;
@@ -222,6 +237,7 @@ namespace VSynth.Tests.App
 
         [DllImport("libX11.so.6")] static extern IntPtr XOpenDisplay(string name);
         [DllImport("libX11.so.6")] static extern int XCloseDisplay(IntPtr display);
+        [DllImport("libX11.so.6")] static extern int XFlush(IntPtr display);
         [DllImport("libXtst.so.6")] static extern int XTestFakeMotionEvent(IntPtr display, int screen, int x, int y, ulong delay);
         [DllImport("libXtst.so.6")] static extern int XTestFakeButtonEvent(IntPtr display, uint button, bool press, ulong delay);
 

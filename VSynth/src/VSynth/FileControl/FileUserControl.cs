@@ -175,6 +175,8 @@ namespace VSynth.FileControl
           // Only a Move drop removes the source node. A Copy drop leaves it in place.
           this.SendItemMsg(DragNode, SymbolLib.SMsg.ACTION_USER_DELETE, null);
         }
+        // The drag has ended, so a later drag from outside the tree carries no node.
+        DragNode = null;
       }
     }
 
