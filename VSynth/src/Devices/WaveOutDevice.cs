@@ -435,7 +435,7 @@ namespace Devices
 
         public override bool Started
         {
-            get { return this._Thread != null; }
+            get { return this._Thread != null && this._Thread.IsAlive; }
         }
 
         public override void Start()
@@ -544,8 +544,10 @@ namespace Devices
                     }
                 }
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                // The thread ends here, so the error is reported and Started turns false.
+                VSynth.Program.AddMessage("MMSystemWaveOutDevice", ex, false);
             }
             finally
             {

@@ -89,5 +89,20 @@ namespace VSynth.Tests.Low
             Assert.Equal(left.Zip(right, (l, r) => new[] { (short)l, (short)r }).SelectMany(p => p), recorded.Take(left.Length * 2));
             File.Delete(file);
         }
+
+        [Fact]
+        public void MMSystemThreadThatFailsReportsItAndIsNoLongerStarted()
+        {
+            System.Collections.IList errors = (System.Collections.IList)typeof(MainForm).Assembly.GetType("VSynth.Program").GetField("ListErrorMessages").GetValue(null);
+            int before = errors.Count;
+            WaveOutDeviceThreadMMSystem device = new WaveOutDeviceThreadMMSystem(0, WAVEFORMATEX.CreateFrom(48000, 16, 2), 4096);
+            device.Open(null);
+            for (int i = 0; i < 50 && device.Started; i++)
+                System.Threading.Thread.Sleep(20);
+            Assert.False(device.Started);
+            Assert.Equal(before + 1, errors.Count);
+            errors.RemoveAt(0);
+            device.Close();
+        }
     }
 }
